@@ -1,0 +1,4 @@
+public interface IWandererWaypointProvider
+{
+    void GetWaypoints(Wanderer wanderer);
+}

@@ -1,0 +1,8 @@
+public enum TransitionType
+{
+    WALK,
+
+    WOLF,
+
+    BOAT
+}

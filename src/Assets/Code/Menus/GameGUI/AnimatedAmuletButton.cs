@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AnimatedAmuletButton : AnimatedButton
+{
+    protected override void OnPressed()
+    {
+    }
+}

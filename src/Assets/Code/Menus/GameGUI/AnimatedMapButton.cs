@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AnimatedMapButton : AnimatedButton
+{
+    protected override void OnPressed()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnimatedMenuButton : AnimatedButton
+{
+    protected override void OnPressed()
+    {
+        SystemGUI.StartInGameMenu();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AnimatedVideoButton : AnimatedButton
+{
+    protected override void OnPressed()
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[AddComponentMenu("GUI/Close Book Button")]
+public class CloseBookButton : MonoBehaviour
+{
+    protected void OnInputDown()
+    {
+        Book.Open = false;
+    }
+
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ILockoutWatcher
+{
+	void OnLockoutEnable();
+	void OnLockoutDisable();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IMetaStateLinked
+{
+	int StateID { get; set; }
+}

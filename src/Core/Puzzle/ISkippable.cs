@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ISkippable
+{
+	void Skip();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IStateListener
+{
+	// Called whenever the state changes
+	void OnStateChange();
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class SupportButton : MonoBehaviour {
+	[Localizable]
+	public const string kSupportKey = "Support";
+	
+	[SerializeField]
+	protected SystemGUIMenuSignup m_menu;
+	
+	protected void Button() {
+		if(GUILayout.Button(LocalText.Get(kSupportKey), SystemGUI.LocalButtonStyle)) {
+			if(InternetChecker.TellMeIfTheresInternetAndShowAnAlertIfNot()) {
+				BFGLib.ShowSupport();
+			
+			}
+		}
+	}
+}

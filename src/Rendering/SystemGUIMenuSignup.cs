@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class SystemGUIMenuSignup {
+	public SystemGUIMenu menu;
+	public float drawOrder;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class FreeGamesButton : MonoBehaviour {
+	[Localizable]
+	public const string kMoreGamesKey = "More Games";
+
+	[SerializeField]
+	protected SystemGUIMenuSignup m_menu;
+
+	protected void Button()
+	{
+		if(GUILayout.Button(LocalText.Get(kMoreGamesKey), SystemGUI.LocalButtonStyle))
+		{
+			BFGLib.ShowMoreGames();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class PrivacyPolicyButton : MonoBehaviour {
+	[Localizable]
+	public const string kButtonKey = "Privacy Policy";
+
+	[SerializeField]
+	protected SystemGUIMenuSignup m_menu;
+
+	protected void Button()
+	{
+		if(GUILayout.Button(LocalText.Get(kButtonKey), SystemGUI.LocalButtonStyle) && InternetChecker.TellMeIfTheresInternetAndShowAnAlertIfNot())
+		{
+			BFGLib.FlurryEvent("Opened Privacy Policy");
+			BFGLib.ShowPrivacyPolicy();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+public enum InteractionType
+{
+    MoveUp,
+
+    MoveDown,
+
+    MoveLeft,
+
+    MoveRight,
+
+    Inspect,
+
+    PickUp,
+
+    MoveUpRightStairs,
+
+    MoveUpLeftStairs
+}

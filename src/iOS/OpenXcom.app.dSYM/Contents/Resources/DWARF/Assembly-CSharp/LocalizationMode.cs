@@ -1,0 +1,8 @@
+public enum LocalizationMode
+{
+    Off,
+
+    Development,
+
+    On
+}

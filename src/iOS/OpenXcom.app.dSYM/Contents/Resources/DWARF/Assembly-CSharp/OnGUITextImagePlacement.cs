@@ -1,0 +1,6 @@
+public enum OnGUITextImagePlacement
+{
+    ABOVE,
+
+    BELOW
+}

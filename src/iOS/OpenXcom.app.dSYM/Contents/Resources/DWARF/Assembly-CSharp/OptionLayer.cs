@@ -1,0 +1,8 @@
+public enum OptionLayer
+{
+    Build,
+
+    Global,
+
+    Profile
+}

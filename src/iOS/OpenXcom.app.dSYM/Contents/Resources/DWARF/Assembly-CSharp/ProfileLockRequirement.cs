@@ -1,0 +1,8 @@
+public enum ProfileLockRequirement
+{
+    None,
+
+    Requires,
+
+    Consumes
+}

@@ -1,0 +1,8 @@
+public enum RuntimeIOSTargetDevice
+{
+    iPhoneOnly,
+
+    iPadOnly,
+
+    iPhoneAndiPad
+}

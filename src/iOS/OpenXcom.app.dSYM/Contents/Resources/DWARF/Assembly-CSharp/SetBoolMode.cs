@@ -1,0 +1,6 @@
+public enum SetBoolMode
+{
+    SetTrue,
+
+    SetFalse
+}

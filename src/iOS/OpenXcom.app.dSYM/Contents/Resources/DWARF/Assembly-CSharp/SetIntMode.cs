@@ -1,0 +1,6 @@
+public enum SetIntMode
+{
+    Increment,
+
+    Set
+}

@@ -1,0 +1,20 @@
+public enum SpriteMaterial
+{
+    Solid,
+
+    AlphaBlended,
+
+    PremultipliedAlpha,
+
+    Additive,
+
+    Multiplicative,
+
+    MaskSolid,
+
+    MaskAdditive,
+
+    MaskedAdditive,
+
+    MaskedAlphaBlended
+}
