@@ -15,4 +15,8 @@ public class TermsOfUseButton : MonoBehaviour {
 			}
 		}
 	}
+	
+	protected void Awake() {
+		m_menu.menu.AddButton(Button, m_menu.drawOrder);
+	}
 }

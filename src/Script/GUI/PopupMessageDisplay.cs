@@ -30,7 +30,7 @@ public class PopupMessageDisplay : MonoBehaviour
 	public PopupMessageStyle m_defaultStyle;
 	
 
-	public static void ShowMessage(PopupMessage pm, PopupMessageStyle style)
+	public static void ShowMessage(PopupMessage pm, PopupMessageStyle style = null)
 	{
 		ShowMessage(pm, style, null);
 	}

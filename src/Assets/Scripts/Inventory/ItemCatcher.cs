@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public interface ICaughtItemUser
-{
-	InventoryItem[] DesiredItems();
-
-	bool ItemUsed( InventoryItem a_CItem );
-}
-
 [AddComponentMenu("Input/Item Catcher")]
 public class ItemCatcher : ItemUser
 {

@@ -86,7 +86,7 @@ public class SystemGUI : MonoBehaviour {
 		if(s_instance)
 			s_instance._PopState();
 	}
-	public static void SetStateStack(string[] newStack)
+	public static void SetStateStack(params string[] newStack)
 	{
 		if(s_instance)
 			s_instance._SetStateStack(newStack);

@@ -3,10 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public interface IRewindableAction{
-	void Rewind(bool skipped);
-}
-
 #region Actions
 [AddComponentMenu("")]
 public abstract class Action : ActionQueueElement {

@@ -14,4 +14,9 @@ public class FreeGamesButton : MonoBehaviour {
 			BFGLib.ShowMoreGames();
 		}
 	}
+	
+	protected void Awake()
+	{
+		m_menu.menu.AddButton(Button, m_menu.drawOrder);
+	}
 }

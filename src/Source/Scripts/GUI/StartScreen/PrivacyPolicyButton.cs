@@ -15,4 +15,9 @@ public class PrivacyPolicyButton : MonoBehaviour {
 			BFGLib.ShowPrivacyPolicy();
 		}
 	}
+	
+	protected void Awake()
+	{
+		m_menu.menu.AddButton(Button, m_menu.drawOrder);
+	}
 }

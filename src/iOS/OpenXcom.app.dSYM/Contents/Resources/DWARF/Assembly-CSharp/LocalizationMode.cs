@@ -1,6 +1,6 @@
 public enum LocalizationMode
 {
-    Off,
+    OFF,
 
     Development,
 

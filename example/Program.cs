@@ -1,0 +1,54 @@
+// The start: does the engine's part (registers the title scene and its prefabs, runs frames) and takes typed commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main()
+	{
+		EngineHost.PersistentDataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "data");
+		TitleScene.Register();
+		EngineHost.LoadScene(TitleScene.kName);
+		IReadOnlyList<string> shown = Show(null);
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2);
+			string argument = words.Length > 1 ? words[1] : "";
+			switch (words[0])
+			{
+			case "click": EngineHost.Click(argument); break;
+			case "type": EngineHost.Type(argument); break;
+			case "key": EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), argument, true)); break;
+			case "slide":
+				string[] slider = argument.Split(' ');
+				EngineHost.SetSlider(int.Parse(slider[0]), float.Parse(slider[1], CultureInfo.InvariantCulture));
+				break;
+			case "wait": EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture)); break;
+			case "quit": return;
+			case "": break;
+			default: Console.WriteLine("commands: click <button text>, type <text>, key <KeyCode>, slide <n> <value>, wait <seconds>, quit"); break;
+			}
+			shown = Show(shown);
+		}
+		Console.WriteLine(EngineHost.QuitRequested ? "(the game quit)" : "");
+	}
+
+	// Runs frames until the GUI settles, then prints what it drew if that changed.
+	static IReadOnlyList<string> Show(IReadOnlyList<string> before)
+	{
+		EngineHost.Run(1.5f);
+		IReadOnlyList<string> now = EngineHost.GuiLines;
+		if (before == null || string.Join("\n", before) != string.Join("\n", now))
+		{
+			Console.WriteLine("----");
+			foreach (string drawn in now)
+			{
+				Console.WriteLine(drawn);
+			}
+		}
+		return now;
+	}
+}
