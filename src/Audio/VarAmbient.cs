@@ -53,7 +53,7 @@ public class VarAmbient : MonoBehaviour, IMetaStateControlled {
         // Check to see if we really have to do anything
         if (ShouldBePlaying()){
             // Check to see if we haven't already added this track
-            if (m_outstandingRequest == null)
+            if (m_outstandingRequest == null && m_outstandingSource == null)
                 Play();
         }
         else
@@ -101,7 +101,7 @@ public class VarAmbient : MonoBehaviour, IMetaStateControlled {
 
     protected void OnZoomupBeganOpening() {
         // If we're supposed to be playing, but the audio track got cancelled for some reason, start it up again
-        if (m_outstandingRequest == null && ShouldBePlaying())
+        if (m_outstandingRequest == null && m_outstandingSource == null && ShouldBePlaying())
             Play();
     }
 

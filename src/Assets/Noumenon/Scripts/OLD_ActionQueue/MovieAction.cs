@@ -35,6 +35,7 @@ public class PlayMovieAction : Action {
 		while (!m_skipping && movieTexture.isPlaying) {
 			yield return 0;
 		}
+		m_skipping = false;
 
 		movieTexture.Stop();
 		src.Stop();
