@@ -1,0 +1,145 @@
+// Shared setup: a fresh data folder, the engine and the game's statics reset, the title scene loaded as the example does it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+	public static string Data { get; private set; }
+
+	public static IReadOnlyList<string> Lines
+	{
+		get { return EngineHost.GuiLines; }
+	}
+
+	public static string Mode
+	{
+		get { return SystemGUI.GetCurrentMode(); }
+	}
+
+	// A new data folder holding the given profiles, none of them last used.
+	public static void NewData(params string[] profiles)
+	{
+		if (Data != null && Directory.Exists(Data))
+		{
+			Directory.Delete(Data, true);
+		}
+		Data = Path.Combine(Path.GetTempPath(), "title-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Data);
+		EngineHost.Reset();
+		EngineHost.PersistentDataPath = Data;
+		ResetStatics();
+		foreach (string name in profiles)
+		{
+			ProfileManager.CreateProfile(name);
+		}
+	}
+
+	public static void SetLastProfile(string name)
+	{
+		File.WriteAllText(Path.Combine(Data, ProfileManager.kProfilesFolder, ProfileManager.kLastProfileFile), name);
+	}
+
+	public static string ProfileFolder(string name)
+	{
+		return Path.Combine(Data, ProfileManager.kProfilesFolder, ProfileManager.kProfileFolderPrefix + name);
+	}
+
+	// A new data folder with one profile, last used, and the title menu showing.
+	public static void StartAs(string name, Action<GameObject> setUp = null)
+	{
+		NewData(name);
+		SetLastProfile(name);
+		Launch(setUp);
+	}
+
+	// A (re)start: engine and statics reset, same data folder; setUp may change the SystemGUI prefab before the scene loads.
+	public static void Boot(Action<GameObject> setUp = null)
+	{
+		EngineHost.Reset();
+		EngineHost.PersistentDataPath = Data;
+		ResetStatics();
+		TitleScene.Register();
+		if (setUp != null)
+		{
+			setUp((GameObject)Resources.Load("TitleInitPrefabs/SystemGUI"));
+		}
+		EngineHost.LoadScene(TitleScene.kName);
+	}
+
+	public static void Launch(Action<GameObject> setUp = null)
+	{
+		Boot(setUp);
+		EngineHost.Run(2f);
+	}
+
+	public static void Click(string text)
+	{
+		EngineHost.Click(text);
+		EngineHost.Run(1f);
+	}
+
+	public static void Type(string text)
+	{
+		EngineHost.Type(text);
+		EngineHost.Run(1f);
+	}
+
+	public static void Key(KeyCode key)
+	{
+		EngineHost.Key(key);
+		EngineHost.Run(1f);
+	}
+
+	public static SystemGUIMenu MainMenu(GameObject systemGui)
+	{
+		return systemGui.transform.Find("Main Menu").GetComponent<SystemGUIMenu>();
+	}
+
+	static void ResetStatics()
+	{
+		Set(typeof(Node), "s_titleInitDone", false);
+		Set(typeof(Node), "s_gameInitDone", false);
+		Set(typeof(Node), "s_currentNode", null);
+		Set(typeof(ProfileManager), "s_currentProfile", null);
+		Set(typeof(ProfileManager), "s_profiles", null);
+		Set(typeof(ProfileManager), "s_profilesRoot", null);
+		Clear(typeof(ProfileManager), "s_dependents");
+		Clear(typeof(UserProfile), "s_data");
+		Set(typeof(ProfileLock), "s_held", null);
+		Clear(typeof(StateManager), "s_vars");
+		Clear(typeof(StateManager), "s_listeners");
+		Clear(typeof(StateManager), "s_pending");
+		Set(typeof(StateManager), "s_batching", 0);
+		Set(typeof(OptionManager), "s_layers", null);
+		Clear(typeof(OptionManager), "s_known");
+		Clear(typeof(OptionManager), "s_listeners");
+		Set(typeof(LocalText), "m_dictionary", null);
+		Set(typeof(LocalText), "m_currentLanguageCode", null);
+		SystemGUI.NotifyProfilesCorrupted = false;
+		SystemGUI.LockGUI = false;
+		GameGUIManager.Interactive = true;
+		ProfileDeleteWindow.ProfileToDelete = null;
+	}
+
+	static FieldInfo Field(Type type, string name)
+	{
+		return type.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+	}
+
+	static void Set(Type type, string name, object value)
+	{
+		Field(type, name).SetValue(null, value);
+	}
+
+	static void Clear(Type type, string name)
+	{
+		object collection = Field(type, name).GetValue(null);
+		collection.GetType().GetMethod("Clear").Invoke(collection, null);
+	}
+}
