@@ -39,7 +39,7 @@ public static class Program
 	// Runs frames until the GUI settles, then prints what it drew if that changed.
 	static IReadOnlyList<string> Show(IReadOnlyList<string> before)
 	{
-		EngineHost.Run(1.5f);
+		EngineHost.Run(3f);
 		IReadOnlyList<string> now = EngineHost.GuiLines;
 		if (before == null || string.Join("\n", before) != string.Join("\n", now))
 		{
