@@ -101,6 +101,37 @@ public static class Game
 		return systemGui.transform.Find("Main Menu").GetComponent<SystemGUIMenu>();
 	}
 
+	// With the title up, Play into the start scene: its Node and camera, then what build makes. The HUD's skip
+	// button comes from GameInitPrefabs, as Node adds the in-game prefabs.
+	public static void Play(System.Action build)
+	{
+		GameObject skip = EngineHost.Prefab("SkipButton", typeof(DontDestroyOnLoad), typeof(MeshRenderer), typeof(BoxCollider), typeof(SkipButton));
+		skip.transform.position = new Vector3(450, -330, 0);
+		skip.transform.localScale = new Vector3(100, 50, 1);
+		EngineHost.RegisterResource("GameInitPrefabs/SkipButton", skip);
+		EngineHost.RegisterScene(TitleScene.kStartScene, delegate
+		{
+			new GameObject("Node", typeof(Node));
+			GameObject camera = new GameObject("Main Camera", typeof(Camera));
+			camera.tag = "MainCamera";
+			camera.GetComponent<Camera>().orthographic = true;
+			camera.GetComponent<Camera>().orthographicSize = 384;
+			camera.transform.position = new Vector3(0, 0, -1000);
+			build();
+		});
+		Click("Play");
+	}
+
+	// A tap (press, release) where the main camera shows go.
+	public static void Tap(GameObject go)
+	{
+		Vector3 at = Camera.main.WorldToScreenPoint(go.transform.position);
+		EngineHost.SetMouse(at, true);
+		EngineHost.Frame();
+		EngineHost.SetMouse(at, false);
+		EngineHost.Frame();
+	}
+
 	static void ResetStatics()
 	{
 		Set(typeof(Node), "s_titleInitDone", false);
@@ -125,6 +156,8 @@ public static class Game
 		SystemGUI.LockGUI = false;
 		GameGUIManager.Interactive = true;
 		ProfileDeleteWindow.ProfileToDelete = null;
+		Clear(typeof(SkipManager), "m_skippable");
+		Set(typeof(Subtitles), "m_activeSubtitleCount", 0);
 	}
 
 	static FieldInfo Field(Type type, string name)

@@ -115,15 +115,22 @@ public class AudioManager : MonoBehaviour
 		return Instance.AddRequest(Instance.m_bgmRequests, clip, priority);
 	}
 
+	// Cancelling needs no manager: none is created for it (that would happen while scenes are torn down).
 	public static void CancelBGM(AudioRequest request)
 	{
-		Instance.m_bgmRequests.Remove(request);
-		s_instance.Refresh();
+		if (s_instance != null)
+		{
+			s_instance.m_bgmRequests.Remove(request);
+			s_instance.Refresh();
+		}
 	}
 
 	public static void CancelBGM(AudioClip clip)
 	{
-		Instance.RemoveRequest(Instance.m_bgmRequests, clip);
+		if (s_instance != null)
+		{
+			s_instance.RemoveRequest(s_instance.m_bgmRequests, clip);
+		}
 	}
 
 	public static AudioRequest PlayAmb(AudioClip clip, int priority)
@@ -133,13 +140,19 @@ public class AudioManager : MonoBehaviour
 
 	public static void CancelAmb(AudioRequest request)
 	{
-		Instance.m_ambRequests.Remove(request);
-		s_instance.Refresh();
+		if (s_instance != null)
+		{
+			s_instance.m_ambRequests.Remove(request);
+			s_instance.Refresh();
+		}
 	}
 
 	public static void CancelAmb(AudioClip clip)
 	{
-		Instance.RemoveRequest(Instance.m_ambRequests, clip);
+		if (s_instance != null)
+		{
+			s_instance.RemoveRequest(s_instance.m_ambRequests, clip);
+		}
 	}
 
 	public static AudioSource PlayVoice(AudioClip clip)
