@@ -447,7 +447,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
 
         // Alter collider based on whether we're manipulatable or not - gets wonky to manage with the toggle management.
         for (int i = 0; i < m_displayList.Count; i++) {
-            if (i >= m_displayList.Count || Hidden || (m_displayList[i].OnLeft && (HOHintGiver.InstanceCount == 0 || !m_displayList[i].CollectableHere))) {
+            if (i - m_scrollOffset < 0 || i - m_scrollOffset >= m_displayList.Count || Hidden || (m_displayList[i].OnLeft && (HOHintGiver.InstanceCount == 0 || !m_displayList[i].CollectableHere))) {
                 Layer.SetLayerRecursive(m_displayList[i].gameObject, Layer.GetIgnore(m_displayList[i].gameObject));
             }
             else {

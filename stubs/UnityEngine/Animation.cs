@@ -59,9 +59,10 @@ namespace UnityEngine
 		}
 
 		// A Once state stops and rewinds at its end; ClampForever holds the end; Loop/PingPong keep counting.
+		// Like Unity, the end is only noticed once time has passed since the state's time or speed was set.
 		private void Advance()
 		{
-			if (!m_enabled)
+			if (!m_enabled || Time.time == m_stamp)
 			{
 				return;
 			}
