@@ -158,6 +158,29 @@ public static class Game
 		ProfileDeleteWindow.ProfileToDelete = null;
 		Clear(typeof(SkipManager), "m_skippable");
 		Set(typeof(Subtitles), "m_activeSubtitleCount", 0);
+		ResetInventoryStatics();
+	}
+
+	// Inventory and hints: ItemManager's tables and events, the tray's and the hint meter's statics.
+	static void ResetInventoryStatics()
+	{
+		Clear(typeof(ItemManager), "s_users");
+		Clear(typeof(ItemManager), "s_dispensers");
+		Set(typeof(ItemManager), "ItemAvailabilityChanged", null);
+		Set(typeof(ItemManager), "ItemUsabilityChanged", null);
+		Set(typeof(InventoryDisplay), "SelectedItemChanged", null);
+		Set(typeof(InventoryDisplay), "m_ignoreRebuildRequests", false);
+		InventoryDisplay.KeepCurrentItemSelected = false;
+		InventoryDisplay.UsedSelectedItem = false;
+		Set(typeof(InventoryDisplay), "<Hidden>k__BackingField", false);
+		InventoryTab.ForceShow = InventoryTab.ForceHide = false;
+		InventoryTab.LargeItemSizeParameterClamp = 0f;
+		HintStatus.ResetStatus();
+		HintStatus.RegisteredHintUser = null;
+		Set(typeof(HintStatus), "s_hintPower", 0f);
+		Set(typeof(HintDisplay), "m_currentHint", null);
+		Set(typeof(HintDisplay), "m_showFanfare", false);
+		Set(typeof(HOHintGiver), "<InstanceCount>k__BackingField", 0);
 	}
 
 	static FieldInfo Field(Type type, string name)
