@@ -183,6 +183,16 @@ public static class Game
 		Set(typeof(HOHintGiver), "<InstanceCount>k__BackingField", 0);
 	}
 
+	// A difficulty OptionSet, registered where a profile's saved option sets are found again.
+	public static OptionSet Difficulty(string name, OptionBool expert, bool value)
+	{
+		OptionSet set = ScriptableObject.CreateInstance<OptionSet>();
+		set.name = name;
+		set.m_setters = new[] { new OptionSetter { m_bool = expert, m_value = value } };
+		EngineHost.RegisterResource(OptionManager.kResourcesFolder + "/" + name, set);
+		return set;
+	}
+
 	static FieldInfo Field(Type type, string name)
 	{
 		return type.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);

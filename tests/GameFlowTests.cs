@@ -258,15 +258,6 @@ public class GameFlowTests
 		Assert.Single(ProfileManager.Profiles);
 	}
 
-	static OptionSet Difficulty(string name, OptionBool expert, bool value)
-	{
-		OptionSet set = ScriptableObject.CreateInstance<OptionSet>();
-		set.name = name;
-		set.m_setters = new[] { new OptionSetter { m_bool = expert, m_value = value } };
-		EngineHost.RegisterResource(OptionManager.kResourcesFolder + "/" + name, set);
-		return set;
-	}
-
 	// The title's Play button replaced by the difficulty one, with its bonus-content settings, and the difficulty screen.
 	static void PlayDifficulty(GameObject gui, OptionBool expert, OptionBool bonusVisible, OptionBool bonusUnlocked, params object[] fields)
 	{
@@ -277,7 +268,7 @@ public class GameFlowTests
 			"m_extraContentVisibleOption", bonusVisible, "m_extraContentUnlockedOption", bonusUnlocked);
 		TitleScene.Configure(play, fields);
 		Add(gui, "Difficulty", typeof(DifficultyScreen), "m_displayWidth", 400f, "m_buttonMinWidth", 100f,
-			"m_casualDifficulty", Difficulty("Casual", expert, false), "m_expertDifficulty", Difficulty("Expert", expert, true));
+			"m_casualDifficulty", Game.Difficulty("Casual", expert, false), "m_expertDifficulty", Game.Difficulty("Expert", expert, true));
 		Scene(kHall);
 		Scene(kBonus);
 		EngineHost.RegisterScene(UpsellScreen.SceneName, delegate { });

@@ -247,15 +247,6 @@ public class TitleScreenTests
 		Assert.False(Screen.fullScreen);
 	}
 
-	static OptionSet Difficulty(string name, OptionBool expert, bool value)
-	{
-		OptionSet set = ScriptableObject.CreateInstance<OptionSet>();
-		set.name = name;
-		set.m_setters = new[] { new OptionSetter { m_bool = expert, m_value = value } };
-		EngineHost.RegisterResource(OptionManager.kResourcesFolder + "/" + name, set);
-		return set;
-	}
-
 	[Fact]
 	public void A16_SettingsDifficulty_ExpertIsKeptWithTheProfile()
 	{
@@ -266,7 +257,7 @@ public class TitleScreenTests
 			TitleScene.Configure(TitleScene.Child(gui, "Settings", typeof(SettingsDifficultyMenu)), "m_width", 500f,
 				"m_versionRect", TitleScene.Area(0, 740, 200, 28), "m_menus", new[] { TitleScene.Signup(Game.MainMenu(gui), 1) },
 				"m_voiceVolumeFeedback", new AudioClip[0], "m_SFXVolumeFeedback", new AudioClip[0], "m_isExpertOption", expert,
-				"m_casualSet", Difficulty("Casual", expert, false), "m_expertSet", Difficulty("Expert", expert, true));
+				"m_casualSet", Game.Difficulty("Casual", expert, false), "m_expertSet", Game.Difficulty("Expert", expert, true));
 		};
 		Game.StartAs("Alice", setUp);
 		Game.Click("Options");
