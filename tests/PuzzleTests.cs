@@ -1,4 +1,4 @@
-// The puzzle jobs E3 and G1–G6 in JOBS.md: each puzzle built in the start scene as a level holds it, solved by taps as a
+// The puzzle jobs E3 and G1–G13 in JOBS.md: each puzzle built in the start scene as a level holds it, solved by taps, drags and items as a
 // player does, completing through its completion queue.
 using System;
 using System.Linq;
@@ -23,17 +23,22 @@ public class PuzzleTests
 	// The puzzle's completion queue; the returned bool turns true when it runs.
 	static StateBool OnCompleted(PuzzleBase puzzle)
 	{
-		StateBool done = ScriptableObject.CreateInstance<StateBool>();
-		done.name = puzzle.name + " done";
+		StateBool done = Var<StateBool>(puzzle.name + " done");
+		puzzle.m_actionQueueOnCompleted = Sets(done);
+		return done;
+	}
+
+	// A queue that sets variable, as a completion or between-levels queue does.
+	static ActionQueue Sets(StateBool variable)
+	{
 		StateVariableSetter setter = new StateVariableSetter();
-		setter.m_bool = done;
-		SetStateVarsAction set = new GameObject("Set done").AddComponent<SetStateVarsAction>();
+		setter.m_bool = variable;
+		SetStateVarsAction set = new GameObject("Set " + variable.name).AddComponent<SetStateVarsAction>();
 		set.m_sets = new[] { setter };
-		ActionQueue queue = new GameObject(puzzle.name + " completed").AddComponent<ActionQueue>();
+		ActionQueue queue = new GameObject("On " + variable.name).AddComponent<ActionQueue>();
 		queue.m_actions = new ActionQueueElement[] { set };
 		queue.m_requiresProfileLock = true;
-		puzzle.m_actionQueueOnCompleted = queue;
-		return done;
+		return queue;
 	}
 
 	// A clickable object at (x, y), a 50-unit square, under parent.
@@ -60,7 +65,7 @@ public class PuzzleTests
 		check.m_bool = solved;
 		MetaStateInfo done = new MetaStateInfo();
 		done.m_conditions = new[] { check };
-		go.AddComponent<MetaState>().m_states = new[] { new MetaStateInfo(), new MetaStateInfo(), done };
+		(go.GetComponent<MetaState>() ?? go.AddComponent<MetaState>()).m_states = new[] { new MetaStateInfo(), new MetaStateInfo(), done };
 	}
 
 	static void AssertCompleted(PuzzleBase puzzle, StateBool done, bool staysActive = false)
@@ -326,6 +331,381 @@ public class PuzzleTests
 		TapAndWait(rings[1]);
 		Assert.Equal(new[] { 1, 2 }, positions.Select(p => p.Value));
 		Assert.True(lights.All(l => l.GetSpriteUV() == lit));
+		AssertCompleted(puzzle, done);
+	}
+
+	// A drag as the player does it: press on piece, move to world point to in steps, release.
+	static void Drag(Component piece, Vector3 to)
+	{
+		Vector3 from = Camera.main.WorldToScreenPoint(piece.transform.position), at = Camera.main.WorldToScreenPoint(to);
+		EngineHost.SetMouse(from, true);
+		EngineHost.Frame();
+		for (int i = 1; i <= 5; i++)
+		{
+			EngineHost.SetMouse(Vector3.Lerp(from, at, i / 5f), true);
+			EngineHost.Frame();
+		}
+		EngineHost.SetMouse(at, false);
+		EngineHost.Frame();
+		EngineHost.Run(0.2f);
+	}
+
+	[Fact]
+	public void G7_Hanoi_DraggedPiecesSortOntoTheirTypedTowers()
+	{
+		HanoiPuzzle puzzle = null;
+		HanoiTower[] towers = null;
+		HanoiPiece[] pieces = null;
+		StateBool done = null, open = Var<StateBool>("towers open");
+		StateString state = Var<StateString>("hanoi");
+		Scene(delegate
+		{
+			puzzle = new GameObject("Hanoi").AddComponent<HanoiPuzzle>();
+			done = OnCompleted(puzzle);
+			towers = Enumerable.Range(0, 3).Select(i => new GameObject("Tower" + i).AddComponent<HanoiTower>()).ToArray();
+			for (int i = 0; i < 3; i++)
+			{
+				towers[i].transform.position = new Vector3(-200 + 200 * i, 0, 0);
+				towers[i].m_type = i == 2 ? -1 : i;
+				towers[i].m_anchorPoints = new[] { towers[i].gameObject };
+			}
+			pieces = Enumerable.Range(0, 2).Select(i => Piece<HanoiPiece>("Piece" + i, 200 - 400 * i, 0, null, typeof(Draggable))).ToArray();
+			for (int i = 0; i < 2; i++)
+			{
+				pieces[i].m_type = i;
+				pieces[i].m_currentTower = towers[2 - 2 * i];
+			}
+			TitleScene.Set(puzzle, "m_towers", towers);
+			TitleScene.Set(puzzle, "m_pieces", pieces);
+			TitleScene.Set(puzzle, "m_stateString", state);
+			TitleScene.Set(puzzle, "m_completeVar", done);
+			TitleScene.Set(puzzle, "m_activeVar", open);
+		});
+		EngineHost.Run(0.5f);
+		Assert.False(puzzle.Active);
+		open.Value = true;
+		EngineHost.Frame();
+		Assert.True(puzzle.Active);
+		Drag(pieces[1], new Vector3(180, 10, 0));
+		Assert.Equal("", state.Value);
+		Near(towers[0].transform.position, pieces[1]);
+		Drag(pieces[0], new Vector3(20, -10, 0));
+		Assert.Equal("1000", state.Value);
+		Near(towers[1].transform.position, pieces[0]);
+		Assert.False(SkippableLockout.Active);
+		Drag(pieces[1], new Vector3(220, 20, 0));
+		Drag(pieces[0], new Vector3(-180, 0, 0));
+		Drag(pieces[1], new Vector3(10, 10, 0));
+		Assert.Equal("0010", state.Value);
+		AssertCompleted(puzzle, done);
+	}
+
+	[Fact]
+	public void G8_GlassSafe_WheelsTurnedToZeroOpenTheSafe()
+	{
+		GlassSafePuzzle puzzle = null;
+		GlassSafeWheel[] wheels = null;
+		StateBool done = null;
+		UnityEngine.Random.seed = 8;
+		Scene(delegate
+		{
+			GameObject safe = new GameObject("Safe");
+			wheels = Enumerable.Range(0, 3).Select(i => Piece<GlassSafeWheel>("Wheel" + i, -100 + 100 * i, 0, safe)).ToArray();
+			puzzle = safe.AddComponent<GlassSafePuzzle>();
+			ZoomedIn(safe, done = OnCompleted(puzzle));
+			foreach (GlassSafeWheel wheel in wheels)
+			{
+				ZoomedIn(wheel.gameObject, done);
+				wheel.m_rotateTime = 0.2f;
+			}
+			puzzle.m_wheels = wheels;
+		});
+		EngineHost.Run(0.5f);
+		Assert.True(puzzle.Active);
+		Assert.All(wheels, w => Assert.False(w.Correct));
+		foreach (GlassSafeWheel wheel in wheels)
+		{
+			float angle = wheel.transform.eulerAngles.z;
+			TapAndWait(wheel, 0.3f);
+			Assert.Equal((angle + 60) % 360, wheel.transform.eulerAngles.z, 1);
+			while (!wheel.Correct)
+			{
+				Assert.False(done.Value);
+				TapAndWait(wheel, 0.3f);
+			}
+		}
+		Assert.All(wheels, w => Assert.True(Mathf.Abs(Mathf.DeltaAngle(0, w.transform.eulerAngles.z)) < 0.1f));
+		AssertCompleted(puzzle, done);
+	}
+
+	// A sprite font with the printable ASCII characters.
+	static SpriteFont Font()
+	{
+		SpriteFont font = ScriptableObject.CreateInstance<SpriteFont>();
+		font.m_chars = Enumerable.Range(32, 95).Select(c => new SpriteFont.SpriteChar { m_index = c, m_width = 10 }).ToArray();
+		return font;
+	}
+
+	// The HUD's inventory tray showing what the player holds of items, and the cursor follower a selected item rides on.
+	static void Tray(params InventoryItem[] items)
+	{
+		InventoryTab tab = new GameObject("InventoryTab", typeof(Animation)).AddComponent<InventoryTab>();
+		TitleScene.Set(tab, "m_raisingAnimation", tab.animation.clip = new AnimationClip { name = "Raise", length = 0.3f });
+		PixelCorrectSpriteText tip = TitleScene.Child(tab.gameObject, "Tip", typeof(PixelCorrectSpriteText)).GetComponent<PixelCorrectSpriteText>();
+		tip.Font = Font();
+		TitleScene.Set(tab, "m_tooltipTextDisplay", tip);
+		TitleScene.Set(tab, "m_largeItemSizeParameter", 1f);
+		GameObject slot = EngineHost.Prefab("Slot", typeof(BoxCollider), typeof(InventoryDisplayItem));
+		slot.GetComponent<BoxCollider>().size = new Vector3(96, 96, 1);
+		slot.GetComponent<InventoryDisplayItem>().m_icon = TitleScene.Child(slot, "Icon", typeof(Sprite)).GetComponent<Sprite>();
+		InventoryItemList list = ScriptableObject.CreateInstance<InventoryItemList>();
+		list.m_inventoryItems = items;
+		GameObject follower = new GameObject("Follower", typeof(CursorFollower));
+		follower.SetActive(false);
+		GameObject tray = new GameObject("Tray");
+		tray.transform.position = new Vector3(0, -330, 0);
+		InventoryDisplay display = new GameObject("InventoryDisplay").AddComponent<InventoryDisplay>();
+		display.m_itemList = list;
+		TitleScene.Set(display, "m_itemDisplayPrefab", slot.GetComponent<InventoryDisplayItem>());
+		TitleScene.Set(display, "m_inventoryItemCursorFollower", follower.GetComponent<CursorFollower>());
+		TitleScene.Set(display, "m_itemsParent", tray.transform);
+		display.m_pickupParticles = EngineHost.Prefab("Sparkle", typeof(ParticleEmitter));
+		display.m_getItemSound = new AudioClip[0];
+		TitleScene.Set(display, "m_minTrayWidth", 300f);
+		TitleScene.Set(display, "m_maxTrayWidth", 600f);
+	}
+
+	[Fact]
+	public void G9_Jigsaw_ItemPiecePlacedOnTheBoardAndPiecesDraggedToTheirGoals()
+	{
+		JigsawPuzzle puzzle = null;
+		JigsawPiece[] pieces = null;
+		StateBool done = null, held = Var<StateBool>("got corner");
+		StateInt used = Var<StateInt>("corners used");
+		StateString state = Var<StateString>("jigsaw");
+		InventoryItem corner = Var<InventoryItem>("Corner");
+		corner.m_name = "Corner";
+		corner.m_enablers = new[] { held };
+		corner.m_intDisablers = new[] { used };
+		held.Value = true;
+		Scene(delegate
+		{
+			Tray(corner);
+			puzzle = Piece<JigsawPuzzle>("Board", 0, 0, null);
+			puzzle.transform.localScale = new Vector3(600, 600, 1);
+			done = OnCompleted(puzzle);
+			puzzle.m_dragger = new GameObject("Dragger", typeof(Draggable)).AddComponent<JigsawPieceDragger>();
+			puzzle.m_serializedState = state;
+			puzzle.m_absoluteAssembly = true;
+			pieces = new[] { Piece<JigsawPiece>("Corner", 0, 0, null), Piece<JigsawPiece>("Edge", -250, -200, null) };
+			pieces[0].m_item = corner;
+			pieces[0].m_itemConsumedCountVar = used;
+			for (int i = 0; i < 2; i++)
+			{
+				TitleScene.Set(pieces[i], "m_goalPoint", new Vector2(100 - 200 * i, 100));
+				pieces[i].m_joinsWith = new JigsawPiece[0];
+			}
+			puzzle.m_pieces = pieces;
+			puzzle.GetComponent<ItemCatcher>().enabled = false;
+		});
+		EngineHost.Frame();
+		// The catcher starts after the puzzle that makes itself its user, as the project's script execution order had it.
+		puzzle.GetComponent<ItemCatcher>().enabled = true;
+		EngineHost.Run(1f);
+		Assert.True(puzzle.Active);
+		Assert.False(pieces[0].Placed);
+		TapAndWait(GameObject.FindObjectsOfType(typeof(InventoryDisplayItem)).Cast<InventoryDisplayItem>().Single(s => s.Item == corner));
+		Assert.Same(corner, InventoryDisplay.CurrentlySelectedItem);
+		TapAndWait(puzzle);
+		Assert.True(pieces[0].Placed);
+		Assert.Equal(1, used.Value);
+		Assert.Equal(0, corner.Quantity);
+		Drag(pieces[0], new Vector3(110, 90, 0));
+		Assert.Equal("0 p", state.Value);
+		Near(new Vector3(100, 100, pieces[0].transform.position.z), pieces[0]);
+		Assert.False(done.Value);
+		Drag(pieces[1], new Vector3(-95, 105, 0));
+		Assert.Equal("0 1", state.Value);
+		AssertCompleted(puzzle, done);
+	}
+
+	[Fact]
+	public void G10_Wavelength_ControlsMatchThePlayerWaveToEachGoalInTurn()
+	{
+		WavelengthPuzzle puzzle = null;
+		WavelengthControl[] controls = null;
+		StateBool done = null;
+		StateInt progress = Var<StateInt>("waves matched");
+		Scene(delegate
+		{
+			puzzle = new GameObject("Oscilloscope").AddComponent<WavelengthPuzzle>();
+			done = OnCompleted(puzzle);
+			puzzle.ProgressVar = progress;
+			puzzle.TransitionParticles = new GameObject("Sparks").AddComponent<ParticleEmitter>();
+			puzzle.TransitionTime = 0.2f;
+			Func<string, float, float, float, WavelengthWave> wave = delegate(string name, float frequency, float amplitude, float phase)
+			{
+				WavelengthWave w = new GameObject(name).AddComponent<WavelengthWave>();
+				w.Frequency = frequency;
+				w.Amplitude = amplitude;
+				w.Phase = phase;
+				w.MaxFrequency = w.MaxAmplitude = w.MaxPhase = 3;
+				w.TransitionTime = 0.2f;
+				return w;
+			};
+			puzzle.PlayerWave = wave("Player", 1, 1, 0);
+			puzzle.GoalWaves = new[] { wave("Goal0", 2, 1, 0), wave("Goal1", 2, 2, 1) };
+			controls = Enumerable.Range(0, 3).Select(i => Piece<WavelengthControl>("Control" + i, -100 + 100 * i, -200, puzzle.gameObject, typeof(Sprite))).ToArray();
+			for (int i = 0; i < 3; i++)
+			{
+				controls[i].Type = (WavelengthControl.WavelengthControlType)i;
+				controls[i].Amount = 1;
+			}
+		});
+		EngineHost.Run(0.5f);
+		Assert.True(puzzle.Active);
+		TapAndWait(controls[0], 1f);
+		Assert.Equal(1, progress.Value);
+		TapAndWait(controls[1], 1f);
+		Assert.Equal(1, progress.Value);
+		Assert.False(done.Value);
+		TapAndWait(controls[2]);
+		Assert.Equal(2, progress.Value);
+		Assert.True(Vector3.Distance(new Vector3(2, 2, 1), puzzle.PlayerWave.transform.localScale) < 0.2f);
+		AssertCompleted(puzzle, done);
+	}
+
+	[Fact]
+	public void G11_WaterLevels_ValvesShiftTubesWithinLimitsUntilAllAtGoal()
+	{
+		WaterLevelPuzzle puzzle = null;
+		WaterLevelTube[] tubes = null;
+		WaterLevelControl valve = null;
+		StateBool done = null;
+		SpriteUV lit = ScriptableObject.CreateInstance<SpriteUV>();
+		Scene(delegate
+		{
+			puzzle = new GameObject("Tubes").AddComponent<WaterLevelPuzzle>();
+			done = OnCompleted(puzzle);
+			puzzle.TimePerLevel = 0.5f;
+			tubes = Enumerable.Range(0, 2).Select(i => new GameObject("Tube" + i).AddComponent<WaterLevelTube>()).ToArray();
+			for (int i = 0; i < 2; i++)
+			{
+				tubes[i].GoalLevel = 2 - 2 * i;
+				tubes[i].StartLevel = i;
+				tubes[i].MaxLevel = 3;
+				tubes[i].LevelOffset = 10;
+				tubes[i].Water = new GameObject("Water" + i).transform;
+				tubes[i].GoalLight = Piece<Sprite>("Light" + i, 0, 200, null);
+				tubes[i].GoalLight.m_spriteUV = lit;
+				tubes[i].GoalParticles = new GameObject("Bubbles" + i).AddComponent<ParticleSystem>();
+			}
+			puzzle.Tubes = tubes;
+			valve = Piece<WaterLevelControl>("Valve", 0, -200, null);
+			valve.LevelAdjustments = new[] { 1, -1 };
+		});
+		EngineHost.Run(0.5f);
+		Assert.True(puzzle.Active);
+		Assert.Equal(10f, tubes[1].Water.position.y, 3);
+		TapAndWait(valve, 1f);
+		Assert.Equal(new[] { 1, 0 }, tubes.Select(t => t.CurrentLevel));
+		Assert.InRange(tubes[0].Water.position.y, 9f, 10f);
+		Assert.InRange(tubes[1].Water.position.y, 0f, 1f);
+		Assert.Equal(new[] { null, lit }, tubes.Select(t => t.GoalLight.GetSpriteUV()));
+		Assert.False(done.Value);
+		TapAndWait(valve);
+		Assert.Equal(new[] { 2, 0 }, tubes.Select(t => t.CurrentLevel));
+		Assert.True(tubes.All(t => t.GoalLight.GetSpriteUV() == lit && t.GoalParticles.enableEmission));
+		AssertCompleted(puzzle, done);
+	}
+
+	[Fact]
+	public void G12_ColumnSums_SwappedDigitsMeetEachLevelsTotals()
+	{
+		ColumnSumPuzzle puzzle = null;
+		StateBool done = null, between = Var<StateBool>("level one solved");
+		StateInt level = Var<StateInt>("sum level");
+		StateString positions = Var<StateString>("sum positions");
+		Scene(delegate
+		{
+			GameObject digit = EngineHost.Prefab("Digit", typeof(MeshRenderer), typeof(BoxCollider), typeof(PixelCorrectSpriteText), typeof(ParticleEmitter), typeof(ColumnSumDigit));
+			digit.transform.localScale = new Vector3(50, 50, 1);
+			digit.GetComponent<PixelCorrectSpriteText>().Font = Font();
+			digit.GetComponent<ColumnSumDigit>().SelectedEmitter = digit.GetComponent<ParticleEmitter>();
+			puzzle = new GameObject("Sums").AddComponent<ColumnSumPuzzle>();
+			done = OnCompleted(puzzle);
+			puzzle.Rows = new[] { 100f, 0f };
+			puzzle.Columns = new[] { -100f, 100f };
+			puzzle.TotalRow = 200;
+			puzzle.DigitPrefab = puzzle.TotalPrefab = digit.GetComponent<ColumnSumDigit>();
+			ColumnSumLevel first = new ColumnSumLevel(), second = new ColumnSumLevel();
+			first.Totals = new[] { 5, 5 };
+			second.Totals = new[] { 3, 7 };
+			puzzle.Levels = new[] { first, second };
+			puzzle.LevelVar = level;
+			puzzle.PositionsVar = positions;
+			puzzle.SwapTime = 0.2f;
+			puzzle.ActionQueueBetweenLevels = new[] { Sets(between) };
+		});
+		Func<int, ColumnSumDigit> digitOf = value => GameObject.FindObjectsOfType(typeof(ColumnSumDigit)).Cast<ColumnSumDigit>().First(d => d.Value == value && d.transform.position.y < 150);
+		EngineHost.Run(0.5f);
+		Assert.True(puzzle.Active);
+		Game.Tap(digitOf(3).gameObject);
+		Assert.True(digitOf(3).GetComponent<ParticleEmitter>().emit);
+		TapAndWait(digitOf(4));
+		Assert.Equal("00011110", positions.Value);
+		Assert.Equal(1, level.Value);
+		Assert.True(between.Value);
+		EngineHost.Run(0.5f);
+		Game.Tap(digitOf(4).gameObject);
+		TapAndWait(digitOf(2));
+		Assert.Equal("00101101", positions.Value);
+		Assert.Equal(2, level.Value);
+		AssertCompleted(puzzle, done);
+	}
+
+	[Fact]
+	public void G13_ButtonSwap_ButtonsSwapIconsIntoTheTargetOrder()
+	{
+		ButtonSwapPuzzle puzzle = null;
+		ButtonSwapIcon[] icons = null;
+		ButtonSwapButton[] buttons = null;
+		StateBool done = null, solved = Var<StateBool>("swap solved");
+		Scene(delegate
+		{
+			puzzle = new GameObject("Swap").AddComponent<ButtonSwapPuzzle>();
+			ZoomedIn(puzzle.gameObject, done = OnCompleted(puzzle));
+			icons = Enumerable.Range(0, 3).Select(i => Piece<ButtonSwapIcon>("Icon" + i, -100 + 100 * i, 100, null, typeof(ParticleEmitter))).ToArray();
+			foreach (ButtonSwapIcon icon in icons)
+			{
+				icon.m_emitter = icon.GetComponent<ParticleEmitter>();
+			}
+			buttons = Enumerable.Range(0, 2).Select(i => Piece<ButtonSwapButton>("Button" + i, -50 + 100 * i, -100, puzzle.gameObject, typeof(Animation))).ToArray();
+			for (int i = 0; i < 2; i++)
+			{
+				Animation swing = buttons[i].animation;
+				swing.playAutomatically = false;
+				swing.clip = new AnimationClip { name = "Swing", length = 0.3f };
+				TitleScene.Set(buttons[i], "m_firstPosition", i);
+				TitleScene.Set(buttons[i], "m_secondPosition", i + 1);
+				TitleScene.Set(buttons[i], "m_animation", swing);
+				TitleScene.Set(buttons[i], "m_firstHolder", new GameObject("Holder" + i + "a").transform);
+				TitleScene.Set(buttons[i], "m_secondHolder", new GameObject("Holder" + i + "b").transform);
+			}
+			puzzle.m_icons = icons.ToArray();
+			puzzle.m_targetOrder = new[] { icons[1], icons[2], icons[0] };
+			puzzle.m_buttons = buttons;
+			TitleScene.Set(puzzle, "m_setTrueOnCompleted", solved);
+		});
+		EngineHost.Run(0.5f);
+		Assert.True(puzzle.Active);
+		TapAndWait(buttons[0]);
+		Assert.Equal(new[] { icons[1], icons[0], icons[2] }, puzzle.Icons);
+		Assert.Equal(new[] { true, false, false }, puzzle.Icons.Select(i => i.m_emitter.emit));
+		Assert.False(solved.Value);
+		TapAndWait(buttons[1]);
+		Assert.Equal(puzzle.m_targetOrder, puzzle.Icons);
+		Assert.True(solved.Value);
 		AssertCompleted(puzzle, done);
 	}
 }
