@@ -1,4 +1,4 @@
-// The puzzle jobs G21–G26, G29–G31 and G33 in JOBS.md: each built in the start scene as a scene holds it, solved by taps as a player does.
+// The puzzle jobs G21–G40 in JOBS.md: each built in the start scene as a scene holds it, driven by taps, drags or the caller's public call as a player does.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -408,5 +408,418 @@ public class PuzzleTests2
 		EngineHost.Run(1f);
 		Assert.True(done.Value);
 		Assert.False(belfry.Active);
+	}
+
+	[Fact]
+	public void G34_TileSwap_TwoSelectedTilesSwapPositionsRestoredPictureCompletes()
+	{
+		StateBool done = Bool("done");
+		StateString positions = ScriptableObject.CreateInstance<StateString>();
+		TileSwapPuzzle picture = null;
+		GameObject[] tiles = new GameObject[3];
+		typeof(TileSwapPuzzle).GetField("s_CInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		Play(delegate
+		{
+			Sprite selected = Make<Sprite>("Selected", "m_spriteUV", ScriptableObject.CreateInstance<SpriteUV>());
+			picture = Make<TileSwapPuzzle>("Picture", "PositionsVar", positions, "Selected", selected, "SwapTime", 0.3f, "SelectedFadeTime", 0.1f,
+				"CompleteVar", done, "ActiveVars", new StateBool[0], "DefaultPosition", "010002", "m_actionQueueOnCompleted", Sets(done));
+			for (int i = 0; i < 3; i++)
+			{
+				tiles[i] = Part("Tile" + i, -200 + 200 * i, 0, null, typeof(Sprite), typeof(TileSwapTile));
+			}
+			picture.Tiles = tiles.Select(t => t.GetComponent<TileSwapTile>()).ToArray();
+		});
+		Assert.Equal(0f, tiles[0].transform.position.x);
+		Tap(tiles[0]);
+		Tap(tiles[2], 1f);
+		Assert.Equal("020001", positions.Value);
+		Assert.False(done.Value);
+		Tap(tiles[2]);
+		Tap(tiles[1], 1f);
+		Tap(tiles[0]);
+		Tap(tiles[2], 2f);
+		Assert.Equal("000102", positions.Value);
+		Assert.Equal(new[] { -200f, 0f, 200f }, tiles.Select(t => t.transform.position.x));
+		Assert.True(done.Value);
+		Assert.False(picture.Active);
+	}
+
+	[Fact]
+	public void G37_LensScroll_DraggingToTheGoalAndDwellingThereCompletes()
+	{
+		StateBool entered = Bool("entered"), left = Bool("left"), done = Bool("done");
+		DragMover lens = null;
+		Transform boat = null;
+		Play(delegate
+		{
+			lens = Part("Lens", 0, 0, null, typeof(DragMover)).GetComponent<DragMover>();
+			lens.transform.localScale = new Vector3(1000, 600, 1);
+			boat = new GameObject("Boat").transform;
+			Set(lens, "GoalOffset", 0.25f, "GoalRadius", 0.05f, "GoalActivateTime", 1f, "OnGoalEntered", Sets(entered), "OnGoalLeft", Sets(left),
+				"OnComplete", Sets(done), "Scrollers", new ScrollerData[0], "Movers", new[] { boat }, "Lighting", new SpriteUV[0]);
+		});
+		Action<float, float> drag = delegate(float from, float to)
+		{
+			EngineHost.SetMouse(new Vector2(512 + from, 384), true);
+			EngineHost.Frame();
+			EngineHost.SetMouse(new Vector2(512 + to, 384), true);
+			EngineHost.Frame();
+			EngineHost.SetMouse(new Vector2(512 + to, 384), false);
+			EngineHost.Frame();
+		};
+		drag(200, -300);
+		Assert.Equal(0.25f, lens.Offset, 3);
+		Assert.Equal(-250f, boat.position.x, 1);
+		Assert.True(entered.Value);
+		drag(0, -200);
+		Assert.True(left.Value);
+		drag(0, 200);
+		EngineHost.Run(0.5f);
+		Assert.False(done.Value);
+		EngineHost.Run(1f);
+		Assert.True(done.Value);
+		Assert.False(lens.Active);
+		drag(200, -300);
+		Assert.Equal(0.25f, lens.Offset, 3);
+	}
+
+	[Fact]
+	public void G38_CatchTheFish_TappedWhileSoughtItFliesToTheCatchAndPromptsTheChecker()
+	{
+		StateBool seeking = Bool("seeking"), caught = Bool("caught"), checkedVar = Bool("checked");
+		Fish fish = null;
+		Transform net = null;
+		Play(delegate
+		{
+			net = new GameObject("Net").transform;
+			net.position = new Vector3(300, -300, 0);
+			PromptableLauncher checker = Make<PromptableLauncher>("Checker", "m_actionQueue", Sets(checkedVar));
+			fish = Part("Fish", 0, 0, null, typeof(Animation), typeof(Fish)).GetComponent<Fish>();
+			Set(fish, "BoundingBox", new Rect(-100, -100, 200, 200), "AverageDashForce", 50f, "MaxSpeed", 40f, "Damping", 20f, "AverageDashTime", 0.5f,
+				"AverageDashDelay", 0.5f, "AverageTurnTime", 0.5f, "PaddleAnim", fish.GetComponent<Animation>(), "CatchPosition", net, "CatchTime", 0.5f,
+				"CaughtVar", caught, "SeekingVar", seeking, "CompleteChecker", checker);
+		});
+		Tap(fish.gameObject, 0.1f);
+		Assert.False(caught.Value);
+		Assert.True(fish.gameObject.activeSelf);
+		seeking.Value = true;
+		Tap(fish.gameObject, 1f);
+		Assert.True(caught.Value);
+		Assert.InRange(Vector3.Distance(net.position, fish.transform.position), 0f, 10f);
+		Assert.False(fish.gameObject.activeSelf);
+		Assert.True(checkedVar.Value);
+	}
+
+	[Fact]
+	public void G39_MorphingObject_AlternatesUntilClickedThenFallsAwayAndStaysFound()
+	{
+		StateBool found = Bool("found");
+		SpriteUV first = ScriptableObject.CreateInstance<SpriteUV>(), second = ScriptableObject.CreateInstance<SpriteUV>();
+		Func<GameObject> make = () => Part("Vase", 0, 0, null, typeof(Sprite), typeof(MorphingObject));
+		GameObject vase = null;
+		Play(delegate
+		{
+			vase = make();
+			Set(vase.GetComponent<MorphingObject>(), "FirstSprite", first, "SecondSprite", second, "AverageChangeTime", 1f, "FlyDownSpeed", 50f, "FoundVar", found);
+		});
+		Sprite sprite = vase.GetComponent<Sprite>();
+		Assert.Same(first, sprite.GetSpriteUV());
+		bool morphed = false;
+		for (int i = 0; i < 120 && !morphed; i++)
+		{
+			EngineHost.Frame();
+			morphed = sprite.GetSpriteUV() == second;
+		}
+		Assert.True(morphed);
+		Tap(vase, 1f);
+		Assert.True(found.Value);
+		Assert.True(vase == null);
+		EngineHost.Build(delegate { vase = make(); Set(vase.GetComponent<MorphingObject>(), "FoundVar", found); });
+		EngineHost.Frame();
+		Assert.True(vase == null);
+	}
+
+	[Fact]
+	public void G40_ClickToys_ALillypadDriftsWhenTappedABodySpinsAwayFromTheClickedSide()
+	{
+		Lillypad pad = null;
+		Transform wheel = null;
+		GameObject spinner = null;
+		Play(delegate
+		{
+			pad = Part("Pad", -200, 0, null, typeof(Lillypad)).GetComponent<Lillypad>();
+			Set(pad, "Centre", new GameObject("Pond").transform, "Radius", 300f, "AverageImpulse", 100f, "Damping", 50f, "ClickSounds", new AudioClip[0]);
+			pad.Centre.position = new Vector3(-200, 0, 0);
+			wheel = new GameObject("Wheel").transform;
+			spinner = Part("Spinner", 200, 0, null, typeof(ClickRotate));
+			spinner.transform.localScale = new Vector3(200, 200, 1);
+			Set(spinner.GetComponent<ClickRotate>(), "m_bodyToRotate", new[] { wheel }, "m_maxRotationVeloctiy", 90f, "m_impulseMagnitude", 90f);
+		});
+		Vector3 before = pad.transform.position;
+		EngineHost.Run(1f);
+		Assert.Equal(before, pad.transform.position);
+		Tap(pad.gameObject, 1f);
+		Assert.NotEqual(before, pad.transform.position);
+		Action<float> click = delegate(float x)
+		{
+			HybridInput.ProcessInput(Zoom.ZoomOut, Camera.main.WorldToScreenPoint(new Vector3(x, 0, 0)));
+			EngineHost.Run(1f);
+		};
+		click(250);
+		Assert.InRange(wheel.eulerAngles.y, 260f, 275f);
+		click(150);
+		float stopped = wheel.eulerAngles.y;
+		EngineHost.Run(1f);
+		Assert.Equal(stopped, wheel.eulerAngles.y);
+	}
+
+	// A MetaState in state 0 until from is set, 1 from then on, 2 once done is set.
+	static void Gate(GameObject go, StateBool from, StateBool done)
+	{
+		MetaStateInfo[] states = { new MetaStateInfo(), new MetaStateInfo(), new MetaStateInfo() };
+		StateBool[] conditions = { null, from, done };
+		for (int i = 1; i < 3; i++)
+		{
+			StateVariableChecker check = new StateVariableChecker();
+			check.m_bool = conditions[i];
+			states[i].m_conditions = new[] { check };
+		}
+		go.AddComponent<MetaState>().m_states = states;
+	}
+
+	static void Drag(GameObject go, Vector3 to)
+	{
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(go.transform.position), true);
+		EngineHost.Frame();
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(to), true);
+		EngineHost.Run(0.2f);
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(to), false);
+		EngineHost.Run(0.5f);
+	}
+
+	[Fact]
+	public void G27_DoorDisks_PlacedDisksDraggedToTheirGoalSlotsComplete()
+	{
+		StateBool done = Bool("done");
+		StateBool[] placed = { Bool("placed0"), Bool("placed1") };
+		StateInt[] slotOf = { ScriptableObject.CreateInstance<StateInt>(), ScriptableObject.CreateInstance<StateInt>() };
+		DoorDiskPuzzle door = null;
+		DoorDisk[] disks = new DoorDisk[2];
+		typeof(DoorDiskPuzzle).GetField("s_CInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		Play(delegate
+		{
+			door = Make<DoorDiskPuzzle>("Door", "SlotDistance", 50f, "m_actionQueueOnCompleted", Sets(done));
+			door.Slots = new Transform[3];
+			for (int i = 0; i < 3; i++)
+			{
+				door.Slots[i] = new GameObject("Slot" + i).transform;
+				door.Slots[i].position = new Vector3(-200 + 200 * i, 0, 0);
+			}
+			for (int i = 0; i < 2; i++)
+			{
+				disks[i] = Part("Disk" + i, 0, -300, null, typeof(Draggable), typeof(DoorDisk)).GetComponent<DoorDisk>();
+				Set(disks[i], "PlacedVar", placed[i], "PositionVar", slotOf[i], "GoalSlot", 2 - 2 * i);
+			}
+			door.Disks = disks;
+		});
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(door.Slots[0].position), false);
+		EngineHost.Frame();
+		placed[0].Value = true;
+		placed[1].Value = true;
+		Assert.Equal(new[] { 0, 1 }, slotOf.Select(v => v.Value));
+		Assert.Equal(door.Slots[1].position.x, disks[1].transform.position.x);
+		Assert.True(door.Active);
+		Drag(disks[1].gameObject, door.Slots[0].position + new Vector3(20, 0, 0));
+		Assert.Equal(1, slotOf[1].Value);
+		Drag(disks[0].gameObject, door.Slots[2].position);
+		Assert.False(done.Value);
+		Drag(disks[1].gameObject, door.Slots[0].position + new Vector3(20, 0, 0));
+		EngineHost.Run(2f);
+		Assert.Equal(new[] { 2, 0 }, slotOf.Select(v => v.Value));
+		Assert.Equal(door.Slots[0].position.x, disks[1].transform.position.x);
+		Assert.True(done.Value);
+		Assert.False(door.Active);
+	}
+
+	[Fact]
+	public void G28_ConcentricRings_AfterTheItemIsPlacedCoupledRingsTurnUntilAllShareOneOffset()
+	{
+		StateBool placed = Bool("placed"), done = Bool("done");
+		InventoryItem key = ScriptableObject.CreateInstance<InventoryItem>(), other = ScriptableObject.CreateInstance<InventoryItem>();
+		ConcentricMeddlePuzzle lockPuzzle = null;
+		ConcentricMeddle[] rings = new ConcentricMeddle[2];
+		Play(delegate
+		{
+			lockPuzzle = Make<ConcentricMeddlePuzzle>("Rings", "m_requiredItem", key, "m_itemPlacedActionQueue", Sets(placed), "m_actionQueueOnCompleted", Sets(done));
+			Gate(lockPuzzle.gameObject, placed, done);
+			lockPuzzle.m_itemCatcher = Make<ItemCatcher>("Catcher");
+			for (int i = 0; i < 2; i++)
+			{
+				rings[i] = Part("Ring" + i, -100 + 200 * i, 0, lockPuzzle.transform, typeof(ConcentricMeddle)).GetComponent<ConcentricMeddle>();
+				Gate(rings[i].gameObject, placed, done);
+				rings[i].m_numStates = 4;
+			}
+			rings[0].m_meddlesWith = new[] { rings[1] };
+			rings[1].m_meddlesWith = new ConcentricMeddle[0];
+			rings[1].m_startState = 3;
+			lockPuzzle.m_meddles = rings;
+		});
+		Tap(rings[1].gameObject);
+		Assert.Equal(3, rings[1].State);
+		lockPuzzle.m_itemCatcher.OnAutoUse(other);
+		Assert.False(placed.Value);
+		lockPuzzle.m_itemCatcher.OnAutoUse(key);
+		EngineHost.Run(0.5f);
+		Assert.True(placed.Value);
+		Tap(rings[0].gameObject);
+		Assert.Equal(new[] { 1, 0 }, rings.Select(r => r.State));
+		Assert.Equal(90f, rings[0].transform.localEulerAngles.z, 1);
+		Assert.False(done.Value);
+		Tap(rings[1].gameObject, 3f);
+		Assert.Equal(new[] { 0, 0 }, rings.Select(r => r.State));
+		Assert.Equal(0f, rings[0].transform.localEulerAngles.z, 1);
+		Assert.True(done.Value);
+		Assert.False(lockPuzzle.Active);
+		InventoryDisplay.UsedSelectedItem = false;
+	}
+
+	// A piece prefab for the light board: a 50-unit collider with the piece script; its own transform marks where reflections show.
+	static LightReflectionPiece Mirror<T>(string name, int[] connectivity) where T : LightReflectionPiece
+	{
+		GameObject prefab = EngineHost.Prefab(name, typeof(BoxCollider), typeof(T));
+		prefab.transform.localScale = new Vector3(50, 50, 1);
+		LightReflectionPiece piece = prefab.GetComponent<T>();
+		piece.Connectivity = connectivity;
+		piece.ReflectEffectLocation = new[] { prefab.transform, prefab.transform, prefab.transform, prefab.transform };
+		piece.Fixed = typeof(T) != typeof(LightReflectionPiece);
+		return piece;
+	}
+
+	[Fact]
+	public void G32_LightReflection_TurningTheMirrorRoutesTheBeamToTheGoalAndEndsTheStage()
+	{
+		StateBool lit = Bool("lit"), done = Bool("done");
+		StateInt stage = ScriptableObject.CreateInstance<StateInt>();
+		StateString directions = ScriptableObject.CreateInstance<StateString>();
+		directions.Value = string.Empty;
+		LightReflectionPuzzle board = null;
+		typeof(LightReflectionPuzzle).GetField("s_CInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		Play(delegate
+		{
+			LightReflectionStage only = new LightReflectionStage();
+			only.GoalCol = 2;
+			only.LightPrefab = EngineHost.Prefab("Beam", typeof(Sprite)).GetComponent<Sprite>();
+			only.LightPrefab.m_spriteUV = ScriptableObject.CreateInstance<SpriteUV>();
+			only.LightPrefab.m_spriteUV.size = new Vector2(10, 10);
+			only.ReflectPrefab = EngineHost.Prefab("Glint");
+			only.OnComplete = Sets(lit);
+			LightReflectionRow row = new LightReflectionRow();
+			row.Col = new[] { new LightReflectionInstance(), new LightReflectionInstance(), new LightReflectionInstance() };
+			row.Col[0].PiecePrefab = Mirror<LightReflectionStartPiece>("Start", new[] { 0, 1, 2, 3 });
+			row.Col[0].StartRotation = 1;
+			row.Col[1].PiecePrefab = Mirror<LightReflectionPiece>("Lens", new[] { 0, 1, 0, 2 });
+			row.Col[2].PiecePrefab = Mirror<LightReflectionGoalPiece>("Goal", new[] { 0, 1, 2, 3 });
+			board = Make<LightReflectionPuzzle>("Board", "PieceWidth", 100f, "PieceHeight", 100f, "Row", new[] { row }, "RotateTime", 0.2f, "Stages", new[] { only },
+				"CurrentStageVar", stage, "PuzzleStateVar", directions, "MirrorVars", new StateBool[0], "BeamWidth", 1f, "m_actionQueueOnCompleted", Sets(done));
+		});
+		EngineHost.Run(0.5f);
+		Func<float> beam = () => UnityEngine.Object.FindObjectsOfType(typeof(Sprite)).Cast<Sprite>().Where(b => b.name.StartsWith("Beam")).Sum(b => b.transform.localScale.x * 10);
+		Assert.Equal("100", directions.Value);
+		Assert.Equal(100f, beam(), 1);
+		GameObject lens = UnityEngine.Object.FindObjectsOfType(typeof(LightReflectionPiece)).Cast<LightReflectionPiece>().Single(p => !p.Fixed).gameObject;
+		Assert.Equal(new Vector3(100, 0, 0), lens.transform.position);
+		Tap(lens, 2f);
+		Assert.Equal("110", directions.Value);
+		Assert.Equal(200f, beam(), 1);
+		Assert.True(lit.Value);
+		Assert.Equal(1, stage.Value);
+		Assert.True(done.Value);
+		Assert.False(board.Active);
+	}
+
+	[Fact]
+	public void G35_Blacksmith_FireBellowsAnvilThenWaterForgesTheStaff()
+	{
+		StateBool placed = Bool("placed"), done = Bool("done");
+		placed.Value = true;
+		Blacksmith forge = null;
+		GameObject[] levers = new GameObject[4];
+		Play(delegate
+		{
+			SpriteSequence seq = ScriptableObject.CreateInstance<SpriteSequence>();
+			seq.sprites = new[] { ScriptableObject.CreateInstance<SpriteUV>() };
+			seq.offsets = new[] { Vector2.zero };
+			Func<string, SpriteAnimation> anim = delegate(string name)
+			{
+				SpriteAnimation animation = new GameObject(name, typeof(Animation)).AddComponent<SpriteAnimation>();
+				animation.m_sequence = seq;
+				return animation;
+			};
+			forge = Make<Blacksmith>("Forge", "m_staffPlaced", placed, "m_staffFinished", done, "m_actionQueueOnCompleted", Sets(done),
+				"m_arm", anim("Arm"), "m_armGlow", anim("Glow"), "m_hammer", anim("Hammer"), "m_bellows", anim("Bellows"),
+				"m_steam", Make<Animation>("Steam"), "m_sparks", Make<ParticleEmitter>("Sparks"), "m_flames", Make<ParticleEmitter>("Flames"),
+				"m_leverUpSfx", new AudioClip[4], "m_leverDownSfx", new AudioClip[4]);
+			Meta(forge.gameObject, done);
+			foreach (string field in new[] { "m_intoFireSeq", "m_intoFireGlowSeq", "m_ontoAnvilSeq", "m_ontoAnvilGlowSeq", "m_intoWaterSeq", "m_intoWaterGlowSeq", "m_completeSeq", "m_hammerReadySeq", "m_hammerStrikeSeq", "m_hammerReturnSeq" })
+			{
+				Set(forge, field, seq);
+			}
+			for (int i = 0; i < 4; i++)
+			{
+				levers[i] = Part("Lever" + i, -300 + 200 * i, 0, forge.transform, typeof(BlacksmithButton));
+				Set(levers[i].GetComponent<BlacksmithButton>(), "m_blacksmith", forge, "m_buttonType", i);
+			}
+			Set(forge, "m_levers", levers.Select(l => anim("Lever")).ToArray());
+		});
+		Tap(levers[1], 5f);
+		Assert.False(done.Value);
+		Tap(levers[0], 3f);
+		Tap(levers[2], 5f);
+		Assert.True(forge.StaffHot);
+		Tap(levers[3], 6f);
+		Assert.False(done.Value);
+		Tap(levers[1], 8f);
+		Assert.True(done.Value);
+		Assert.False(forge.Active);
+	}
+
+	[Fact]
+	public void G36_SteamPipes_TurningPipesUntilSteamReachesTheOutletWithoutLeaksCompletes()
+	{
+		StateBool on = Bool("steam on"), done = Bool("done");
+		on.Value = true;
+		StateString layout = ScriptableObject.CreateInstance<StateString>();
+		layout.Value = string.Empty;
+		SteampipePuzzle boiler = null;
+		SteampipePiece source = null, outlet = null;
+		SpinZ spinner = null;
+		Play(delegate
+		{
+			SteampipeLevel level = Make<SteampipeLevel>("Level", "m_gridSize", new Vector2(2, 1));
+			source = Part("Source", -100, 0, level.transform, typeof(SteampipePiece)).GetComponent<SteampipePiece>();
+			outlet = Part("Outlet", 100, 0, level.transform, typeof(SteampipePiece)).GetComponent<SteampipePiece>();
+			Set(source, "m_connectsTo", new[] { true, false, true, false }, "m_leakEmitters", new[] { Make<ParticleEmitter>("Leak") }, "m_rotationSFX", new AudioClip[0]);
+			Set(outlet, "m_connectsTo", new[] { true, false, false, false }, "m_leakEmitters", new ParticleEmitter[0], "m_rotationSFX", new AudioClip[0], "m_gridX", 1);
+			source.m_neighbours = new[] { outlet, null, null, null };
+			outlet.m_neighbours = new[] { null, null, source, null };
+			spinner = new GameObject("Spinner", typeof(AudioSource)).AddComponent<SpinZ>();
+			Set(level, "m_allPieces", new[] { source, outlet }, "m_sourcePieces", new[] { source }, "m_goalPieces", new[] { outlet }, "m_outputSpinners", new[] { spinner });
+			boiler = Make<SteampipePuzzle>("Boiler", "m_inGauge", Make<SteampipeGauge>("In"), "m_outGauge", Make<SteampipeGauge>("Out"), "m_levels", new[] { level },
+				"m_currentLevelVar", ScriptableObject.CreateInstance<StateInt>(), "m_steamOn", on, "m_fixed1", on, "m_fixed2", on, "m_fixed3", on, "m_completedVar", done,
+				"m_lights", new[] { new GameObject("Light", typeof(Animation), typeof(MeshRenderer)).AddComponent<FlickeringLight>() }, "m_levelStateVar", layout, "m_actionQueueOnCompleted", Sets(done));
+		});
+		ParticleEmitter leak = GameObject.Find("Leak").GetComponent<ParticleEmitter>();
+		Assert.True(leak.emit);
+		Tap(outlet.gameObject);
+		Assert.Equal("01", layout.Value);
+		Assert.True(leak.emit);
+		Assert.Equal(0f, spinner.m_spinRate);
+		Tap(outlet.gameObject, 2f);
+		Assert.Equal("02", layout.Value);
+		Assert.False(leak.emit);
+		Assert.Equal(300f, spinner.m_spinRate);
+		Assert.Equal(1f, boiler.OutGauge.Value);
+		Assert.True(done.Value);
+		Assert.False(boiler.Active);
 	}
 }
