@@ -362,6 +362,19 @@ public class TitleScreenTests
 		}
 	}
 
+	[Fact]
+	public void A23_UnlockButton_DrawsNothingAndUnlocksNothing()
+	{
+		OptionBool fullVersion = ScriptableObject.CreateInstance<OptionBool>();
+		Game.StartAs("Alice", gui => TitleScene.Configure(TitleScene.Child(gui, "Unlock", typeof(PurchaseButton)),
+			"m_menu", TitleScene.Signup(Game.MainMenu(gui), 8), "m_fullVersionOption", fullVersion));
+		Assert.Contains("button: Exit", Game.Lines);
+		Assert.DoesNotContain(Game.Lines, line => line.Contains(PurchaseButton.kFullVersionKey));
+		Game.Click(PurchaseButton.kFullVersionKey);
+		Assert.False(fullVersion.Value);
+		Assert.Equal("main", Game.Mode);
+	}
+
 	static void Localization(LocalizationMode mode)
 	{
 		LocalizationSettings settings = ScriptableObject.CreateInstance<LocalizationSettings>();
