@@ -312,6 +312,116 @@ public class PuzzleTests3
 		Assert.False(SkippableLockout.Active);
 	}
 
+	// The HUD's inventory tray showing what the player holds of items, as PuzzleTests' G9 builds it.
+	static void Tray(params InventoryItem[] items)
+	{
+		InventoryTab tab = new GameObject("InventoryTab", typeof(Animation)).AddComponent<InventoryTab>();
+		Set(tab, "m_raisingAnimation", tab.animation.clip = new AnimationClip { name = "Raise", length = 0.3f }, "m_largeItemSizeParameter", 1f);
+		PixelCorrectSpriteText tip = TitleScene.Child(tab.gameObject, "Tip", typeof(PixelCorrectSpriteText)).GetComponent<PixelCorrectSpriteText>();
+		tip.Font = ScriptableObject.CreateInstance<SpriteFont>();
+		tip.Font.m_chars = Enumerable.Range(32, 95).Select(c => new SpriteFont.SpriteChar { m_index = c, m_width = 10 }).ToArray();
+		Set(tab, "m_tooltipTextDisplay", tip);
+		GameObject slot = EngineHost.Prefab("Slot", typeof(BoxCollider), typeof(InventoryDisplayItem));
+		slot.GetComponent<BoxCollider>().size = new Vector3(96, 96, 1);
+		slot.GetComponent<InventoryDisplayItem>().m_icon = TitleScene.Child(slot, "Icon", typeof(Sprite)).GetComponent<Sprite>();
+		GameObject follower = new GameObject("Follower", typeof(CursorFollower));
+		follower.SetActive(false);
+		GameObject tray = new GameObject("Tray");
+		tray.transform.position = new Vector3(0, -330, 0);
+		InventoryDisplay display = Make<InventoryDisplay>("InventoryDisplay", "m_itemDisplayPrefab", slot.GetComponent<InventoryDisplayItem>(),
+			"m_inventoryItemCursorFollower", follower.GetComponent<CursorFollower>(), "m_itemsParent", tray.transform, "m_minTrayWidth", 300f, "m_maxTrayWidth", 600f);
+		display.m_itemList = ScriptableObject.CreateInstance<InventoryItemList>();
+		display.m_itemList.m_inventoryItems = items;
+		display.m_pickupParticles = EngineHost.Prefab("Sparkle", typeof(ParticleEmitter));
+		display.m_getItemSound = new AudioClip[0];
+	}
+
+	static GearPlacementSlot Slot(string name, float x, float y, GearPlacementGear gear = null)
+	{
+		GearPlacementSlot slot = Make<GearPlacementSlot>(name, "Gear", gear, "Others", new GearPlacementSlotDistance[0]);
+		slot.transform.position = new Vector3(x, y, 0);
+		return slot;
+	}
+
+	static void Link(GearPlacementSlot slot, params object[] othersAndDistances)
+	{
+		slot.Others = Enumerable.Range(0, othersAndDistances.Length / 2).Select(i => new GearPlacementSlotDistance
+			{ Slot = (GearPlacementSlot)othersAndDistances[2 * i], Distance = (int)othersAndDistances[2 * i + 1] }).ToArray();
+	}
+
+	[Fact]
+	public void G19_GearPlacement_ItemGearDraggedIntoTheSlotThatMeshesLetsTheWrenchWalkTheGoalGearToTheEnd()
+	{
+		StateBool placed = Bool("gear placed"), held = Bool("got gear"), done = Bool("done");
+		StateInt position = ScriptableObject.CreateInstance<StateInt>();
+		InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
+		item.m_name = "Gear";
+		item.m_enablers = new[] { held };
+		item.m_disablers = new[] { placed };
+		held.Value = true;
+		GearPlacementPuzzle wrench = null;
+		GearPlacementGear drive = null, gear = null;
+		GearPlacementGoalGear goal = null;
+		GearPlacementSlot[] open = new GearPlacementSlot[2], track = new GearPlacementSlot[3];
+		typeof(GearPlacementPuzzle).GetField("m_sInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		Play(delegate
+		{
+			Tray(item);
+			drive = Make<GearPlacementGear>("Drive", "Radius", 50);
+			GearPlacementSlot start = drive.Slot = Slot("Start", -300, 0, drive);
+			open[0] = Slot("Near", -200, 0);
+			open[1] = Slot("Far", -200, 200);
+			for (int i = 0; i < 3; i++)
+			{
+				track[i] = Slot("Track" + i, -100, -100 + 100 * i);
+			}
+			goal = Make<GearPlacementGoalGear>("Goal", "Radius", 50, "Positions", track, "CurrentPosition", position);
+			gear = Part("Gear", 0, -250, null, typeof(Draggable), typeof(GearPlacementGear)).GetComponent<GearPlacementGear>();
+			Set(gear, "Radius", 50, "PlacedVar", placed);
+			Link(start, open[0], 100, open[1], 100);
+			Link(open[0], start, 100, track[0], 100, track[1], 100, track[2], 100);
+			Link(open[1], start, 100);
+			GameObject board = Part("Board", 0, 0, null, typeof(ItemCatcher));
+			board.transform.localScale = new Vector3(800, 600, 1);
+			board.transform.position = new Vector3(0, 0, 10);
+			wrench = Part("Wrench", -300, 250, null, typeof(GearPlacementPuzzle)).GetComponent<GearPlacementPuzzle>();
+			Set(wrench, "MoveAmount", 100f, "MoveTime", 0.2f, "ClampTime", 0.1f, "PlacementDistance", 60f, "StartSlot", start, "GoalSlot", track[2],
+				"OpenSlots", open, "FixedSlots", new[] { start }, "TurnSounds", new AudioClip[0], "RattleSounds", new AudioClip[0], "PullSounds", new AudioClip[0],
+				"PlacementSounds", new AudioClip[0], "PlacedVar", placed, "NutSprite", Make<Sprite>("Nut"), "RequiredItems", new[] { item },
+				"PlacedActionQueues", new[] { Sets(placed) }, "Catcher", board.GetComponent<ItemCatcher>(), "PullWrenchAnim", Make<Animation>("Pull"),
+				"LeftArrow", Make<Sprite>("Left"), "RightArrow", Make<Sprite>("Right"), "GoalGear", goal, "m_actionQueueOnCompleted", Sets(done));
+			Meta(wrench.gameObject, done);
+		});
+		Assert.True(wrench.Active);
+		Tap(wrench.gameObject, 1f);
+		Assert.Equal(0f, drive.transform.localEulerAngles.z);
+		Tap(GameObject.FindObjectsOfType(typeof(InventoryDisplayItem)).Cast<InventoryDisplayItem>().Single(s => s.Item == item).gameObject);
+		Assert.Same(item, InventoryDisplay.CurrentlySelectedItem);
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(open[1].transform.position + new Vector3(20, -20, 0)), true);
+		EngineHost.Frame();
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(open[1].transform.position + new Vector3(20, -20, 0)), false);
+		EngineHost.Run(0.5f);
+		Assert.True(placed.Value);
+		Assert.Equal(0, item.Quantity);
+		Assert.Same(gear, open[1].Gear);
+		Assert.Equal(open[1].transform.position, gear.transform.position);
+		Tap(wrench.gameObject, 1f);
+		Assert.NotEqual(0f, drive.transform.localEulerAngles.z);
+		Assert.Equal(0, position.Value);
+		Drag(gear.gameObject, open[0].transform.position + new Vector3(30, 0, 0));
+		Assert.Null(open[1].Gear);
+		Assert.Same(gear, open[0].Gear);
+		Assert.Equal(open[0].transform.position, gear.transform.position);
+		Tap(wrench.gameObject, 1f);
+		Assert.Equal(1, position.Value);
+		Assert.Equal(track[1].transform.position, goal.transform.position);
+		Assert.False(done.Value);
+		Tap(wrench.gameObject, 2f);
+		Assert.Equal(2, position.Value);
+		Assert.True(done.Value);
+		Assert.False(wrench.Active);
+	}
+
 	[Fact]
 	public void G20_FourQuad_KeyCyclesPiecesAroundItsRingUntilEverySlotHoldsItsGoalType()
 	{
