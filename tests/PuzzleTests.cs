@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PuzzleScene;
 
 public class PuzzleTests
 {
@@ -28,19 +29,6 @@ public class PuzzleTests
 		return done;
 	}
 
-	// A queue that sets variable, as a completion or between-levels queue does.
-	static ActionQueue Sets(StateBool variable)
-	{
-		StateVariableSetter setter = new StateVariableSetter();
-		setter.m_bool = variable;
-		SetStateVarsAction set = new GameObject("Set " + variable.name).AddComponent<SetStateVarsAction>();
-		set.m_sets = new[] { setter };
-		ActionQueue queue = new GameObject("On " + variable.name).AddComponent<ActionQueue>();
-		queue.m_actions = new ActionQueueElement[] { set };
-		queue.m_requiresProfileLock = true;
-		return queue;
-	}
-
 	// A clickable object at (x, y), a 50-unit square, under parent.
 	static T Piece<T>(string name, float x, float y, GameObject parent, params Type[] more) where T : Component
 	{
@@ -56,16 +44,6 @@ public class PuzzleTests
 			go.transform.parent = parent.transform;
 		}
 		return go.GetComponent<T>() ?? go.AddComponent<T>();
-	}
-
-	// The location's meta-states: 1 zoomed in on the puzzle, 2 once solved.
-	static void ZoomedIn(GameObject go, StateBool solved)
-	{
-		StateVariableChecker check = new StateVariableChecker();
-		check.m_bool = solved;
-		MetaStateInfo done = new MetaStateInfo();
-		done.m_conditions = new[] { check };
-		(go.GetComponent<MetaState>() ?? go.AddComponent<MetaState>()).m_states = new[] { new MetaStateInfo(), new MetaStateInfo(), done };
 	}
 
 	static void AssertCompleted(PuzzleBase puzzle, StateBool done, bool staysActive = false)
@@ -86,7 +64,7 @@ public class PuzzleTests
 		{
 			GameObject board = new GameObject("Lights");
 			puzzle = board.AddComponent<LightsOutPuzzle>();
-			ZoomedIn(board, done = OnCompleted(puzzle));
+			Meta(board, done = OnCompleted(puzzle));
 			puzzle.m_secondsToSkip = 5f;
 			buttons = new[] { Piece<LightsOutButton>("A", -100, 0, board, typeof(Sprite)), Piece<LightsOutButton>("B", 100, 0, board, typeof(Sprite)) };
 			buttons[0].ConnectedButtons = buttons[1].ConnectedButtons = new LightsOutButton[0];
@@ -120,7 +98,7 @@ public class PuzzleTests
 		{
 			GameObject board = new GameObject("Lights");
 			puzzle = board.AddComponent<LightsOutPuzzle>();
-			ZoomedIn(board, done = OnCompleted(puzzle));
+			Meta(board, done = OnCompleted(puzzle));
 			buttons = Enumerable.Range(0, 3).Select(i => Piece<LightsOutButton>("B" + i, -100 + 100 * i, 0, board, typeof(Sprite))).ToArray();
 			buttons[0].ConnectedButtons = new[] { buttons[1] };
 			buttons[1].ConnectedButtons = new[] { buttons[0], buttons[2] };
@@ -179,19 +157,6 @@ public class PuzzleTests
 		AssertCompleted(puzzle, done);
 	}
 
-	static T Var<T>(string name) where T : ScriptableObject
-	{
-		T variable = ScriptableObject.CreateInstance<T>();
-		variable.name = name;
-		return variable;
-	}
-
-	static void TapAndWait(Component piece, float seconds = 0.5f)
-	{
-		Game.Tap(piece.gameObject);
-		EngineHost.Run(seconds);
-	}
-
 	[Fact]
 	public void G2_MoonPhase_PiecesShiftAndTurnUntilEachSitsOnItsOuterSlot()
 	{
@@ -204,7 +169,7 @@ public class PuzzleTests
 		{
 			puzzle = Piece<MoonPhasePuzzle>("Moon", 0, 0, null);
 			puzzle.transform.localScale = new Vector3(40, 40, 1);
-			ZoomedIn(puzzle.gameObject, done = OnCompleted(puzzle));
+			Meta(puzzle.gameObject, done = OnCompleted(puzzle));
 			puzzle.Slots = 4;
 			puzzle.InternalRadius = 100;
 			puzzle.ExternalRadius = 200;
@@ -217,12 +182,12 @@ public class PuzzleTests
 		EngineHost.Run(0.5f);
 		Assert.True(puzzle.Active);
 		Near(new Vector3(0, -200, 0), pieces[0]);
-		TapAndWait(pieces[0]);
+		Tap(pieces[0]);
 		Assert.Equal("3110", state.Value);
-		TapAndWait(puzzle);
+		Tap(puzzle);
 		Assert.Equal("0110", state.Value);
 		Near(new Vector3(100, 0, 0), pieces[0]);
-		TapAndWait(pieces[0]);
+		Tap(pieces[0]);
 		Assert.Equal("0010", state.Value);
 		Near(new Vector3(200, 0, 0), pieces[0]);
 		AssertCompleted(puzzle, done);
@@ -255,10 +220,10 @@ public class PuzzleTests
 		Assert.True(puzzle.Active);
 		foreach (int key in new[] { 0, 1, 2, 1, 0, 2 })
 		{
-			TapAndWait(keys[key], 1f);
+			Tap(keys[key], 1f);
 			Assert.False(done.Value);
 		}
-		TapAndWait(keys[1]);
+		Tap(keys[1]);
 		AssertCompleted(puzzle, done, true);
 	}
 
@@ -282,11 +247,11 @@ public class PuzzleTests
 		});
 		EngineHost.Run(0.5f);
 		Assert.True(puzzle.Active);
-		TapAndWait(runes[0]);
+		Tap(runes[0]);
 		Assert.Single(GameObject.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.name == "No(Clone)"));
-		TapAndWait(runes[1]);
+		Tap(runes[1]);
 		Assert.False(complete.Value);
-		TapAndWait(runes[0]);
+		Tap(runes[0]);
 		Assert.True(complete.Value);
 		Assert.Equal(2, GameObject.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Count(t => t.name == "Yes(Clone)"));
 		AssertCompleted(puzzle, done);
@@ -323,12 +288,12 @@ public class PuzzleTests
 		});
 		EngineHost.Run(0.5f);
 		Assert.True(puzzle.Active);
-		TapAndWait(rings[0]);
-		TapAndWait(rings[1]);
+		Tap(rings[0]);
+		Tap(rings[1]);
 		Assert.Same(lit, lights[0].GetSpriteUV());
 		Assert.Null(lights[1].GetSpriteUV());
 		Assert.False(done.Value);
-		TapAndWait(rings[1]);
+		Tap(rings[1]);
 		Assert.Equal(new[] { 1, 2 }, positions.Select(p => p.Value));
 		Assert.True(lights.All(l => l.GetSpriteUV() == lit));
 		AssertCompleted(puzzle, done);
@@ -412,10 +377,10 @@ public class PuzzleTests
 			GameObject safe = new GameObject("Safe");
 			wheels = Enumerable.Range(0, 3).Select(i => Piece<GlassSafeWheel>("Wheel" + i, -100 + 100 * i, 0, safe)).ToArray();
 			puzzle = safe.AddComponent<GlassSafePuzzle>();
-			ZoomedIn(safe, done = OnCompleted(puzzle));
+			Meta(safe, done = OnCompleted(puzzle));
 			foreach (GlassSafeWheel wheel in wheels)
 			{
-				ZoomedIn(wheel.gameObject, done);
+				Meta(wheel.gameObject, done);
 				wheel.m_rotateTime = 0.2f;
 			}
 			puzzle.m_wheels = wheels;
@@ -426,53 +391,16 @@ public class PuzzleTests
 		foreach (GlassSafeWheel wheel in wheels)
 		{
 			float angle = wheel.transform.eulerAngles.z;
-			TapAndWait(wheel, 0.3f);
+			Tap(wheel, 0.3f);
 			Assert.Equal((angle + 60) % 360, wheel.transform.eulerAngles.z, 1);
 			while (!wheel.Correct)
 			{
 				Assert.False(done.Value);
-				TapAndWait(wheel, 0.3f);
+				Tap(wheel, 0.3f);
 			}
 		}
 		Assert.All(wheels, w => Assert.True(Mathf.Abs(Mathf.DeltaAngle(0, w.transform.eulerAngles.z)) < 0.1f));
 		AssertCompleted(puzzle, done);
-	}
-
-	// A sprite font with the printable ASCII characters.
-	static SpriteFont Font()
-	{
-		SpriteFont font = ScriptableObject.CreateInstance<SpriteFont>();
-		font.m_chars = Enumerable.Range(32, 95).Select(c => new SpriteFont.SpriteChar { m_index = c, m_width = 10 }).ToArray();
-		return font;
-	}
-
-	// The HUD's inventory tray showing what the player holds of items, and the cursor follower a selected item rides on.
-	static void Tray(params InventoryItem[] items)
-	{
-		InventoryTab tab = new GameObject("InventoryTab", typeof(Animation)).AddComponent<InventoryTab>();
-		TitleScene.Set(tab, "m_raisingAnimation", tab.animation.clip = new AnimationClip { name = "Raise", length = 0.3f });
-		PixelCorrectSpriteText tip = TitleScene.Child(tab.gameObject, "Tip", typeof(PixelCorrectSpriteText)).GetComponent<PixelCorrectSpriteText>();
-		tip.Font = Font();
-		TitleScene.Set(tab, "m_tooltipTextDisplay", tip);
-		TitleScene.Set(tab, "m_largeItemSizeParameter", 1f);
-		GameObject slot = EngineHost.Prefab("Slot", typeof(BoxCollider), typeof(InventoryDisplayItem));
-		slot.GetComponent<BoxCollider>().size = new Vector3(96, 96, 1);
-		slot.GetComponent<InventoryDisplayItem>().m_icon = TitleScene.Child(slot, "Icon", typeof(Sprite)).GetComponent<Sprite>();
-		InventoryItemList list = ScriptableObject.CreateInstance<InventoryItemList>();
-		list.m_inventoryItems = items;
-		GameObject follower = new GameObject("Follower", typeof(CursorFollower));
-		follower.SetActive(false);
-		GameObject tray = new GameObject("Tray");
-		tray.transform.position = new Vector3(0, -330, 0);
-		InventoryDisplay display = new GameObject("InventoryDisplay").AddComponent<InventoryDisplay>();
-		display.m_itemList = list;
-		TitleScene.Set(display, "m_itemDisplayPrefab", slot.GetComponent<InventoryDisplayItem>());
-		TitleScene.Set(display, "m_inventoryItemCursorFollower", follower.GetComponent<CursorFollower>());
-		TitleScene.Set(display, "m_itemsParent", tray.transform);
-		display.m_pickupParticles = EngineHost.Prefab("Sparkle", typeof(ParticleEmitter));
-		display.m_getItemSound = new AudioClip[0];
-		TitleScene.Set(display, "m_minTrayWidth", 300f);
-		TitleScene.Set(display, "m_maxTrayWidth", 600f);
 	}
 
 	[Fact]
@@ -514,9 +442,9 @@ public class PuzzleTests
 		EngineHost.Run(1f);
 		Assert.True(puzzle.Active);
 		Assert.False(pieces[0].Placed);
-		TapAndWait(GameObject.FindObjectsOfType(typeof(InventoryDisplayItem)).Cast<InventoryDisplayItem>().Single(s => s.Item == corner));
+		Tap(GameObject.FindObjectsOfType(typeof(InventoryDisplayItem)).Cast<InventoryDisplayItem>().Single(s => s.Item == corner));
 		Assert.Same(corner, InventoryDisplay.CurrentlySelectedItem);
-		TapAndWait(puzzle);
+		Tap(puzzle);
 		Assert.True(pieces[0].Placed);
 		Assert.Equal(1, used.Value);
 		Assert.Equal(0, corner.Quantity);
@@ -564,12 +492,12 @@ public class PuzzleTests
 		});
 		EngineHost.Run(0.5f);
 		Assert.True(puzzle.Active);
-		TapAndWait(controls[0], 1f);
+		Tap(controls[0], 1f);
 		Assert.Equal(1, progress.Value);
-		TapAndWait(controls[1], 1f);
+		Tap(controls[1], 1f);
 		Assert.Equal(1, progress.Value);
 		Assert.False(done.Value);
-		TapAndWait(controls[2]);
+		Tap(controls[2]);
 		Assert.Equal(2, progress.Value);
 		Assert.True(Vector3.Distance(new Vector3(2, 2, 1), puzzle.PlayerWave.transform.localScale) < 0.2f);
 		AssertCompleted(puzzle, done);
@@ -607,13 +535,13 @@ public class PuzzleTests
 		EngineHost.Run(0.5f);
 		Assert.True(puzzle.Active);
 		Assert.Equal(10f, tubes[1].Water.position.y, 3);
-		TapAndWait(valve, 1f);
+		Tap(valve, 1f);
 		Assert.Equal(new[] { 1, 0 }, tubes.Select(t => t.CurrentLevel));
 		Assert.InRange(tubes[0].Water.position.y, 9f, 10f);
 		Assert.InRange(tubes[1].Water.position.y, 0f, 1f);
 		Assert.Equal(new[] { null, lit }, tubes.Select(t => t.GoalLight.GetSpriteUV()));
 		Assert.False(done.Value);
-		TapAndWait(valve);
+		Tap(valve);
 		Assert.Equal(new[] { 2, 0 }, tubes.Select(t => t.CurrentLevel));
 		Assert.True(tubes.All(t => t.GoalLight.GetSpriteUV() == lit && t.GoalParticles.enableEmission));
 		AssertCompleted(puzzle, done);
@@ -652,13 +580,13 @@ public class PuzzleTests
 		Assert.True(puzzle.Active);
 		Game.Tap(digitOf(3).gameObject);
 		Assert.True(digitOf(3).GetComponent<ParticleEmitter>().emit);
-		TapAndWait(digitOf(4));
+		Tap(digitOf(4));
 		Assert.Equal("00011110", positions.Value);
 		Assert.Equal(1, level.Value);
 		Assert.True(between.Value);
 		EngineHost.Run(0.5f);
 		Game.Tap(digitOf(4).gameObject);
-		TapAndWait(digitOf(2));
+		Tap(digitOf(2));
 		Assert.Equal("00101101", positions.Value);
 		Assert.Equal(2, level.Value);
 		AssertCompleted(puzzle, done);
@@ -674,7 +602,7 @@ public class PuzzleTests
 		Scene(delegate
 		{
 			puzzle = new GameObject("Swap").AddComponent<ButtonSwapPuzzle>();
-			ZoomedIn(puzzle.gameObject, done = OnCompleted(puzzle));
+			Meta(puzzle.gameObject, done = OnCompleted(puzzle));
 			icons = Enumerable.Range(0, 3).Select(i => Piece<ButtonSwapIcon>("Icon" + i, -100 + 100 * i, 100, null, typeof(ParticleEmitter))).ToArray();
 			foreach (ButtonSwapIcon icon in icons)
 			{
@@ -699,11 +627,11 @@ public class PuzzleTests
 		});
 		EngineHost.Run(0.5f);
 		Assert.True(puzzle.Active);
-		TapAndWait(buttons[0]);
+		Tap(buttons[0]);
 		Assert.Equal(new[] { icons[1], icons[0], icons[2] }, puzzle.Icons);
 		Assert.Equal(new[] { true, false, false }, puzzle.Icons.Select(i => i.m_emitter.emit));
 		Assert.False(solved.Value);
-		TapAndWait(buttons[1]);
+		Tap(buttons[1]);
 		Assert.Equal(puzzle.m_targetOrder, puzzle.Icons);
 		Assert.True(solved.Value);
 		AssertCompleted(puzzle, done);

@@ -3,87 +3,10 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PuzzleScene;
 
 public class PuzzleTests2
 {
-	static StateBool Bool(string name)
-	{
-		StateBool variable = ScriptableObject.CreateInstance<StateBool>();
-		variable.name = name;
-		return variable;
-	}
-
-	// A queue that sets variable, as a puzzle's completion or goal queue does.
-	static ActionQueue Sets(StateBool variable)
-	{
-		StateVariableSetter setter = new StateVariableSetter();
-		setter.m_bool = variable;
-		SetStateVarsAction action = new GameObject("Set " + variable.name).AddComponent<SetStateVarsAction>();
-		action.m_sets = new[] { setter };
-		ActionQueue queue = new GameObject("On " + variable.name).AddComponent<ActionQueue>();
-		queue.m_actions = new ActionQueueElement[] { action };
-		queue.m_requiresProfileLock = true;
-		return queue;
-	}
-
-	// A MetaState whose state 1 always holds and state 2 holds once done is set (the puzzle's completion var).
-	static MetaState Meta(GameObject go, StateBool done = null)
-	{
-		MetaState meta = go.AddComponent<MetaState>();
-		MetaStateInfo solved = new MetaStateInfo();
-		StateVariableChecker check = new StateVariableChecker();
-		check.m_bool = done;
-		solved.m_conditions = new[] { check };
-		meta.m_states = done != null ? new[] { new MetaStateInfo(), new MetaStateInfo(), solved } : new[] { new MetaStateInfo(), new MetaStateInfo() };
-		return meta;
-	}
-
-	// Something the player taps: a 50-unit collider at (x, y), under parent, with the given scripts.
-	static GameObject Part(string name, float x, float y, Transform parent, params Type[] scripts)
-	{
-		GameObject go = new GameObject(name, typeof(BoxCollider));
-		go.transform.position = new Vector3(x, y, 0);
-		go.transform.localScale = new Vector3(50, 50, 1);
-		go.transform.parent = parent;
-		foreach (Type type in scripts)
-		{
-			go.AddComponent(type);
-		}
-		return go;
-	}
-
-	static T Make<T>(string name, params object[] fieldsAndValues) where T : Component
-	{
-		T script = new GameObject(name).AddComponent<T>();
-		Set(script, fieldsAndValues);
-		return script;
-	}
-
-	static void Set(object target, params object[] fieldsAndValues)
-	{
-		for (int i = 0; i < fieldsAndValues.Length; i += 2)
-		{
-			TitleScene.Set(target, (string)fieldsAndValues[i], fieldsAndValues[i + 1]);
-		}
-	}
-
-	// The start scene with the hint meter puzzles report to (a game prefab), then what build makes.
-	static void Play(System.Action build)
-	{
-		Game.StartAs("Alice");
-		Game.Play(delegate
-		{
-			Make<HintStatus>("HintStatus", "m_longHintOption", ScriptableObject.CreateInstance<OptionBool>());
-			build();
-		});
-	}
-
-	static void Tap(GameObject go, float settle = 0.5f)
-	{
-		Game.Tap(go);
-		EngineHost.Run(settle);
-	}
-
 	[Fact]
 	public void G21_SymbolOrb_StoppingOnEachGoalRunsItsQueueThenCompletes()
 	{
@@ -573,20 +496,6 @@ public class PuzzleTests2
 		Assert.Equal(stopped, wheel.eulerAngles.y);
 	}
 
-	// A MetaState in state 0 until from is set, 1 from then on, 2 once done is set.
-	static void Gate(GameObject go, StateBool from, StateBool done)
-	{
-		MetaStateInfo[] states = { new MetaStateInfo(), new MetaStateInfo(), new MetaStateInfo() };
-		StateBool[] conditions = { null, from, done };
-		for (int i = 1; i < 3; i++)
-		{
-			StateVariableChecker check = new StateVariableChecker();
-			check.m_bool = conditions[i];
-			states[i].m_conditions = new[] { check };
-		}
-		go.AddComponent<MetaState>().m_states = states;
-	}
-
 	static void Drag(GameObject go, Vector3 to)
 	{
 		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(go.transform.position), true);
@@ -651,12 +560,12 @@ public class PuzzleTests2
 		Play(delegate
 		{
 			lockPuzzle = Make<ConcentricMeddlePuzzle>("Rings", "m_requiredItem", key, "m_itemPlacedActionQueue", Sets(placed), "m_actionQueueOnCompleted", Sets(done));
-			Gate(lockPuzzle.gameObject, placed, done);
+			Meta(lockPuzzle.gameObject, done, placed);
 			lockPuzzle.m_itemCatcher = Make<ItemCatcher>("Catcher");
 			for (int i = 0; i < 2; i++)
 			{
 				rings[i] = Part("Ring" + i, -100 + 200 * i, 0, lockPuzzle.transform, typeof(ConcentricMeddle)).GetComponent<ConcentricMeddle>();
-				Gate(rings[i].gameObject, placed, done);
+				Meta(rings[i].gameObject, done, placed);
 				rings[i].m_numStates = 4;
 			}
 			rings[0].m_meddlesWith = new[] { rings[1] };

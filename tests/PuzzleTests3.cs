@@ -3,88 +3,18 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PuzzleScene;
 
 public class PuzzleTests3
 {
-	static StateBool Bool(string name)
-	{
-		StateBool variable = ScriptableObject.CreateInstance<StateBool>();
-		variable.name = name;
-		return variable;
-	}
-
-	// A queue that sets variable, as a puzzle's completion, failure or activation queue does.
-	static ActionQueue Sets(StateBool variable)
-	{
-		StateVariableSetter setter = new StateVariableSetter();
-		setter.m_bool = variable;
-		SetStateVarsAction action = new GameObject("Set " + variable.name).AddComponent<SetStateVarsAction>();
-		action.m_sets = new[] { setter };
-		ActionQueue queue = new GameObject("On " + variable.name).AddComponent<ActionQueue>();
-		queue.m_actions = new ActionQueueElement[] { action };
-		queue.m_requiresProfileLock = true;
-		return queue;
-	}
-
-	// Meta-states of the puzzle's location: 1 zoomed in (once zoomed is set, if given), 2 once done is set.
-	static void Meta(GameObject go, StateBool done, StateBool zoomed = null)
-	{
-		Func<StateBool, MetaStateInfo> when = variable =>
-		{
-			MetaStateInfo info = new MetaStateInfo();
-			StateVariableChecker check = new StateVariableChecker();
-			check.m_bool = variable;
-			info.m_conditions = variable != null ? new[] { check } : new StateVariableChecker[0];
-			return info;
-		};
-		go.AddComponent<MetaState>().m_states = new[] { new MetaStateInfo(), when(zoomed), when(done) };
-	}
-
-	// Something the player taps: a 50-unit collider at (x, y), under parent, with the given scripts.
-	static GameObject Part(string name, float x, float y, Transform parent, params Type[] scripts)
-	{
-		GameObject go = new GameObject(name, typeof(BoxCollider));
-		go.transform.position = new Vector3(x, y, 0);
-		go.transform.localScale = new Vector3(50, 50, 1);
-		go.transform.parent = parent;
-		foreach (Type type in scripts)
-		{
-			go.AddComponent(type);
-		}
-		return go;
-	}
-
-	static T Make<T>(string name, params object[] fieldsAndValues) where T : Component
-	{
-		T script = new GameObject(name).AddComponent<T>();
-		Set(script, fieldsAndValues);
-		return script;
-	}
-
-	static void Set(object target, params object[] fieldsAndValues)
-	{
-		for (int i = 0; i < fieldsAndValues.Length; i += 2)
-		{
-			TitleScene.Set(target, (string)fieldsAndValues[i], fieldsAndValues[i + 1]);
-		}
-	}
-
-	// The start scene with the hint meter puzzles report to and the completion fanfare, then what build makes.
+	// The shared start scene with the completion fanfare added before what build makes.
 	static void Play(System.Action build)
 	{
-		Game.StartAs("Alice");
-		Game.Play(delegate
+		PuzzleScene.Play(delegate
 		{
-			Make<HintStatus>("HintStatus", "m_longHintOption", ScriptableObject.CreateInstance<OptionBool>());
 			Make<CompletionFanfare>("Fanfare").m_duration = 0.5f;
 			build();
 		});
-	}
-
-	static void Tap(GameObject go, float settle = 0.5f)
-	{
-		Game.Tap(go);
-		EngineHost.Run(settle);
 	}
 
 	// Press on from, move in steps to the world point to, hold there for holdFrames, release.
@@ -310,30 +240,6 @@ public class PuzzleTests3
 		Assert.All(lights, l => Assert.True(l.enabled));
 		Assert.True(done.Value);
 		Assert.False(SkippableLockout.Active);
-	}
-
-	// The HUD's inventory tray showing what the player holds of items, as PuzzleTests' G9 builds it.
-	static void Tray(params InventoryItem[] items)
-	{
-		InventoryTab tab = new GameObject("InventoryTab", typeof(Animation)).AddComponent<InventoryTab>();
-		Set(tab, "m_raisingAnimation", tab.animation.clip = new AnimationClip { name = "Raise", length = 0.3f }, "m_largeItemSizeParameter", 1f);
-		PixelCorrectSpriteText tip = TitleScene.Child(tab.gameObject, "Tip", typeof(PixelCorrectSpriteText)).GetComponent<PixelCorrectSpriteText>();
-		tip.Font = ScriptableObject.CreateInstance<SpriteFont>();
-		tip.Font.m_chars = Enumerable.Range(32, 95).Select(c => new SpriteFont.SpriteChar { m_index = c, m_width = 10 }).ToArray();
-		Set(tab, "m_tooltipTextDisplay", tip);
-		GameObject slot = EngineHost.Prefab("Slot", typeof(BoxCollider), typeof(InventoryDisplayItem));
-		slot.GetComponent<BoxCollider>().size = new Vector3(96, 96, 1);
-		slot.GetComponent<InventoryDisplayItem>().m_icon = TitleScene.Child(slot, "Icon", typeof(Sprite)).GetComponent<Sprite>();
-		GameObject follower = new GameObject("Follower", typeof(CursorFollower));
-		follower.SetActive(false);
-		GameObject tray = new GameObject("Tray");
-		tray.transform.position = new Vector3(0, -330, 0);
-		InventoryDisplay display = Make<InventoryDisplay>("InventoryDisplay", "m_itemDisplayPrefab", slot.GetComponent<InventoryDisplayItem>(),
-			"m_inventoryItemCursorFollower", follower.GetComponent<CursorFollower>(), "m_itemsParent", tray.transform, "m_minTrayWidth", 300f, "m_maxTrayWidth", 600f);
-		display.m_itemList = ScriptableObject.CreateInstance<InventoryItemList>();
-		display.m_itemList.m_inventoryItems = items;
-		display.m_pickupParticles = EngineHost.Prefab("Sparkle", typeof(ParticleEmitter));
-		display.m_getItemSound = new AudioClip[0];
 	}
 
 	static GearPlacementSlot Slot(string name, float x, float y, GearPlacementGear gear = null)

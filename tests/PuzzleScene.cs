@@ -1,0 +1,132 @@
+// The set-up the puzzle tests (PuzzleTests, PuzzleTests2, PuzzleTests3) share: state variables, the queues that set them, the meta-states of a
+// puzzle's location, the parts a player taps, the start scene they are built in, and the HUD's inventory tray.
+using System;
+using System.Linq;
+using UnityEngine;
+
+static class PuzzleScene
+{
+	public static T Var<T>(string name) where T : ScriptableObject
+	{
+		T variable = ScriptableObject.CreateInstance<T>();
+		variable.name = name;
+		return variable;
+	}
+
+	public static StateBool Bool(string name)
+	{
+		return Var<StateBool>(name);
+	}
+
+	// A queue that sets variable, as a puzzle's completion, goal, failure, activation or between-levels queue does.
+	public static ActionQueue Sets(StateBool variable)
+	{
+		StateVariableSetter setter = new StateVariableSetter();
+		setter.m_bool = variable;
+		SetStateVarsAction action = new GameObject("Set " + variable.name).AddComponent<SetStateVarsAction>();
+		action.m_sets = new[] { setter };
+		ActionQueue queue = new GameObject("On " + variable.name).AddComponent<ActionQueue>();
+		queue.m_actions = new ActionQueueElement[] { action };
+		queue.m_requiresProfileLock = true;
+		return queue;
+	}
+
+	// Meta-states of the puzzle's location: 1 zoomed in (once zoomed is set, if given), 2 once done is set. Uses the MetaState go already
+	// has (a GlassSafeWheel requires one), else adds one.
+	public static void Meta(GameObject go, StateBool done, StateBool zoomed = null)
+	{
+		Func<StateBool, MetaStateInfo> when = variable =>
+		{
+			MetaStateInfo info = new MetaStateInfo();
+			StateVariableChecker check = new StateVariableChecker();
+			check.m_bool = variable;
+			info.m_conditions = variable != null ? new[] { check } : new StateVariableChecker[0];
+			return info;
+		};
+		(go.GetComponent<MetaState>() ?? go.AddComponent<MetaState>()).m_states = new[] { new MetaStateInfo(), when(zoomed), when(done) };
+	}
+
+	// Something the player taps: a 50-unit collider at (x, y), under parent, with the given scripts.
+	public static GameObject Part(string name, float x, float y, Transform parent, params Type[] scripts)
+	{
+		GameObject go = new GameObject(name, typeof(BoxCollider));
+		go.transform.position = new Vector3(x, y, 0);
+		go.transform.localScale = new Vector3(50, 50, 1);
+		go.transform.parent = parent;
+		foreach (Type type in scripts)
+		{
+			go.AddComponent(type);
+		}
+		return go;
+	}
+
+	public static T Make<T>(string name, params object[] fieldsAndValues) where T : Component
+	{
+		T script = new GameObject(name).AddComponent<T>();
+		Set(script, fieldsAndValues);
+		return script;
+	}
+
+	public static void Set(object target, params object[] fieldsAndValues)
+	{
+		for (int i = 0; i < fieldsAndValues.Length; i += 2)
+		{
+			TitleScene.Set(target, (string)fieldsAndValues[i], fieldsAndValues[i + 1]);
+		}
+	}
+
+	// The start scene with the hint meter puzzles report to (a game prefab), then what build makes.
+	public static void Play(System.Action build)
+	{
+		Game.StartAs("Alice");
+		Game.Play(delegate
+		{
+			Make<HintStatus>("HintStatus", "m_longHintOption", ScriptableObject.CreateInstance<OptionBool>());
+			build();
+		});
+	}
+
+	public static void Tap(GameObject go, float settle = 0.5f)
+	{
+		Game.Tap(go);
+		EngineHost.Run(settle);
+	}
+
+	public static void Tap(Component piece, float settle = 0.5f)
+	{
+		Tap(piece.gameObject, settle);
+	}
+
+	// A sprite font with the printable ASCII characters.
+	public static SpriteFont Font()
+	{
+		SpriteFont font = ScriptableObject.CreateInstance<SpriteFont>();
+		font.m_chars = Enumerable.Range(32, 95).Select(c => new SpriteFont.SpriteChar { m_index = c, m_width = 10 }).ToArray();
+		return font;
+	}
+
+	// The HUD's inventory tray showing what the player holds of items, and the cursor follower a selected item rides on.
+	public static void Tray(params InventoryItem[] items)
+	{
+		InventoryTab tab = new GameObject("InventoryTab", typeof(Animation)).AddComponent<InventoryTab>();
+		TitleScene.Set(tab, "m_raisingAnimation", tab.animation.clip = new AnimationClip { name = "Raise", length = 0.3f });
+		PixelCorrectSpriteText tip = TitleScene.Child(tab.gameObject, "Tip", typeof(PixelCorrectSpriteText)).GetComponent<PixelCorrectSpriteText>();
+		tip.Font = Font();
+		Set(tab, "m_tooltipTextDisplay", tip, "m_largeItemSizeParameter", 1f);
+		GameObject slot = EngineHost.Prefab("Slot", typeof(BoxCollider), typeof(InventoryDisplayItem));
+		slot.GetComponent<BoxCollider>().size = new Vector3(96, 96, 1);
+		slot.GetComponent<InventoryDisplayItem>().m_icon = TitleScene.Child(slot, "Icon", typeof(Sprite)).GetComponent<Sprite>();
+		InventoryItemList list = ScriptableObject.CreateInstance<InventoryItemList>();
+		list.m_inventoryItems = items;
+		GameObject follower = new GameObject("Follower", typeof(CursorFollower));
+		follower.SetActive(false);
+		GameObject tray = new GameObject("Tray");
+		tray.transform.position = new Vector3(0, -330, 0);
+		InventoryDisplay display = new GameObject("InventoryDisplay").AddComponent<InventoryDisplay>();
+		display.m_itemList = list;
+		Set(display, "m_itemDisplayPrefab", slot.GetComponent<InventoryDisplayItem>(), "m_inventoryItemCursorFollower", follower.GetComponent<CursorFollower>(),
+			"m_itemsParent", tray.transform, "m_minTrayWidth", 300f, "m_maxTrayWidth", 600f);
+		display.m_pickupParticles = EngineHost.Prefab("Sparkle", typeof(ParticleEmitter));
+		display.m_getItemSound = new AudioClip[0];
+	}
+}
