@@ -228,15 +228,21 @@ public class TitleScreenTests
 	[Fact]
 	public void A15_Settings_VolumesAndFullscreenAreSavedAcrossRestart()
 	{
-		Game.StartAs("Alice");
+		AudioClip voice = new AudioClip { length = 9f }, effect = new AudioClip { length = 9f };
+		Game.StartAs("Alice", gui => TitleScene.Configure(gui.transform.Find("Settings").gameObject,
+			"m_voiceVolumeFeedback", new[] { voice }, "m_SFXVolumeFeedback", new[] { effect }));
+		Func<AudioClip, float> sample = clip => UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Single(s => s.clip == clip).volume;
 		Screen.SetResolution(1280, 1024, true);
 		Game.Click("Options");
 		Assert.Equal("settings", Game.Mode);
 		Assert.Contains("BFGLib: LogOptionsShown", EngineHost.LogLines);
-		EngineHost.SetSlider(0, 0.25f);
 		EngineHost.SetSlider(1, 0.5f);
+		EngineHost.Run(0.5f);
+		Assert.Equal(0.5f, sample(voice));
+		EngineHost.SetSlider(0, 0.25f);
 		EngineHost.SetSlider(2, 0.75f);
 		Game.Click("Fullscreen");
+		Assert.Equal(0.75f, sample(effect));
 		Assert.Equal(new[] { 0.25f, 0.5f, 0.75f }, new[] { AudioManager.BGMVolume, AudioManager.VoiceVolume, AudioManager.SFXVolume });
 		Assert.False(Screen.fullScreen);
 		Game.Click("Ok");
@@ -320,9 +326,16 @@ public class TitleScreenTests
 	static void LaunchWithPurchaseGuide(bool show)
 	{
 		OptionBool option = ScriptableObject.CreateInstance<OptionBool>();
-		option.Value = show;
-		Game.StartAs("Alice", gui => TitleScene.Configure(TitleScene.Child(gui, "Purchase Guide", typeof(PurchaseGuideButton)),
-			"m_menu", TitleScene.Signup(Game.MainMenu(gui), 7), "m_showButtonOption", option));
+		OptionSet set = ScriptableObject.CreateInstance<OptionSet>();
+		set.m_setters = new[] { new OptionSetter { m_bool = option, m_value = show } };
+		BuildLayerOptions build = ScriptableObject.CreateInstance<BuildLayerOptions>();
+		TitleScene.Set(build, "m_sets", new[] { set });
+		Game.StartAs("Alice", gui =>
+		{
+			EngineHost.RegisterResource("BuildLayerOptions", build);
+			TitleScene.Configure(TitleScene.Child(gui, "Purchase Guide", typeof(PurchaseGuideButton)),
+				"m_menu", TitleScene.Signup(Game.MainMenu(gui), 7), "m_showButtonOption", option);
+		});
 	}
 
 	[Fact]
@@ -332,6 +345,7 @@ public class TitleScreenTests
 		{
 			File.WriteAllText(s_guideFile, "http://guide.example/strategy\n");
 			LaunchWithPurchaseGuide(true);
+			Assert.Contains("button: Purchase Guide", Game.Lines);
 			Game.Click("Purchase Guide");
 			Assert.Equal(new[] { "http://guide.example/strategy" }, EngineHost.OpenedUrls);
 		}
@@ -393,6 +407,13 @@ public class TitleScreenTests
 		Game.Click("Not you?");
 		Assert.Contains("label: Choose a Profile", Game.Lines);
 		Assert.DoesNotContain(Game.Lines, l => l.Contains("<key not found>"));
+		foreach (string key in new[] { ResumeButton.kResumeKey, ToTitleButton.kExitToTitleKey, CreditsButton.kCreditsButtonKey,
+			ExtraContentButton.kExtraContentButtonKey, DifficultyScreen.kHeaderKey, DifficultyScreen.kCasualDescriptionKey,
+			DifficultyScreen.kExpertDescriptionKey, DifficultyScreen.kFooterKey, ExtraContentTeaserScreen.kTeaserHaveCEKey,
+			ExtraContentTeaserScreen.kTeaserBuyCEKey, RatingTeaser.kNotNowText, RatingTeaser.kRateText })
+		{
+			Assert.Equal(key, LocalText.Get(key));
+		}
 	}
 
 	[Fact]

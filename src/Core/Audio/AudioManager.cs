@@ -56,11 +56,12 @@ public class AudioManager : MonoBehaviour
 		get { return Instance.m_sfxVolume; }
 		set
 		{
+			bool changed = Instance.m_sfxVolume != value;
 			Instance.m_sfxVolume = value;
 			s_instance.m_ambSource.volume = value;
 			foreach (AudioSource source in s_instance.m_sfxSources)
 			{
-				if (source != null && source.isPlaying)
+				if (changed && source != null && source.isPlaying)
 				{
 					source.volume = value;
 				}

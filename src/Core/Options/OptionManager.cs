@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public static class OptionManager
+public class OptionManager : MonoBehaviour
 {
 	public const string kResourcesFolder = "OptionSets";
 
@@ -140,6 +140,11 @@ public static class OptionManager
 			set = Resources.Load(kResourcesFolder + "/" + name, typeof(OptionSet)) as OptionSet;
 		}
 		return set;
+	}
+
+	protected void Awake()
+	{
+		Init();
 	}
 
 	private static void Init()
