@@ -273,9 +273,11 @@ public class BookAndEffectsTests
 	{
 		StateBool diaryFound = Var("diary found");
 		GameObject items = null;
+		Animation flash = null;
 		Game.StartAs("Alice");
 		Game.Play(delegate
 		{
+			(flash = Act<Animation>("m_clip", Clip("flash", 0.5f))).gameObject.AddComponent<BookButton>().m_attractRate = 1000f;
 			GameObject root = new GameObject("Book Root");
 			Book book = TitleScene.Child(root, "Book", typeof(Book)).GetComponent<Book>();
 			book.transform.position = new Vector3(0, -64, 0);
@@ -290,8 +292,11 @@ public class BookAndEffectsTests
 		});
 		Book.Open = true;
 		EngineHost.Run(0.1f);
-		Assert.InRange(Book.InstanceTransform.localScale.x, 0.87f, 0.99f);
-		EngineHost.Run(0.5f);
+		float early = Book.InstanceTransform.localScale.x;
+		Assert.InRange(early, 0.87f, 0.99f);
+		EngineHost.Run(0.1f);
+		Assert.InRange(Book.InstanceTransform.localScale.x, early + 0.01f, 1f);
+		EngineHost.Run(0.4f);
 		Assert.Equal(Vector3.one, Book.InstanceTransform.localScale);
 		Assert.Equal(Vector3.zero, Book.InstanceTransform.position);
 		Assert.Contains("button: Letter", Game.Lines);
@@ -311,6 +316,9 @@ public class BookAndEffectsTests
 		Book.Open = false;
 		EngineHost.Run(0.5f);
 		Assert.False(items.transform.parent.gameObject.activeSelf);
+		BookButton.CollectJournalItem(Point(100, 0), UV("page"), SpriteMaterial.AlphaBlended);
+		EngineHost.Run(0.3f);
+		Assert.True(flash.isPlaying);
 	}
 
 	[Fact]

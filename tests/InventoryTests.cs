@@ -300,6 +300,7 @@ public class InventoryTests
 			Hotspot("Gem", new Vector3(0, 200, 0), new StateBool[0], Queue("Take gem", Get(gem, gotGem)));
 			new GameObject("HOHintGiver").AddComponent<HOHintGiver>();
 		});
+		Add<InventoryScrollButton>(new GameObject("Left"), "m_step", -1).OnInputUp();
 		EngineHost.Run(0.5f);
 		Assert.True(Slot(gem).OnLeft);
 		Assert.True(Slot(gem).transform.position.x < Slot(key).transform.position.x);
@@ -316,6 +317,9 @@ public class InventoryTests
 		Assert.False(first.m_icon.renderer.enabled);
 		Assert.Equal(Layer.IgnoreRaycast, first.gameObject.layer);
 		Assert.Single(new[] { Slot(key), Slot(gem) }, s => s.m_icon.renderer.enabled);
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(Slot(gem).transform.position), false);
+		EngineHost.Run(0.5f);
+		Assert.Equal("find Gem", Tip());
 	}
 
 	[Fact]

@@ -204,7 +204,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
 
     public static void AdjustScrollTarget(int adjustment) {
         if ((bool)s_instance) {
-            s_instance.m_scrollOffset += adjustment;
+            s_instance.m_scrollOffset = Mathf.Max(0, Mathf.Min(s_instance.m_scrollOffset + adjustment, s_instance.m_displayList.Count - 1));
             s_instance.RebuildDisplay();
         }
     }
@@ -385,7 +385,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
             int q = item.Quantity;
 
             InventoryButton button = idi.GetComponent<InventoryButton>();
-            button.m_slotNumber = i;
+            button.m_slotNumber = index;
 
             if (m_separate) {
                 if (idi.OnLeft) {

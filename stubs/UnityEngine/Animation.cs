@@ -110,6 +110,13 @@ namespace UnityEngine
 			}
 		}
 
+		// Playing since the given moment (time 0 then), so an end already passed is noticed on the next read.
+		internal void StartedAt(float stamp)
+		{
+			m_time = 0f;
+			m_stamp = stamp;
+		}
+
 		public float normalizedTime
 		{
 			get { return length > 0f ? time / length : 0f; }
@@ -168,7 +175,7 @@ namespace UnityEngine
 				AnimationState s = GetState(m_clip.name);
 				if (s != null && Play(m_clip.name))
 				{
-					s.time = Time.time - m_autoStamp;
+					s.StartedAt(m_autoStamp);
 				}
 			}
 			m_autoPending = false;

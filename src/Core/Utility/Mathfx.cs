@@ -9,10 +9,11 @@ public static class Mathfx
 		return result < 0 ? result + length : result;
 	}
 
-	// Cosine-eased interpolation, t clamped to 0..1.
+	// Cubic Hermite curve rising from 0 at t = 0 to 1 at t = 1, with slope from at the start and to at the end; t clamped to 0..1.
 	public static float Cerp01(float from, float to, float t)
 	{
-		return Mathf.Lerp(from, to, 1f - Mathf.Cos(Mathf.Clamp01(t) * Mathf.PI * 0.5f));
+		t = Mathf.Clamp01(t);
+		return ((from + to - 2f) * t + (3f - 2f * from - to)) * t * t + from * t;
 	}
 
 	public static Vector3 ClamplessLerp(Vector3 from, Vector3 to, float t)
