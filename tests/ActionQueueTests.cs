@@ -51,6 +51,14 @@ public class ActionQueueTests
 		return action;
 	}
 
+	// A launcher whose MetaState has a single state, launching queue in it.
+	static PromptableLauncher Launcher(ActionQueue queue)
+	{
+		PromptableLauncher launcher = Act<PromptableLauncher>("m_queues", new[] { new LaunchInfo { actionQueue = queue } });
+		launcher.gameObject.AddComponent<MetaState>();
+		return launcher;
+	}
+
 	static SetStateVarsAction SetTrue(StateBool variable, float crossfade = 0f)
 	{
 		StateVariableSetter setter = new StateVariableSetter();
@@ -221,7 +229,7 @@ public class ActionQueueTests
 		Game.StartAs("Alice");
 		Game.Play(delegate
 		{
-			PromptableLauncher launcher = Act<PromptableLauncher>("m_actionQueue", Queue("QC", true, SetTrue(c)));
+			PromptableLauncher launcher = Launcher(Queue("QC", true, SetTrue(c)));
 			ActionQueue qb = Queue("QB", false, SetTrue(b), Act<PromptLauncherAction>("m_launcherToPrompt", launcher));
 			qb.transform.parent = new GameObject("Cellar").transform;
 			ActionQueue qa = Queue("QA", true, SetTrue(a, 0.5f), Act<LaunchActionByPathAction>("m_actionQueuePath", "Cellar/QB"));
@@ -307,7 +315,7 @@ public class ActionQueueTests
 		Rewinder.s_rewound.Clear();
 		Game.StartAs("Alice");
 		Scene("Cellar");
-		Scene("Attic", node => node.m_firstResponder = Act<PromptableLauncher>("m_actionQueue",
+		Scene("Attic", node => node.m_firstResponder = Launcher(
 			Queue("Arrive", true, Act<MoveToNodeAction>("m_nodeName", "Cellar", "m_whiteOut", true))));
 		Game.Play(delegate
 		{
@@ -660,7 +668,7 @@ public class ActionQueueTests
 			set = SetTrue(Bool("y"));
 			launch = Act<LaunchActionAction>("m_actionQueueToLaunch", critical);
 			outer = Queue("Outer", false, Act<CommentAction>(), launch);
-			prompt = Act<PromptLauncherAction>("m_launcherToPrompt", Act<PromptableLauncher>("m_actionQueue", critical));
+			prompt = Act<PromptLauncherAction>("m_launcherToPrompt", Launcher(critical));
 			loop = Queue("Loop A", false);
 			loop.m_actions = new[] { Act<LaunchActionAction>("m_actionQueueToLaunch", Queue("Loop B", false, Act<LaunchActionAction>("m_actionQueueToLaunch", loop))) };
 			branch = Branch(null, Act<SaveAction>(), Act<CommentAction>());

@@ -86,6 +86,23 @@ static class PuzzleScene
 		});
 	}
 
+	// A closed zoom-up holding root; open, its camera fills the screen with the main camera's view.
+	public static Zoomup ZoomupOf(GameObject root)
+	{
+		GameObject go = new GameObject("Zoomup", typeof(Camera));
+		go.SetActive(false);
+		go.camera.orthographic = true;
+		go.camera.orthographicSize = Camera.main.orthographicSize;
+		go.transform.position = Camera.main.transform.position;
+		Zoomup zoomup = go.AddComponent<Zoomup>();
+		zoomup.m_origin = zoomup.m_root = root.transform;
+		zoomup.m_frame = new GameObject("Frame").transform;
+		zoomup.m_blocker = new GameObject("Blocker");
+		zoomup.m_openRect = new Rect(0, 0, Screen.width, Screen.height);
+		go.SetActive(true);
+		return zoomup;
+	}
+
 	public static void Tap(GameObject go, float settle = 0.5f)
 	{
 		Game.Tap(go);

@@ -232,7 +232,7 @@ public class PuzzleTests
 	{
 		RuneSequencePuzzle puzzle = null;
 		RuneSequenceRune[] runes = null;
-		StateBool done = null, complete = Var<StateBool>("runes read");
+		StateBool done = null, complete = Var<StateBool>("runes read"), lit = Var<StateBool>("runes lit");
 		Scene(delegate
 		{
 			puzzle = new GameObject("Runes").AddComponent<RuneSequencePuzzle>();
@@ -241,10 +241,13 @@ public class PuzzleTests
 			puzzle.Sequence = new[] { runes[1], runes[0] };
 			puzzle.CorrectPrefab = new GameObject("Yes");
 			puzzle.IncorrectPrefab = new GameObject("No");
-			puzzle.ActiveVars = new StateBool[0];
+			puzzle.ActiveVars = new[] { lit };
 			puzzle.CompleteVar = complete;
 			puzzle.CorrectDelay = puzzle.IncorrectDelay = 0.2f;
 		});
+		EngineHost.Run(0.5f);
+		Tap(runes[1]);
+		lit.Value = true;
 		EngineHost.Run(0.5f);
 		Assert.True(puzzle.Active);
 		Tap(runes[0]);
@@ -266,6 +269,7 @@ public class PuzzleTests
 		StateBool done = null, open = Var<StateBool>("safe found");
 		StateInt[] positions = { Var<StateInt>("ring 0"), Var<StateInt>("ring 1") };
 		SpriteUV lit = ScriptableObject.CreateInstance<SpriteUV>();
+		Zoomup zoomup = null;
 		open.Value = true;
 		Scene(delegate
 		{
@@ -285,9 +289,14 @@ public class PuzzleTests
 				rings[i].RingMoveTime = 0.2f;
 			}
 			puzzle.Rings = rings;
+			zoomup = ZoomupOf(puzzle.gameObject);
 		});
 		EngineHost.Run(0.5f);
+		Assert.False(puzzle.Active);
+		zoomup.Open();
+		EngineHost.Frame();
 		Assert.True(puzzle.Active);
+		EngineHost.Run(1f);
 		Tap(rings[0]);
 		Tap(rings[1]);
 		Assert.Same(lit, lights[0].GetSpriteUV());
@@ -326,6 +335,7 @@ public class PuzzleTests
 		Scene(delegate
 		{
 			puzzle = new GameObject("Hanoi").AddComponent<HanoiPuzzle>();
+			puzzle.m_secondsToSkip = 1f;
 			done = OnCompleted(puzzle);
 			towers = Enumerable.Range(0, 3).Select(i => new GameObject("Tower" + i).AddComponent<HanoiTower>()).ToArray();
 			for (int i = 0; i < 3; i++)
@@ -351,6 +361,8 @@ public class PuzzleTests
 		open.Value = true;
 		EngineHost.Frame();
 		Assert.True(puzzle.Active);
+		EngineHost.Run(1.5f);
+		Assert.Equal(HintMode.SKIP, puzzle.GetHintMode());
 		Drag(pieces[1], new Vector3(180, 10, 0));
 		Assert.Equal("", state.Value);
 		Near(towers[0].transform.position, pieces[1]);
@@ -371,6 +383,7 @@ public class PuzzleTests
 		GlassSafePuzzle puzzle = null;
 		GlassSafeWheel[] wheels = null;
 		StateBool done = null;
+		Zoomup zoomup = null;
 		UnityEngine.Random.seed = 8;
 		Scene(delegate
 		{
@@ -384,9 +397,14 @@ public class PuzzleTests
 				wheel.m_rotateTime = 0.2f;
 			}
 			puzzle.m_wheels = wheels;
+			zoomup = ZoomupOf(safe);
 		});
 		EngineHost.Run(0.5f);
+		Assert.False(puzzle.Active);
+		zoomup.Open();
+		EngineHost.Frame();
 		Assert.True(puzzle.Active);
+		EngineHost.Run(1f);
 		Assert.All(wheels, w => Assert.False(w.Correct));
 		foreach (GlassSafeWheel wheel in wheels)
 		{
@@ -434,15 +452,14 @@ public class PuzzleTests
 				pieces[i].m_joinsWith = new JigsawPiece[0];
 			}
 			puzzle.m_pieces = pieces;
-			puzzle.GetComponent<ItemCatcher>().enabled = false;
 		});
-		EngineHost.Frame();
-		// The catcher starts after the puzzle that makes itself its user, as the project's script execution order had it.
-		puzzle.GetComponent<ItemCatcher>().enabled = true;
 		EngineHost.Run(1f);
 		Assert.True(puzzle.Active);
 		Assert.False(pieces[0].Placed);
-		Tap(GameObject.FindObjectsOfType(typeof(InventoryDisplayItem)).Cast<InventoryDisplayItem>().Single(s => s.Item == corner));
+		Assert.Equal(Layer.IgnoreRaycast, puzzle.gameObject.layer);
+		InventoryDisplayItem slot = GameObject.FindObjectsOfType(typeof(InventoryDisplayItem)).Cast<InventoryDisplayItem>().Single(s => s.Item == corner);
+		Assert.True(slot.SparklingBlue);
+		Tap(slot);
 		Assert.Same(corner, InventoryDisplay.CurrentlySelectedItem);
 		Tap(puzzle);
 		Assert.True(pieces[0].Placed);

@@ -263,7 +263,6 @@ public class PuzzleTests2
 	public void G31_LinearComboLock_WrongCodeScramblesStripsRightCodeCompletes()
 	{
 		StateBool available = Bool("available"), done = Bool("done");
-		available.Value = true;
 		LinearComboPuzzle lockPuzzle = null;
 		LinearComboDial[] dials = new LinearComboDial[2];
 		GameObject[] ups = new GameObject[2];
@@ -283,6 +282,9 @@ public class PuzzleTests2
 			check = Part("Check", 0, -200, null, typeof(LinearComboActivator));
 			check.GetComponent<LinearComboActivator>().m_puzzle = lockPuzzle;
 		});
+		available.Value = true;
+		EngineHost.Frame();
+		Assert.Same(lockPuzzle, PuzzleBase.ActivePuzzle);
 		Tap(ups[0]);
 		Assert.Equal(new[] { 1, 0 }, dials.Select(d => d.m_symbol));
 		Tap(check, 0.5f);
@@ -409,18 +411,26 @@ public class PuzzleTests2
 	[Fact]
 	public void G38_CatchTheFish_TappedWhileSoughtItFliesToTheCatchAndPromptsTheChecker()
 	{
-		StateBool seeking = Bool("seeking"), caught = Bool("caught"), checkedVar = Bool("checked");
-		Fish fish = null;
+		StateBool seeking = Bool("seeking"), caught = Bool("caught"), caught2 = Bool("caught 2"), checkedVar = Bool("checked");
+		Fish fish = null, fish2 = null;
 		Transform net = null;
 		Play(delegate
 		{
 			net = new GameObject("Net").transform;
 			net.position = new Vector3(300, -300, 0);
-			PromptableLauncher checker = Make<PromptableLauncher>("Checker", "m_actionQueue", Sets(checkedVar));
-			fish = Part("Fish", 0, 0, null, typeof(Animation), typeof(Fish)).GetComponent<Fish>();
-			Set(fish, "BoundingBox", new Rect(-100, -100, 200, 200), "AverageDashForce", 50f, "MaxSpeed", 40f, "Damping", 20f, "AverageDashTime", 0.5f,
-				"AverageDashDelay", 0.5f, "AverageTurnTime", 0.5f, "PaddleAnim", fish.GetComponent<Animation>(), "CatchPosition", net, "CatchTime", 0.5f,
-				"CaughtVar", caught, "SeekingVar", seeking, "CompleteChecker", checker);
+			// The checker's queue is in its last state, reached once the second fish is caught too.
+			PromptableLauncher checker = Make<PromptableLauncher>("Checker", "m_queues", new[] { new LaunchInfo(), new LaunchInfo(), new LaunchInfo { actionQueue = Sets(checkedVar) } });
+			Meta(checker.gameObject, caught2, caught);
+			Func<int, StateBool, Fish> make = (x, caughtVar) =>
+			{
+				Fish f = Part("Fish", x, 0, null, typeof(Animation), typeof(Fish)).GetComponent<Fish>();
+				Set(f, "BoundingBox", new Rect(x - 100, -100, 200, 200), "AverageDashForce", 50f, "MaxSpeed", 40f, "Damping", 20f, "AverageDashTime", 0.5f,
+					"AverageDashDelay", 0.5f, "AverageTurnTime", 0.5f, "PaddleAnim", f.GetComponent<Animation>(), "CatchPosition", net, "CatchTime", 0.5f,
+					"CaughtVar", caughtVar, "SeekingVar", seeking, "CompleteChecker", checker);
+				return f;
+			};
+			fish = make(0, caught);
+			fish2 = make(-300, caught2);
 		});
 		Tap(fish.gameObject, 0.1f);
 		Assert.False(caught.Value);
@@ -430,6 +440,8 @@ public class PuzzleTests2
 		Assert.True(caught.Value);
 		Assert.InRange(Vector3.Distance(net.position, fish.transform.position), 0f, 10f);
 		Assert.False(fish.gameObject.activeSelf);
+		Assert.False(checkedVar.Value);
+		Tap(fish2.gameObject, 1f);
 		Assert.True(checkedVar.Value);
 	}
 

@@ -78,8 +78,11 @@ public class JigsawPuzzle : Puzzle, ICaughtItemUser {
 		StartCoroutine(OnCompleted());
 	}
 
-	protected override void Start() {
+	protected void Awake() {
 		GetComponent<ItemCatcher>().User = this;
+	}
+
+	protected override void Start() {
 		m_dragger.ParentPuzzle = this;
 
 		//serialized data format: pieces delimited by whitespace

@@ -53,16 +53,17 @@ public static class Layer
 		}
 	}
 
-	// True when the object belongs to the context the player is interacting with: the open zoom-up, or the
-	// main scene when no zoom-up is open.
+	// True when the object belongs to the context the player is interacting with: a zoom-up that is opening or
+	// open (its objects are on ZoomupOpen/ZoomupClosed before Zoomup.Current is set), or the main scene when no
+	// zoom-up is open.
 	public static bool IsActiveLayer(GameObject obj)
 	{
 		int layer = obj.layer;
-		if (Zoomup.Current != null)
+		if (layer == ZoomupOpen || layer == ZoomupClosed)
 		{
-			return layer == ZoomupOpen || layer == ZoomupClosed;
+			return true;
 		}
-		return layer < ZoomupOpen || layer > ZoomupDormantClosed;
+		return Zoomup.Current == null && (layer < ZoomupOpen || layer > ZoomupDormantClosed);
 	}
 
 	public static bool IsInputLayer(GameObject obj)

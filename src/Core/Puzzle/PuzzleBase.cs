@@ -41,13 +41,24 @@ public abstract class PuzzleBase : MonoBehaviour, IHintUser, ISkippable
 		get { return Layer.IsActiveLayer(gameObject); }
 	}
 
-	// Puzzles that do not manage Active themselves become active here when they can.
+	// Puzzles that do not manage Active themselves become active once they can: at once if they can here, else on the
+	// first frame when no puzzle is active and they can. Only once: a puzzle that has been active is left alone.
 	protected virtual void Start()
 	{
-		if (m_activePuzzle == null && CanBeActive)
+		StartCoroutine(ActivateWhenReady());
+	}
+
+	IEnumerator ActivateWhenReady()
+	{
+		while (m_activePuzzle != null || !CanBeActive)
 		{
-			Active = true;
+			if (Active)
+			{
+				yield break;
+			}
+			yield return 0;
 		}
+		Active = true;
 	}
 
 	protected virtual void Update()

@@ -18,7 +18,7 @@ public class RuneSequenceRune : MonoBehaviour
 
 	public void OnInputDown()
 	{
-		if (!RuneSequencePuzzle.IsBusy)
+		if (!RuneSequencePuzzle.IsBusy && RuneSequencePuzzle.IsActive)
 		{
 			RuneSequencePuzzle.IsBusy = true;
 			StartCoroutine(SpeakRune());

@@ -120,6 +120,7 @@ public class HanoiPuzzle : Puzzle, IStateListener
 		{
 			x.gameObject.layer = CanBeActive ? 0 : 2;
 		}
+		base.Update();
 	}
 
 	protected string CompleteString()
