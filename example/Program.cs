@@ -10,8 +10,10 @@ public static class Program
 	{
 		EngineHost.PersistentDataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "data");
 		TitleScene.Register();
+		GameScene.Register();
 		EngineHost.LoadScene(TitleScene.kName);
 		IReadOnlyList<string> shown = Show(null);
+		string[] state = StateManager.GetStateArray();
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
@@ -26,12 +28,20 @@ public static class Program
 				string[] slider = argument.Split(' ');
 				EngineHost.SetSlider(int.Parse(slider[0]), float.Parse(slider[1], CultureInfo.InvariantCulture));
 				break;
+			case "tap":
+				string[] point = argument.Split(' ');
+				Vector2 at = new Vector2(float.Parse(point[0], CultureInfo.InvariantCulture), float.Parse(point[1], CultureInfo.InvariantCulture));
+				EngineHost.SetMouse(at, true);
+				EngineHost.Frame();
+				EngineHost.SetMouse(at, false);
+				break;
 			case "wait": EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture)); break;
 			case "quit": return;
 			case "": break;
-			default: Console.WriteLine("commands: click <button text>, type <text>, key <KeyCode>, slide <n> <value>, wait <seconds>, quit"); break;
+			default: Console.WriteLine("commands: click <button text>, type <text>, key <KeyCode>, slide <n> <value>, tap <x> <y>, wait <seconds>, quit"); break;
 			}
 			shown = Show(shown);
+			state = ShowChanges(state);
 		}
 		Console.WriteLine(EngineHost.QuitRequested ? "(the game quit)" : "");
 	}
@@ -47,6 +57,21 @@ public static class Program
 			foreach (string drawn in now)
 			{
 				Console.WriteLine(drawn);
+			}
+		}
+		return now;
+	}
+
+	// Prints each state variable whose value changed: name = value.
+	static string[] ShowChanges(string[] before)
+	{
+		string[] now = StateManager.GetStateArray();
+		foreach (string variable in now)
+		{
+			if (Array.IndexOf(before, variable) < 0)
+			{
+				int split = variable.IndexOf('=');
+				Console.WriteLine(variable.Substring(0, split) + " = " + variable.Substring(split + 1));
 			}
 		}
 		return now;

@@ -203,13 +203,16 @@ public class ActionQueueTests
 			shorter = Queue("Short", true, SetTrue(Bool("a"), 0.5f));
 			longer = Queue("Long", false, Act<PlaySoundAction>("m_soundClip", Clip("hum", 1f), "m_wait", true));
 			shorter.m_lockout = shorter.m_skippable = longer.m_lockout = longer.m_skippable = true;
+			new GameObject("Behind", typeof(BoxCollider)).transform.localScale = new Vector3(500, 500, 1);
 		});
 		GameObject blocker = ((SkippableLockout)Object.FindObjectsOfType(typeof(SkippableLockout))[0]).gameObject;
 		shorter.StartActionQueue();
 		longer.StartActionQueue();
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(new Vector3(100, 100, 0)), false);
 		EngineHost.Run(0.25f);
 		Assert.Equal(2, SkippableLockout.Count);
 		Assert.Equal(Layer.Default, blocker.layer);
+		Assert.Same(blocker, HybridInput.LastHovered);
 		EngineHost.Run(0.5f);
 		Assert.Equal(1, SkippableLockout.Count);
 		Assert.Equal(1, SkipManager.SkippableCount);
@@ -217,6 +220,7 @@ public class ActionQueueTests
 		EngineHost.Run(0.5f);
 		Assert.False(SkippableLockout.Active);
 		Assert.Equal(Layer.IgnoreRaycast, blocker.layer);
+		Assert.Equal("Behind", HybridInput.LastHovered.name);
 		Assert.False(SkipButton.m_instance.renderer.enabled);
 		Assert.InRange(SkippableLockout.LastLockoutEndTime, Time.time - 0.5f, Time.time);
 	}

@@ -217,16 +217,24 @@ public class GameFlowTests
 	[Fact]
 	public void A7_Play_StartsTheGameThenContinuesWhereSaved()
 	{
-		Game.StartAs("Alice", gui => Scene(kHall));
+		Action<GameObject> setUp = gui => { GameScene.Register(); Scene(kHall); };
+		Game.StartAs("Alice", setUp);
 		Game.Click("Play");
 		Assert.Equal(TitleScene.kStartScene, Level);
 		Assert.Null(Game.Mode);
+		foreach (string name in new[] { "Key", "Slot(Clone)", "Lock", "Lamp 0", "Lamp 2", "Lamp 4", "Lamp 6", "Lamp 8" })
+		{
+			Game.Tap(GameObject.Find(name));
+			EngineHost.Run(2f);
+		}
+		Assert.Equal(new[] { "got key=True", "lamps lit=True", "lock open=True" }, StateManager.GetStateArray().Where(v => v.EndsWith("True")));
 		Node.LoadNode(kHall);
 		EngineHost.Run(0.5f);
 
-		Game.Launch(gui => Scene(kHall));
+		Game.Launch(setUp);
 		Game.Click("Play");
 		Assert.Equal(kHall, Level);
+		Assert.True(((StateBool)StateManager.FindVariable("lamps lit")).Value);
 	}
 
 	[Fact]
