@@ -77,7 +77,7 @@ public static class GameScene
 		GameObject label = TitleScene.Child(hint, "Label", typeof(MeshRenderer), typeof(TextMesh));
 		label.GetComponent<TextMesh>().font = new Font { material = new Material((Shader)null) };
 		TitleScene.Set(hint.AddComponent<SimpleHintButton>(), "m_label", label.AddComponent<Local3dText>());
-		TitleScene.Child(root, "Fanfare", typeof(CompletionFanfare));
+		TitleScene.Child(root, "Fanfare", typeof(CompletionFanfare)).GetComponent<CompletionFanfare>().m_duration = 0.5f;
 		Button(root, "Menu Button", -450, 330, 100, 50, typeof(Button3D)).AddComponent<MenuButton>();
 
 		AnimationClip raise = new AnimationClip();

@@ -72,9 +72,9 @@ public class HudTests
 	[Fact]
 	public void A5_InGameMenu_HudButtonOpensItResumeClosesIt()
 	{
-		GameObject menu = null;
 		Game.StartAs("Alice");
-		Game.Play(() => menu = Button("Menu", new Vector3(-450, 330, 0), typeof(Button3D), typeof(MenuButton)));
+		Game.Play(() => EngineHost.RegisterResource("GameInitPrefabs/HUD", GameScene.Hud()));
+		GameObject menu = GameObject.Find("Menu Button");
 		Game.Tap(menu);
 		EngineHost.Run(1f);
 		Assert.Equal("ingame", Game.Mode);
@@ -87,9 +87,9 @@ public class HudTests
 	[Fact]
 	public void A5_InGameMenu_NotOpenedWhileTheHudIsHidden()
 	{
-		GameObject menu = null;
 		Game.StartAs("Alice");
-		Game.Play(() => menu = Button("Menu", new Vector3(-450, 330, 0), typeof(Button3D), typeof(MenuButton)));
+		Game.Play(() => EngineHost.RegisterResource("GameInitPrefabs/HUD", GameScene.Hud()));
+		GameObject menu = GameObject.Find("Menu Button");
 		GameGUIManager.Visible = false;
 		EngineHost.Frame();
 		Game.Tap(menu);

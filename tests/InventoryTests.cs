@@ -38,14 +38,6 @@ public class InventoryTests
 		return uv;
 	}
 
-	static AudioClip Clip(string name)
-	{
-		AudioClip clip = new AudioClip();
-		clip.name = name;
-		clip.length = 0.5f;
-		return clip;
-	}
-
 	static InventoryItem Item(string name, StateBool got, StateBool used = null, StateBool seek = null)
 	{
 		InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
@@ -98,37 +90,10 @@ public class InventoryTests
 		return go;
 	}
 
-	// The HUD's tray: the tab with its tooltip, the display holding items, the cursor follower and the hint status.
+	// The HUD (the example's GameInitPrefabs) with its tray holding items: Node adds it when the scene's build is done.
 	static void Tray(params InventoryItem[] items)
 	{
-		InventoryItemList list = ScriptableObject.CreateInstance<InventoryItemList>();
-		list.m_inventoryItems = items;
-		GameObject slot = EngineHost.Prefab("Slot", typeof(BoxCollider), typeof(InventoryDisplayItem));
-		slot.GetComponent<BoxCollider>().size = new Vector3(96, 96, 1);
-		slot.GetComponent<InventoryDisplayItem>().m_icon = TitleScene.Child(slot, "Icon", typeof(Sprite)).GetComponent<Sprite>();
-		AnimationClip raise = new AnimationClip();
-		raise.name = "raise";
-		raise.length = 0.5f;
-		GameObject tab = new GameObject("InventoryTab");
-		tab.AddComponent<Animation>().clip = raise;
-		PixelCorrectSpriteText tip = TitleScene.Child(tab, "Tip", typeof(PixelCorrectSpriteText)).GetComponent<PixelCorrectSpriteText>();
-		tip.Font = ScriptableObject.CreateInstance<SpriteFont>();
-		tip.Font.m_chars = new SpriteFont.SpriteChar[0];
-		GameObject newTip = TitleScene.Child(tab, "New Tip", typeof(Animation));
-		newTip.animation.clip = raise;
-		Add<InventoryTab>(tab, "m_raisingAnimation", raise, "m_tooltipTextDisplay", tip, "m_largeItemSizeParameter", 1f, "m_stayUpDuration", 2f,
-			"m_newTipAnimation", newTip.animation);
-		GameObject tray = new GameObject("Tray");
-		tray.transform.position = new Vector3(0, -300, 0);
-		GameObject follower = new GameObject("Follower");
-		follower.AddComponent<CursorFollower>();
-		follower.SetActive(false);
-		Add<InventoryDisplay>(new GameObject("InventoryDisplay"), "m_itemList", list, "m_itemDisplayPrefab", slot.GetComponent<InventoryDisplayItem>(),
-			"m_inventoryItemCursorFollower", follower.GetComponent<CursorFollower>(), "m_itemsParent", tray.transform,
-			"m_pickupParticles", EngineHost.Prefab("Pickup", typeof(ParticleEmitter)), "m_getItemSound", new[] { Clip("get") },
-			"m_cancelItemSound", Clip("cancel"), "m_minTrayWidth", 300f, "m_maxTrayWidth", 600f, "m_separate", true);
-		Add<HintStatus>(new GameObject("HintStatus"), "m_longHintOption", ScriptableObject.CreateInstance<OptionBool>(), "m_unreadySFX", Clip("unready"));
-		new GameObject("HintDisplay").AddComponent<HintDisplay>();
+		EngineHost.RegisterResource("GameInitPrefabs/HUD", GameScene.Hud(items));
 	}
 
 	static InventoryDisplayItem Slot(InventoryItem item)
@@ -182,13 +147,13 @@ public class InventoryTests
 		Assert.False(Slot(key).m_icon.renderer.enabled);
 		EngineHost.Run(0.3f);
 		Assert.Equal("Key", Tip());
-		Assert.InRange(actor.transform.position.y, -300f, 99f);
+		Assert.InRange(actor.transform.position.y, -330f, 99f);
 
 		EngineHost.Run(1.5f);
 		Assert.Null(GameObject.Find("Inventory Pickup Actor Key"));
 		Assert.True(Slot(key).m_icon.renderer.enabled);
 		Assert.Same(key.m_icon, Slot(key).m_icon.GetSpriteUV());
-		Assert.Equal(-300f, Slot(key).transform.position.y);
+		Assert.Equal(-330f, Slot(key).transform.position.y);
 	}
 
 	[Fact]
@@ -300,7 +265,7 @@ public class InventoryTests
 			Hotspot("Gem", new Vector3(0, 200, 0), new StateBool[0], Queue("Take gem", Get(gem, gotGem)));
 			new GameObject("HOHintGiver").AddComponent<HOHintGiver>();
 		});
-		Add<InventoryScrollButton>(new GameObject("Left"), "m_step", -1).OnInputUp();
+		Game.Tap(GameObject.Find("Scroll Left"));
 		EngineHost.Run(0.5f);
 		Assert.True(Slot(gem).OnLeft);
 		Assert.True(Slot(gem).transform.position.x < Slot(key).transform.position.x);
@@ -311,7 +276,7 @@ public class InventoryTests
 		EngineHost.Run(0.5f);
 		Assert.Equal("find Gem", Tip());
 
-		new GameObject("Scroll").AddComponent<InventoryScrollButton>().OnInputUp();
+		Game.Tap(GameObject.Find("Scroll Right"));
 		EngineHost.Run(0.5f);
 		InventoryDisplayItem first = Slot(key).AcquirementOrder > Slot(gem).AcquirementOrder ? Slot(key) : Slot(gem);
 		Assert.False(first.m_icon.renderer.enabled);
@@ -408,17 +373,8 @@ public class InventoryTests
 		Game.StartAs("Alice");
 		Challenge("Get Key", "Look under the mat", "Cellar", key);
 		Challenge("Lab", "Mix the potion", TitleScene.kStartScene, lab);
-		GameObject button = null;
-		Game.Play(delegate
-		{
-			Tray();
-			button = new GameObject("Hint Button");
-			button.AddComponent<BoxCollider>().size = new Vector3(80, 80, 1);
-			button.transform.position = new Vector3(350, -200, 0);
-			GameObject label = TitleScene.Child(button, "Label", typeof(MeshRenderer), typeof(TextMesh));
-			label.GetComponent<TextMesh>().font = new Font { material = new Material((Shader)null) };
-			Add<SimpleHintButton>(button, "m_label", label.AddComponent<Local3dText>());
-		});
+		Game.Play(delegate { Tray(); });
+		GameObject button = GameObject.Find("Hint Button");
 		HintStatus.Fullness = 1f;
 		Game.Tap(button);
 		Assert.Equal("Mix the potion", HintDisplay.CurrentHint);

@@ -75,13 +75,13 @@ static class PuzzleScene
 		}
 	}
 
-	// The start scene with the hint meter puzzles report to (a game prefab), then what build makes.
+	// The start scene with the HUD (hint meter, fanfare, tray) puzzles report to, then what build makes.
 	public static void Play(System.Action build)
 	{
 		Game.StartAs("Alice");
 		Game.Play(delegate
 		{
-			Make<HintStatus>("HintStatus", "m_longHintOption", ScriptableObject.CreateInstance<OptionBool>());
+			Tray();
 			build();
 		});
 	}
@@ -122,28 +122,9 @@ static class PuzzleScene
 		return font;
 	}
 
-	// The HUD's inventory tray showing what the player holds of items, and the cursor follower a selected item rides on.
+	// The HUD (the example's GameInitPrefabs) with its tray holding items: Node adds it when the scene's build is done.
 	public static void Tray(params InventoryItem[] items)
 	{
-		InventoryTab tab = new GameObject("InventoryTab", typeof(Animation)).AddComponent<InventoryTab>();
-		TitleScene.Set(tab, "m_raisingAnimation", tab.animation.clip = new AnimationClip { name = "Raise", length = 0.3f });
-		PixelCorrectSpriteText tip = TitleScene.Child(tab.gameObject, "Tip", typeof(PixelCorrectSpriteText)).GetComponent<PixelCorrectSpriteText>();
-		tip.Font = Font();
-		Set(tab, "m_tooltipTextDisplay", tip, "m_largeItemSizeParameter", 1f);
-		GameObject slot = EngineHost.Prefab("Slot", typeof(BoxCollider), typeof(InventoryDisplayItem));
-		slot.GetComponent<BoxCollider>().size = new Vector3(96, 96, 1);
-		slot.GetComponent<InventoryDisplayItem>().m_icon = TitleScene.Child(slot, "Icon", typeof(Sprite)).GetComponent<Sprite>();
-		InventoryItemList list = ScriptableObject.CreateInstance<InventoryItemList>();
-		list.m_inventoryItems = items;
-		GameObject follower = new GameObject("Follower", typeof(CursorFollower));
-		follower.SetActive(false);
-		GameObject tray = new GameObject("Tray");
-		tray.transform.position = new Vector3(0, -330, 0);
-		InventoryDisplay display = new GameObject("InventoryDisplay").AddComponent<InventoryDisplay>();
-		display.m_itemList = list;
-		Set(display, "m_itemDisplayPrefab", slot.GetComponent<InventoryDisplayItem>(), "m_inventoryItemCursorFollower", follower.GetComponent<CursorFollower>(),
-			"m_itemsParent", tray.transform, "m_minTrayWidth", 300f, "m_maxTrayWidth", 600f);
-		display.m_pickupParticles = EngineHost.Prefab("Sparkle", typeof(ParticleEmitter));
-		display.m_getItemSound = new AudioClip[0];
+		EngineHost.RegisterResource("GameInitPrefabs/HUD", GameScene.Hud(items));
 	}
 }

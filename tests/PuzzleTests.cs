@@ -8,18 +8,6 @@ using static PuzzleScene;
 
 public class PuzzleTests
 {
-	// Play into the start scene holding the HUD's hint meter, the fanfare, and what build adds.
-	static void Scene(System.Action build)
-	{
-		Game.StartAs("Alice");
-		Game.Play(delegate
-		{
-			GameObject hud = new GameObject("HUD");
-			TitleScene.Set(hud.AddComponent<HintStatus>(), "m_longHintOption", ScriptableObject.CreateInstance<OptionBool>());
-			hud.AddComponent<CompletionFanfare>().m_duration = 0.5f;
-			build();
-		});
-	}
 
 	// The puzzle's completion queue; the returned bool turns true when it runs.
 	static StateBool OnCompleted(PuzzleBase puzzle)
@@ -60,7 +48,7 @@ public class PuzzleTests
 		LightsOutPuzzle puzzle = null;
 		LightsOutButton[] buttons = null;
 		StateBool done = null;
-		Scene(delegate
+		Play(delegate
 		{
 			GameObject board = new GameObject("Lights");
 			puzzle = board.AddComponent<LightsOutPuzzle>();
@@ -94,7 +82,7 @@ public class PuzzleTests
 		LightsOutPuzzle puzzle = null;
 		LightsOutButton[] buttons = null;
 		StateBool done = null;
-		Scene(delegate
+		Play(delegate
 		{
 			GameObject board = new GameObject("Lights");
 			puzzle = board.AddComponent<LightsOutPuzzle>();
@@ -122,7 +110,7 @@ public class PuzzleTests
 		ObeliskPuzzle puzzle = null;
 		ObeliskRing[] rings = null;
 		StateBool done = null;
-		Scene(delegate
+		Play(delegate
 		{
 			GameObject obelisk = new GameObject("Obelisk", typeof(Animation));
 			obelisk.animation.playAutomatically = false;
@@ -165,7 +153,7 @@ public class PuzzleTests
 		StateBool done = null;
 		StateString state = Var<StateString>("moon");
 		state.Value = "3010";
-		Scene(delegate
+		Play(delegate
 		{
 			puzzle = Piece<MoonPhasePuzzle>("Moon", 0, 0, null);
 			puzzle.transform.localScale = new Vector3(40, 40, 1);
@@ -205,7 +193,7 @@ public class PuzzleTests
 		PianoPuzzle puzzle = null;
 		PianoKey[] keys = null;
 		StateBool done = null, open = Var<StateBool>("lid open");
-		Scene(delegate
+		Play(delegate
 		{
 			puzzle = new GameObject("Piano").AddComponent<PianoPuzzle>();
 			done = OnCompleted(puzzle);
@@ -233,7 +221,7 @@ public class PuzzleTests
 		RuneSequencePuzzle puzzle = null;
 		RuneSequenceRune[] runes = null;
 		StateBool done = null, complete = Var<StateBool>("runes read"), lit = Var<StateBool>("runes lit");
-		Scene(delegate
+		Play(delegate
 		{
 			puzzle = new GameObject("Runes").AddComponent<RuneSequencePuzzle>();
 			done = OnCompleted(puzzle);
@@ -271,7 +259,7 @@ public class PuzzleTests
 		SpriteUV lit = ScriptableObject.CreateInstance<SpriteUV>();
 		Zoomup zoomup = null;
 		open.Value = true;
-		Scene(delegate
+		Play(delegate
 		{
 			puzzle = new GameObject("Safe").AddComponent<SafeRingPuzzle>();
 			done = OnCompleted(puzzle);
@@ -332,7 +320,7 @@ public class PuzzleTests
 		HanoiPiece[] pieces = null;
 		StateBool done = null, open = Var<StateBool>("towers open");
 		StateString state = Var<StateString>("hanoi");
-		Scene(delegate
+		Play(delegate
 		{
 			puzzle = new GameObject("Hanoi").AddComponent<HanoiPuzzle>();
 			puzzle.m_secondsToSkip = 1f;
@@ -385,7 +373,7 @@ public class PuzzleTests
 		StateBool done = null;
 		Zoomup zoomup = null;
 		UnityEngine.Random.seed = 8;
-		Scene(delegate
+		Play(delegate
 		{
 			GameObject safe = new GameObject("Safe");
 			wheels = Enumerable.Range(0, 3).Select(i => Piece<GlassSafeWheel>("Wheel" + i, -100 + 100 * i, 0, safe)).ToArray();
@@ -434,7 +422,7 @@ public class PuzzleTests
 		corner.m_enablers = new[] { held };
 		corner.m_intDisablers = new[] { used };
 		held.Value = true;
-		Scene(delegate
+		Play(delegate
 		{
 			Tray(corner);
 			puzzle = Piece<JigsawPuzzle>("Board", 0, 0, null);
@@ -481,7 +469,7 @@ public class PuzzleTests
 		WavelengthControl[] controls = null;
 		StateBool done = null;
 		StateInt progress = Var<StateInt>("waves matched");
-		Scene(delegate
+		Play(delegate
 		{
 			puzzle = new GameObject("Oscilloscope").AddComponent<WavelengthPuzzle>();
 			done = OnCompleted(puzzle);
@@ -528,7 +516,7 @@ public class PuzzleTests
 		WaterLevelControl valve = null;
 		StateBool done = null;
 		SpriteUV lit = ScriptableObject.CreateInstance<SpriteUV>();
-		Scene(delegate
+		Play(delegate
 		{
 			puzzle = new GameObject("Tubes").AddComponent<WaterLevelPuzzle>();
 			done = OnCompleted(puzzle);
@@ -571,7 +559,7 @@ public class PuzzleTests
 		StateBool done = null, between = Var<StateBool>("level one solved");
 		StateInt level = Var<StateInt>("sum level");
 		StateString positions = Var<StateString>("sum positions");
-		Scene(delegate
+		Play(delegate
 		{
 			GameObject digit = EngineHost.Prefab("Digit", typeof(MeshRenderer), typeof(BoxCollider), typeof(PixelCorrectSpriteText), typeof(ParticleEmitter), typeof(ColumnSumDigit));
 			digit.transform.localScale = new Vector3(50, 50, 1);
@@ -616,7 +604,7 @@ public class PuzzleTests
 		ButtonSwapIcon[] icons = null;
 		ButtonSwapButton[] buttons = null;
 		StateBool done = null, solved = Var<StateBool>("swap solved");
-		Scene(delegate
+		Play(delegate
 		{
 			puzzle = new GameObject("Swap").AddComponent<ButtonSwapPuzzle>();
 			Meta(puzzle.gameObject, done = OnCompleted(puzzle));
