@@ -1,5 +1,6 @@
 // The engine's part for the game: the HUD prefab Node loads from Resources/GameInitPrefabs on the first game node, and
 // the start scene Play loads (one item, one lock, one puzzle and a hint), as Unity's editor would have saved them.
+using System.Linq;
 using UnityEngine;
 
 public static class GameScene
@@ -56,7 +57,7 @@ public static class GameScene
 			for (int i = 0; i < 9; i++)
 			{
 				int lamp = i;
-				puzzle.Buttons[i].ConnectedButtons = System.Array.FindAll(puzzle.Buttons, b => Neighbours(lamp, System.Array.IndexOf(puzzle.Buttons, b)));
+				puzzle.Buttons[i].ConnectedButtons = puzzle.Buttons.Where((b, other) => Neighbours(lamp, other)).ToArray();
 			}
 		});
 	}
@@ -86,12 +87,7 @@ public static class GameScene
 		GameObject tab = TitleScene.Child(root, "InventoryTab", typeof(Animation));
 		tab.animation.clip = raise;
 		PixelCorrectSpriteText tip = TitleScene.Child(tab, "Tip", typeof(PixelCorrectSpriteText)).GetComponent<PixelCorrectSpriteText>();
-		tip.Font = ScriptableObject.CreateInstance<SpriteFont>();
-		tip.Font.m_chars = new SpriteFont.SpriteChar[95];
-		for (int c = 0; c < 95; c++)
-		{
-			tip.Font.m_chars[c] = new SpriteFont.SpriteChar { m_index = 32 + c, m_width = 10 };
-		}
+		tip.Font = Font();
 		GameObject newTip = TitleScene.Child(tab, "New Tip", typeof(Animation));
 		newTip.animation.clip = raise;
 		TitleScene.Set(tab.AddComponent<InventoryTab>(), "m_raisingAnimation", raise);
@@ -155,7 +151,7 @@ public static class GameScene
 		return variable;
 	}
 
-	static ActionQueue Queue(params ActionQueueElement[] actions)
+	public static ActionQueue Queue(params ActionQueueElement[] actions)
 	{
 		ActionQueue queue = new GameObject("Queue").AddComponent<ActionQueue>();
 		queue.m_requiresProfileLock = true;
@@ -173,6 +169,14 @@ public static class GameScene
 	static SetStateVarsAction Sets(StateBool variable)
 	{
 		return Action<SetStateVarsAction>("m_sets", new[] { new StateVariableSetter { m_bool = variable } });
+	}
+
+	// A sprite font with the printable ASCII characters.
+	public static SpriteFont Font()
+	{
+		SpriteFont font = ScriptableObject.CreateInstance<SpriteFont>();
+		font.m_chars = Enumerable.Range(32, 95).Select(c => new SpriteFont.SpriteChar { m_index = c, m_width = 10 }).ToArray();
+		return font;
 	}
 
 	static SpriteUV UV(float size)

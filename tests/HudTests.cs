@@ -29,14 +29,6 @@ public class HudTests
 		return action;
 	}
 
-	static ActionQueue Queue(params ActionQueueElement[] actions)
-	{
-		ActionQueue queue = new GameObject("Queue").AddComponent<ActionQueue>();
-		queue.m_actions = actions;
-		queue.m_requiresProfileLock = true;
-		return queue;
-	}
-
 	static StateBool Bool(string name)
 	{
 		StateBool variable = ScriptableObject.CreateInstance<StateBool>();
@@ -131,7 +123,7 @@ public class HudTests
 		StateBool after = Bool("after");
 		ActionQueue queue = null;
 		Game.StartAs("Alice");
-		Game.Play(() => queue = Queue(Act<ShowGUIAction>("m_showGUI", false), Act<ShowPopupMessageAction>("m_popupMessage", Popup("Find the key"), "m_wait", true),
+		Game.Play(() => queue = GameScene.Queue(Act<ShowGUIAction>("m_showGUI", false), Act<ShowPopupMessageAction>("m_popupMessage", Popup("Find the key"), "m_wait", true),
 			SetTrue(after), Act<ShowGUIAction>("m_showGUI", true)));
 		queue.StartActionQueue();
 		EngineHost.Run(1f);
@@ -204,7 +196,7 @@ public class HudTests
 				hidden.layer = Layer.IgnoreRaycast;
 				hidden.transform.parent = root.transform;
 				zoomup = ZoomupIn(root);
-				queue = Queue(Act<OpenZoomupAction>("m_zoomup", zoomup));
+				queue = GameScene.Queue(Act<OpenZoomupAction>("m_zoomup", zoomup));
 			});
 			Assert.Equal(new[] { 10, 11 }, new[] { root.layer, hidden.layer });
 			Assert.False(zoomup.camera.enabled);
@@ -239,7 +231,7 @@ public class HudTests
 		Game.Play(delegate
 		{
 			zoomup = ZoomupIn(new GameObject("Desk"));
-			queue = Queue(Act<CloseZoomupAction>(), SetTrue(after));
+			queue = GameScene.Queue(Act<CloseZoomupAction>(), SetTrue(after));
 		});
 		zoomup.Open();
 		EngineHost.Run(1f);
@@ -392,7 +384,7 @@ public class HudTests
 			back = Button("Back", new Vector3(0, -330, 0), typeof(BackButton));
 			hotspot = Button("Door", new Vector3(0, 200, 0));
 			hotspot.AddComponent<MetaState>().m_states = new[] { new MetaStateInfo() };
-			hotspot.AddComponent<ClickLauncher>().m_queues = new[] { new LaunchInfo { actionQueue = Queue(SetTrue(left)) } };
+			hotspot.AddComponent<ClickLauncher>().m_queues = new[] { new LaunchInfo { actionQueue = GameScene.Queue(SetTrue(left)) } };
 			GameObject.Find("Node").GetComponent<Node>().m_backHotspot = hotspot.collider;
 		});
 		hotspot.layer = Layer.IgnoreRaycast;
@@ -541,7 +533,7 @@ public class HudTests
 			GameObject manager = new GameObject("Menu Elements", typeof(BoxCollider));
 			manager.transform.localScale = new Vector3(1024, 768, 1);
 			manager.AddComponent<MenuElementManager>().Elements = new MenuElement[] { task };
-			queue = Queue(Act<ToggleMenuElementAction>("ElementName", "Task", "m_wait", true), SetTrue(after));
+			queue = GameScene.Queue(Act<ToggleMenuElementAction>("ElementName", "Task", "m_wait", true), SetTrue(after));
 		});
 		found.Value = true;
 		EngineHost.Run(3f);
@@ -585,7 +577,7 @@ public class HudTests
 			TitleScene.Set(hud.AddComponent<HintStatus>(), "m_longHintOption", ScriptableObject.CreateInstance<OptionBool>());
 			hud.AddComponent<HintDisplay>();
 			hud.AddComponent<InventoryTab>().enabled = false;
-			queue = Queue(Act<GiveDagHintAction>());
+			queue = GameScene.Queue(Act<GiveDagHintAction>());
 		});
 		started.Value = true;
 		HintStatus.Fullness = 1f;

@@ -1,7 +1,6 @@
 // The set-up the puzzle tests (PuzzleTests, PuzzleTests2, PuzzleTests3) share: state variables, the queues that set them, the meta-states of a
 // puzzle's location, the parts a player taps, the start scene they are built in, and the HUD's inventory tray.
 using System;
-using System.Linq;
 using UnityEngine;
 
 static class PuzzleScene
@@ -112,14 +111,6 @@ static class PuzzleScene
 	public static void Tap(Component piece, float settle = 0.5f)
 	{
 		Tap(piece.gameObject, settle);
-	}
-
-	// A sprite font with the printable ASCII characters.
-	public static SpriteFont Font()
-	{
-		SpriteFont font = ScriptableObject.CreateInstance<SpriteFont>();
-		font.m_chars = Enumerable.Range(32, 95).Select(c => new SpriteFont.SpriteChar { m_index = c, m_width = 10 }).ToArray();
-		return font;
 	}
 
 	// The HUD (the example's GameInitPrefabs) with its tray holding items: Node adds it when the scene's build is done.

@@ -563,7 +563,7 @@ public class PuzzleTests
 		{
 			GameObject digit = EngineHost.Prefab("Digit", typeof(MeshRenderer), typeof(BoxCollider), typeof(PixelCorrectSpriteText), typeof(ParticleEmitter), typeof(ColumnSumDigit));
 			digit.transform.localScale = new Vector3(50, 50, 1);
-			digit.GetComponent<PixelCorrectSpriteText>().Font = Font();
+			digit.GetComponent<PixelCorrectSpriteText>().Font = GameScene.Font();
 			digit.GetComponent<ColumnSumDigit>().SelectedEmitter = digit.GetComponent<ParticleEmitter>();
 			puzzle = new GameObject("Sums").AddComponent<ColumnSumPuzzle>();
 			done = OnCompleted(puzzle);
