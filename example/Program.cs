@@ -6,6 +6,8 @@ using UnityEngine;
 
 public static class Program
 {
+	const string kCommands = "commands: click <button text>, type <text>, key <KeyCode>, slide <n> <value>, tap <x> <y>, wait <seconds>, quit";
+
 	public static void Main()
 	{
 		EngineHost.PersistentDataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "data");
@@ -19,26 +21,33 @@ public static class Program
 		{
 			string[] words = line.Trim().Split(new[] { ' ' }, 2);
 			string argument = words.Length > 1 ? words[1] : "";
-			switch (words[0])
+			try
 			{
-			case "click": EngineHost.Click(argument); break;
-			case "type": EngineHost.Type(argument); break;
-			case "key": EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), argument, true)); break;
-			case "slide":
-				string[] slider = argument.Split(' ');
-				EngineHost.SetSlider(int.Parse(slider[0]), float.Parse(slider[1], CultureInfo.InvariantCulture));
-				break;
-			case "tap":
-				string[] point = argument.Split(' ');
-				Vector2 at = new Vector2(float.Parse(point[0], CultureInfo.InvariantCulture), float.Parse(point[1], CultureInfo.InvariantCulture));
-				EngineHost.SetMouse(at, true);
-				EngineHost.Frame();
-				EngineHost.SetMouse(at, false);
-				break;
-			case "wait": EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture)); break;
-			case "quit": return;
-			case "": break;
-			default: Console.WriteLine("commands: click <button text>, type <text>, key <KeyCode>, slide <n> <value>, tap <x> <y>, wait <seconds>, quit"); break;
+				switch (words[0])
+				{
+				case "click": EngineHost.Click(argument); break;
+				case "type": EngineHost.Type(argument); break;
+				case "key": EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), argument, true)); break;
+				case "slide":
+					string[] slider = argument.Split(' ');
+					EngineHost.SetSlider(int.Parse(slider[0]), float.Parse(slider[1], CultureInfo.InvariantCulture));
+					break;
+				case "tap":
+					string[] point = argument.Split(' ');
+					Vector2 at = new Vector2(float.Parse(point[0], CultureInfo.InvariantCulture), float.Parse(point[1], CultureInfo.InvariantCulture));
+					EngineHost.SetMouse(at, true);
+					EngineHost.Frame();
+					EngineHost.SetMouse(at, false);
+					break;
+				case "wait": EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture)); break;
+				case "quit": return;
+				case "": break;
+				default: Console.WriteLine(kCommands); break;
+				}
+			}
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException || e is IndexOutOfRangeException)
+			{
+				Console.WriteLine(kCommands);
 			}
 			shown = Show(shown);
 			state = ShowChanges(state);
