@@ -741,6 +741,9 @@ public class BookAndEffectsTests
 		Font serif = FontNamed("Serif"), serifFrench = FontNamed("Serif French");
 		FontSubstitution substitution = ScriptableObject.CreateInstance<FontSubstitution>();
 		TitleScene.Set(substitution, "substituteFont", serifFrench);
+		SpriteFont serifSprites = Font();
+		serifSprites.name = "Serif";
+		TitleScene.Set(substitution, "substituteSpriteFont", Font());
 		TaggedText play = ScriptableObject.CreateInstance<TaggedText>();
 		play.text = "Play";
 		TextMesh caption = null;
@@ -763,9 +766,11 @@ public class BookAndEffectsTests
 			EngineHost.LoadScene("Cellar");
 			Assert.Equal("French Jouer Serif French", LocalText.CurrentLanguage + " " + caption.text + " " + caption.font.name);
 			Assert.Equal("Jouer", LocalText.Get("Play"));
+			Assert.NotSame(serifSprites, FontManager.GetSubstituteSpriteFont(serifSprites));
 			CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
 			EngineHost.LoadScene("Cellar");
 			Assert.Equal("English Play Serif", LocalText.CurrentLanguage + " " + caption.text + " " + caption.font.name);
+			Assert.Same(serifSprites, FontManager.GetSubstituteSpriteFont(serifSprites));
 		}
 		finally
 		{

@@ -168,6 +168,7 @@ public class FontManager
 	{
 		fontMappings.Clear();
 		topPaddingMappings.Clear();
+		spriteFontMappings.Clear();
 
 		foreach (IFontUser user in fontUsers)
 		{
