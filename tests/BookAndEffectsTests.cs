@@ -542,7 +542,7 @@ public class BookAndEffectsTests
 		TitleScene.Set(door, "m_vars", new System.Collections.Generic.List<StateBool> { Var("door open") });
 		TitleScene.Set(door, "m_prerequisites", new System.Collections.Generic.List<ChallengeNode>());
 		Map map = null;
-		GameObject cellarPiece = null, towerPiece = null;
+		GameObject hallPiece = null, cellarPiece = null, towerPiece = null;
 		MapLocation cellar = null;
 		Game.StartAs("Alice");
 		Game.Play(delegate
@@ -555,7 +555,7 @@ public class BookAndEffectsTests
 				"PhotoSprite", new GameObject("Photo", typeof(Sprite)).GetComponent<Sprite>(), "PhotoCaption", new GameObject("Caption", typeof(SpriteText)).GetComponent<SpriteText>(),
 				"m_mapAcquisitionStart", Point(0, -300), "Pieces", new[]
 				{
-					new MapPiece { ActiveVar = hallOpen, PieceObject = new GameObject("HallPiece") },
+					new MapPiece { ActiveVar = hallOpen, ViewedVar = Var("hall seen"), PieceObject = hallPiece = new GameObject("HallPiece") },
 					new MapPiece { ActiveVar = cellarOpen, ViewedVar = cellarSeen, PieceObject = cellarPiece },
 					new MapPiece { ActiveVar = towerOpen, PieceObject = towerPiece },
 				});
@@ -568,6 +568,7 @@ public class BookAndEffectsTests
 		MenuElementManager.ToggleElement("Map");
 		EngineHost.Run(0.6f);
 		Assert.False(towerPiece.activeSelf);
+		Assert.True(hallPiece.activeSelf);
 		Assert.True(cellarSeen.Value);
 		Assert.True(SkippableLockout.Active);
 		Assert.InRange(cellarPiece.transform.position.y, -299f, -1f);

@@ -78,6 +78,11 @@ public class Map : MenuElement
         l_CPiece.ViewedVar.Value = true;
         l_CPiece.PieceObject.SetActive(false);
         
+        // Only one piece animates in; show any earlier new piece at once
+        if ( mapPieceToAnimateIn != null )
+        {
+          mapPieceToAnimateIn.PieceObject.SetActive(true);
+        }
         mapPieceToAnimateIn = l_CPiece;
       }
     }
