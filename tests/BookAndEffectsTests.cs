@@ -395,7 +395,7 @@ public class BookAndEffectsTests
 	[Fact]
 	public void F5_Mementos_ShowFirstOrLastFrameThenPlayTheNewOneOnceUnderLockout()
 	{
-		StateBool gotOld = Var("got old"), oldPlayed = Var("old played"), gotNew = Var("got new"), newPlayed = Var("new played");
+		StateBool gotOld = Var("got old"), oldPlayed = Var("old played"), gotNew = Var("got new"), newPlayed = Var("new played"), gotMissing = Var("got missing");
 		Memento old = null, fresh = null, missing = null;
 		MementoScreen screen = null;
 		TextMesh oldCount = null, newCount = null, total = null;
@@ -405,7 +405,7 @@ public class BookAndEffectsTests
 		{
 			old = Memento(gotOld, oldPlayed);
 			fresh = Memento(gotNew, newPlayed);
-			missing = Memento(Var("got missing"), Var("missing played"));
+			missing = Memento(gotMissing, Var("missing played"));
 			screen = Act<MementoScreen>("m_mementos", new[] { old, fresh, missing }, "m_oldNumerator", oldCount = Text("Old"), "m_newNumerator", newCount = Text("New"),
 				"m_denominator", total = Text("Total"), "m_numeratorIncrementAnimation", tick = Animated("Tick", Clip("tick", 0.5f)), "m_lockoutTime", 1f, "OpenTime", 0.5f);
 			Menu(screen);
@@ -425,6 +425,16 @@ public class BookAndEffectsTests
 		EngineHost.Run(1f);
 		Assert.False(SkippableLockout.Active);
 		Assert.Equal("f0", Shown(missing.GetComponent<Sprite>()));
+
+		MenuElementManager.ToggleElement(screen);
+		EngineHost.Run(1f);
+		gotMissing.Value = true;
+		MenuElementManager.ToggleElement(screen);
+		EngineHost.Run(0.7f);
+		Assert.True(SkippableLockout.Active);
+		SystemGUI.OnExitToTitle();
+		EngineHost.Run(0.5f);
+		Assert.False(screen.gameObject.activeSelf || SkippableLockout.Active);
 	}
 
 	[Fact]

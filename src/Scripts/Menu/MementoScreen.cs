@@ -24,6 +24,8 @@ public class MementoScreen : MenuElement
   [SerializeField]
   public AudioClip m_circleSFX;
   
+  protected bool m_lockedOut;
+  
   protected override IEnumerator PlayOpen()
   {
     int numberOfMementosCollected = 0;
@@ -58,7 +60,19 @@ public class MementoScreen : MenuElement
     }
     
     SkippableLockout.Add();
+    m_lockedOut = true;
     yield return new WaitForSeconds( lockoutTime );
+    m_lockedOut = false;
     SkippableLockout.Subtract();
+  }
+  
+  // Closing the screen stops the wait above, so let go of its lockout here
+  protected void OnDisable()
+  {
+    if(m_lockedOut)
+    {
+      m_lockedOut = false;
+      SkippableLockout.Subtract();
+    }
   }
 }
