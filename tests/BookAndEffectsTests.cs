@@ -718,6 +718,9 @@ public class BookAndEffectsTests
 		EngineHost.Run(0.5f);
 		Assert.Equal(Vector3.zero, indicator.transform.localPosition);
 		Assert.Contains("label: Once upon a time", Game.Lines);
+		VideoPlayer.Next();
+		EngineHost.Run(1f);
+		Assert.Contains("label: Thunder!", Game.Lines);
 		stop.SendMessage("OnInputDown");
 		EngineHost.Run(0.5f);
 		Assert.False(effects.activeSelf);

@@ -45,6 +45,7 @@ public class VideoPlayer : MenuElement, IStateListener
 
     private bool m_bListVisible;            // If true, the list of videos will be visible, along with the open animation.
 	private bool m_bStop;					// Indicates that the player should stop video playing.
+	private bool m_bPlaying;				// A video is playing or stopping.
 	private SpriteUV m_CScreenOffUV;		// The UV to provide to the video screen when we stop playing.
 	private int m_nCurrentVideo;			// Index of the current video being played.
 
@@ -124,7 +125,11 @@ public class VideoPlayer : MenuElement, IStateListener
         }
     }
 
-
+    // Closing the player ends its play and stop routines, so nothing is left playing or stopping
+    protected void OnDisable()
+    {
+        m_bPlaying = false;
+    }
 
     // When video state changes, unlock videos
     public void OnStateChange()
@@ -176,10 +181,14 @@ public class VideoPlayer : MenuElement, IStateListener
 
 	IEnumerator PlayInternal(Video a_CVideo)
 	{
+		// Wait for a stopping video to finish stopping
+		while(m_bPlaying && m_bStop)
+			yield return 1;
 		// Don't play if we're already playing a video
 		if(!m_bStop)
 			yield break;
 		m_bStop = false;
+		m_bPlaying = true;
 
         // Close the tutorial animation
         CloseTutorial();
@@ -268,6 +277,7 @@ public class VideoPlayer : MenuElement, IStateListener
 
         // No more stopping
         m_bStop = true;
+        m_bPlaying = false;
     }
 
 	// Stop playing video
@@ -302,7 +312,8 @@ public class VideoPlayer : MenuElement, IStateListener
 				// Go to new indicator position
 				s_CInstance.UpdateIndicator();
 
-				// Play the new video
+				// Stop the current video and play the new one
+				Stop();
 				s_CInstance.StartCoroutine(s_CInstance.PlayInternal(s_CInstance.Videos[s_CInstance.m_nCurrentVideo]));
 
 				// Gtfo
@@ -329,7 +340,8 @@ public class VideoPlayer : MenuElement, IStateListener
 				// Update indicator position
 				s_CInstance.UpdateIndicator();
 
-				// Play the new video
+				// Stop the current video and play the new one
+				Stop();
 				s_CInstance.StartCoroutine(s_CInstance.PlayInternal(s_CInstance.Videos[s_CInstance.m_nCurrentVideo]));
 
 				// Gtfo
