@@ -49,7 +49,7 @@ public class Book : MonoBehaviour, IStateListener, IProfileData
         }
         set
         {
-            if (m_instance == null) { Debug.LogWarning("Trying to open/close book, but there's no instance yet."); }
+            if (m_instance == null) { Debug.LogWarning("Trying to open/close book, but there's no instance yet."); return; }
             if (value && !m_bookVisibility)
             {
                 AudioManager.PlaySFX(m_instance.m_bookOpenSound);
@@ -283,9 +283,9 @@ public class Book : MonoBehaviour, IStateListener, IProfileData
         Color startColor = Color.white * 0.2f;
 
         float colorParam = open ? 0 : 1;
-        while (open ? colorParam < 1f : colorParam > 0f)
+        while (m_animationDirection ? colorParam < 1f : colorParam > 0f)
         {
-            if (m_animationDirection == false) 
+            if (open && m_animationDirection == false) 
             {
                 // animation has been reversed, so start closing the book from its current state
                 for (int i = 0; i < renderers.Length; i++)

@@ -489,7 +489,7 @@ public class Cheats : MonoBehaviour {
 
             // Check for location filter. If there's no location, nothing gets through
             // If there is a location, just apply the filter
-            if (curr.Location == null && m_dagLoc.Length > 1)
+            if (curr.Location == null && m_dagLoc.Length > 0)
                 continue;
             else if (curr.Location != null && !curr.Location.ToLower().Contains(m_dagLoc.ToLower()))
                 continue;

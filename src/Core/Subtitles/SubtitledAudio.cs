@@ -48,7 +48,7 @@ public class SubtitledAudio : ScriptableObject
     public float Duration()
     {
         if (audioClip != null)
-            return Mathf.Max(audioClip.length, lines[lines.Length - 1].endTime);
+            return Mathf.Max(audioClip.length, lines.Length > 0 ? lines[lines.Length - 1].endTime : 0f);
         else
             return lines[lines.Length - 1].endTime;
     }

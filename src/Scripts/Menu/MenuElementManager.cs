@@ -142,7 +142,7 @@ public class MenuElementManager : MonoBehaviour
     {
       foreach ( MenuElement element in s_CInstance.Elements )
       {
-        if ( element.name == a_strName )
+        if ( element != null && element.name == a_strName )
         {
           s_CInstance.StartCoroutine( s_CInstance.ToggleElementInternal( element ) );
           break;
@@ -195,7 +195,7 @@ public class MenuElementManager : MonoBehaviour
         }
       }
       
-      StartCoroutine( DelayedEnable( a_CElement.OpenTime ) );
+      StartCoroutine( DelayedEnable( a_CElement.Open ? a_CElement.OpenTime : a_CElement.CloseTime ) );
     }
   }
 

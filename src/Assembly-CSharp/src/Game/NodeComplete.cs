@@ -24,6 +24,14 @@ public class NodeComplete : MonoBehaviour, IStateListener
 		}
 	}
 	
+	protected void OnEnable()
+	{
+		foreach (StateVariableChecker svc in m_checks)
+		{
+			StateManager.Subscribe(svc.Relevant(), this);
+		}
+	}
+	
 	protected void Reset()
 	{
 		m_checks = new StateVariableChecker[0];

@@ -93,8 +93,8 @@ public partial class LocalText : MonoBehaviour
 
 		try
 		{
-			StreamReader keysReader = new StreamReader(KeysPath);
-			StreamReader valuesReader = new StreamReader(valuesPath);
+			using StreamReader keysReader = new StreamReader(KeysPath);
+			using StreamReader valuesReader = new StreamReader(valuesPath);
 
 			while(keysReader.Peek() > -1 && valuesReader.Peek() > -1)
 			{

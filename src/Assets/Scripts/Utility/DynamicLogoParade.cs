@@ -14,6 +14,7 @@ public class DynamicLogoParade : MonoBehaviour
 	[SerializeField] protected string m_nextScene;
 
 	protected List<Texture2D> m_logos;
+	protected bool m_leaving;
 
 	protected string GetLogoPath( int index )
 	{
@@ -70,6 +71,8 @@ public class DynamicLogoParade : MonoBehaviour
 	
 	protected void GoToNextScene()
 	{
+		if( m_leaving ) return;
+		m_leaving = true;
 		StartCoroutine( _GoToNextScene() );
 	}
 	

@@ -32,6 +32,11 @@ public class Amulet : MonoBehaviour, IStateListener
     	CheckPowerUsable();
     }
 
+    void OnDestroy()
+    {
+        StateManager.Unsubscribe(SlotsFilledVar, this);
+    }
+
     public void OnStateChange()
     {
     	CheckPowerUsable();
