@@ -395,7 +395,7 @@ public class BookAndEffectsTests
 	[Fact]
 	public void F5_Mementos_ShowFirstOrLastFrameThenPlayTheNewOneOnceUnderLockout()
 	{
-		StateBool gotOld = Var("got old"), oldPlayed = Var("old played"), gotNew = Var("got new"), newPlayed = Var("new played");
+		StateBool gotOld = Var("got old"), oldPlayed = Var("old played"), gotNew = Var("got new"), newPlayed = Var("new played"), gotMissing = Var("got missing");
 		Memento old = null, fresh = null, missing = null;
 		MementoScreen screen = null;
 		TextMesh oldCount = null, newCount = null, total = null;
@@ -405,7 +405,7 @@ public class BookAndEffectsTests
 		{
 			old = Memento(gotOld, oldPlayed);
 			fresh = Memento(gotNew, newPlayed);
-			missing = Memento(Var("got missing"), Var("missing played"));
+			missing = Memento(gotMissing, Var("missing played"));
 			screen = Act<MementoScreen>("m_mementos", new[] { old, fresh, missing }, "m_oldNumerator", oldCount = Text("Old"), "m_newNumerator", newCount = Text("New"),
 				"m_denominator", total = Text("Total"), "m_numeratorIncrementAnimation", tick = Animated("Tick", Clip("tick", 0.5f)), "m_lockoutTime", 1f, "OpenTime", 0.5f);
 			Menu(screen);
@@ -425,6 +425,16 @@ public class BookAndEffectsTests
 		EngineHost.Run(1f);
 		Assert.False(SkippableLockout.Active);
 		Assert.Equal("f0", Shown(missing.GetComponent<Sprite>()));
+
+		MenuElementManager.ToggleElement(screen);
+		EngineHost.Run(1f);
+		gotMissing.Value = true;
+		MenuElementManager.ToggleElement(screen);
+		EngineHost.Run(0.7f);
+		Assert.True(SkippableLockout.Active);
+		SystemGUI.OnExitToTitle();
+		EngineHost.Run(0.5f);
+		Assert.False(screen.gameObject.activeSelf || SkippableLockout.Active);
 	}
 
 	[Fact]
@@ -542,7 +552,7 @@ public class BookAndEffectsTests
 		TitleScene.Set(door, "m_vars", new System.Collections.Generic.List<StateBool> { Var("door open") });
 		TitleScene.Set(door, "m_prerequisites", new System.Collections.Generic.List<ChallengeNode>());
 		Map map = null;
-		GameObject cellarPiece = null, towerPiece = null;
+		GameObject hallPiece = null, cellarPiece = null, towerPiece = null;
 		MapLocation cellar = null;
 		Game.StartAs("Alice");
 		Game.Play(delegate
@@ -555,7 +565,7 @@ public class BookAndEffectsTests
 				"PhotoSprite", new GameObject("Photo", typeof(Sprite)).GetComponent<Sprite>(), "PhotoCaption", new GameObject("Caption", typeof(SpriteText)).GetComponent<SpriteText>(),
 				"m_mapAcquisitionStart", Point(0, -300), "Pieces", new[]
 				{
-					new MapPiece { ActiveVar = hallOpen, PieceObject = new GameObject("HallPiece") },
+					new MapPiece { ActiveVar = hallOpen, ViewedVar = Var("hall seen"), PieceObject = hallPiece = new GameObject("HallPiece") },
 					new MapPiece { ActiveVar = cellarOpen, ViewedVar = cellarSeen, PieceObject = cellarPiece },
 					new MapPiece { ActiveVar = towerOpen, PieceObject = towerPiece },
 				});
@@ -568,6 +578,7 @@ public class BookAndEffectsTests
 		MenuElementManager.ToggleElement("Map");
 		EngineHost.Run(0.6f);
 		Assert.False(towerPiece.activeSelf);
+		Assert.True(hallPiece.activeSelf);
 		Assert.True(cellarSeen.Value);
 		Assert.True(SkippableLockout.Active);
 		Assert.InRange(cellarPiece.transform.position.y, -299f, -1f);
@@ -707,6 +718,9 @@ public class BookAndEffectsTests
 		EngineHost.Run(0.5f);
 		Assert.Equal(Vector3.zero, indicator.transform.localPosition);
 		Assert.Contains("label: Once upon a time", Game.Lines);
+		VideoPlayer.Next();
+		EngineHost.Run(1f);
+		Assert.Contains("label: Thunder!", Game.Lines);
 		stop.SendMessage("OnInputDown");
 		EngineHost.Run(0.5f);
 		Assert.False(effects.activeSelf);
@@ -741,6 +755,9 @@ public class BookAndEffectsTests
 		Font serif = FontNamed("Serif"), serifFrench = FontNamed("Serif French");
 		FontSubstitution substitution = ScriptableObject.CreateInstance<FontSubstitution>();
 		TitleScene.Set(substitution, "substituteFont", serifFrench);
+		SpriteFont serifSprites = Font();
+		serifSprites.name = "Serif";
+		TitleScene.Set(substitution, "substituteSpriteFont", Font());
 		TaggedText play = ScriptableObject.CreateInstance<TaggedText>();
 		play.text = "Play";
 		TextMesh caption = null;
@@ -763,9 +780,11 @@ public class BookAndEffectsTests
 			EngineHost.LoadScene("Cellar");
 			Assert.Equal("French Jouer Serif French", LocalText.CurrentLanguage + " " + caption.text + " " + caption.font.name);
 			Assert.Equal("Jouer", LocalText.Get("Play"));
+			Assert.NotSame(serifSprites, FontManager.GetSubstituteSpriteFont(serifSprites));
 			CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
 			EngineHost.LoadScene("Cellar");
 			Assert.Equal("English Play Serif", LocalText.CurrentLanguage + " " + caption.text + " " + caption.font.name);
+			Assert.Same(serifSprites, FontManager.GetSubstituteSpriteFont(serifSprites));
 		}
 		finally
 		{
