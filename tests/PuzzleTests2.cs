@@ -656,6 +656,20 @@ public class PuzzleTests2
 		Assert.Equal(1, stage.Value);
 		Assert.True(done.Value);
 		Assert.False(board.Active);
+
+		// A plain mirror as the start: while it turns it sends no light, and it still ends its turn.
+		typeof(LightReflectionPuzzle).GetField("s_CInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		LightReflectionRow single = new LightReflectionRow();
+		single.Col = new[] { new LightReflectionInstance() };
+		single.Col[0].PiecePrefab = Mirror<LightReflectionPiece>("Turning", new[] { 0, 0, 1, 1 });
+		directions = ScriptableObject.CreateInstance<StateString>();
+		directions.Value = string.Empty;
+		EngineHost.Build(() => Make<LightReflectionPuzzle>("Board2", "PieceWidth", 100f, "PieceHeight", 100f, "Row", new[] { single }, "RotateTime", 0.2f,
+			"Stages", board.Stages, "CurrentStageVar", ScriptableObject.CreateInstance<StateInt>(), "PuzzleStateVar", directions, "MirrorVars", new StateBool[0], "BeamWidth", 1f)
+			.transform.position = new Vector3(0, 200, 0));
+		EngineHost.Run(0.5f);
+		Tap(UnityEngine.Object.FindObjectsOfType(typeof(LightReflectionPiece)).Cast<LightReflectionPiece>().Single(p => p.name.StartsWith("Turning")), 1f);
+		Assert.Equal("1", directions.Value);
 	}
 
 	[Fact]

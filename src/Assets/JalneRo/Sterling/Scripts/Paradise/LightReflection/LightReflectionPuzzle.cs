@@ -97,10 +97,11 @@ public class LightReflectionPuzzle : Puzzle, IStateListener {
 			if (!Active) {
 				Active = true;
 			}
-			DrawLight();
+			UpdateLight();
 		}
 		else {
 			Active = false;
+			RemoveLight();
 		}
 	}
 
@@ -136,6 +137,10 @@ public class LightReflectionPuzzle : Puzzle, IStateListener {
 
 		// send light from the start piece and determine the resulting direction
 		int l_nCurrentDirection = m_CBoard[l_nCurrentRow, l_nCurrentCol].InputLightFrom(-1, Stages[CurrentStageVar.Value].ReflectPrefab);
+
+		// a start piece that sends no light (one that is turning) lights nothing further
+		if (l_nCurrentDirection < 0)
+			return;
 
 		Vector3 l_vOldBeamStart = GetTileCenter(l_nCurrentCol, l_nCurrentRow) + s_vCardinalDirections[l_nCurrentDirection] * m_CBoard[l_nCurrentRow, l_nCurrentCol].PieceWidth;
 
