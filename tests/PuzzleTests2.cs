@@ -367,6 +367,18 @@ public class PuzzleTests2
 		Assert.Equal(new[] { -200f, 0f, 200f }, tiles.Select(t => t.transform.position.x));
 		Assert.True(done.Value);
 		Assert.False(picture.Active);
+
+		// Played again after one swap and skipped: every tile is home, and saved there for the next visit.
+		done.Value = false;
+		EngineHost.Frame();
+		Tap(tiles[0]);
+		Tap(tiles[2], 1f);
+		Assert.Equal("020100", positions.Value);
+		picture.Skip();
+		EngineHost.Run(2f);
+		Assert.Equal(new[] { -200f, 0f, 200f }, tiles.Select(t => t.transform.position.x));
+		Assert.Equal("000102", positions.Value);
+		Assert.True(done.Value);
 	}
 
 	[Fact]

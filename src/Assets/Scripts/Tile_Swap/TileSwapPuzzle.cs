@@ -216,9 +216,14 @@ public class TileSwapPuzzle : Puzzle
         for (int l_nI = 0; l_nI < Tiles.Length; l_nI++)
             l_vGoalPositions[Tiles[l_nI].Position] = Tiles[l_nI].transform.position;
 
-        // Move tiles to their goal positions
+        // Move tiles to their goal positions and save them there
+        PositionsVar.Value = string.Empty;
         for (int l_nI = 0; l_nI < Tiles.Length; l_nI++)
+        {
             Tiles[l_nI].transform.position = l_vGoalPositions[l_nI];
+            Tiles[l_nI].Position = l_nI;
+            PositionsVar.Value += l_nI.ToString("00");
+        }
 
         // Play code for skipping the activity
         base.Skip();
