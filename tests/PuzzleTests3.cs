@@ -132,6 +132,11 @@ public class PuzzleTests3
 			Meta(clock.gameObject, complete);
 		});
 		Func<int> time = () => (720 - Mathf.RoundToInt(clock.HourHand.eulerAngles.z * 2)) % 720;
+		int before = time();
+		clock.MinutesPerPixel = 1f / 32;
+		Drag(clock.gameObject, new Vector3(160, 0, 0));
+		Assert.Equal((before + 5) % 720, time());
+		clock.MinutesPerPixel = 1f;
 		int goal = (time() + 95) % 720;
 		clock.GoalHour = goal / 60;
 		clock.GoalMinute = goal % 60;

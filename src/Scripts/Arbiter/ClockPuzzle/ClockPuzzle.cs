@@ -49,7 +49,8 @@ public class ClockPuzzle : Puzzle {
     public StateBool CompleteVar;
 
 	/// <summary>
-	/// last known X position of the invidudal drag operation. Used to find delta in OnInputDrag.
+	/// X position up to which the invidudal drag operation has moved the hands. Used to find delta in OnInputDrag.
+	/// A move of less than a minute is kept for the next frame.
 	/// </summary>
     private float m_fLastDragPosition;
 
@@ -81,8 +82,8 @@ public class ClockPuzzle : Puzzle {
 		base.Start();
 		
 		// randomise the cloock hands.
-		m_nHours = Random.Range(0, 11);
-		m_nMinutes = Random.Range(0, 59);
+		m_nHours = Random.Range(0, 12);
+		m_nMinutes = Random.Range(0, 60);
 
 		MinuteHand.eulerAngles = new Vector3(0, 0, this.MinutesAngle);
 		HourHand.eulerAngles = new Vector3(0, 0, this.HoursAngle);
@@ -163,7 +164,7 @@ public class ClockPuzzle : Puzzle {
 	/// </summary>
 	private void UpdateTime()
 	{
-		if (m_nMinutes >= 60)
+		while (m_nMinutes >= 60)
 		{
 			m_nMinutes -= 60;
 			m_nHours++;
@@ -172,7 +173,7 @@ public class ClockPuzzle : Puzzle {
 				m_nHours -= 12;
 			}
 		}
-		else if (m_nMinutes < 0)
+		while (m_nMinutes < 0)
 		{
 			m_nMinutes += 60;
 			m_nHours--;
@@ -208,8 +209,9 @@ public class ClockPuzzle : Puzzle {
 	{
         if (Active)
         {
-            m_nMinutes += (int)((a_vPosition.x - m_fLastDragPosition) * this.MinutesPerPixel);
-            m_fLastDragPosition = a_vPosition.x;
+            int l_nMinutes = (int)((a_vPosition.x - m_fLastDragPosition) * this.MinutesPerPixel);
+            m_nMinutes += l_nMinutes;
+            m_fLastDragPosition += l_nMinutes != 0 ? l_nMinutes / this.MinutesPerPixel : 0;
             m_fLastMoveTime = Time.time;
             this.UpdateTime();
         }
