@@ -232,6 +232,11 @@ public class PuzzleTests3
 		powered.Value = true;
 		EngineHost.Run(0.5f);
 		Assert.True(board.Active);
+		board.gameObject.SetActive(false);
+		EngineHost.Frame();
+		board.gameObject.SetActive(true);
+		EngineHost.Run(0.5f);
+		Assert.True(board.Active);
 		Drag(plugs[0].gameObject, sockets[1].transform.position + new Vector3(5, 5, 0));
 		Assert.Equal("b ", connected.Value);
 		Assert.Equal(sockets[1].transform.position, plugs[0].transform.position);

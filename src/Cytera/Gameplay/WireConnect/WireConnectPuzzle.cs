@@ -32,14 +32,14 @@ public class WireConnectPuzzle : Puzzle
         base.Start();
 
         // Check singleton
-        if (m_instance)
+        if (m_instance && m_instance != this)
             Debug.LogError("More than one instance of WireConnectPuzzle");
         else
             m_instance = this;
 
         // Initialize variable...
         if (m_connectedPlugVar.Value.Length != m_plugs.Length)
-            m_connectedPlugVar.Value = m_connectedPlugVar.Value.PadLeft(m_plugs.Length);
+            m_connectedPlugVar.Value = m_connectedPlugVar.Value.PadLeft(m_plugs.Length).Substring(0, m_plugs.Length);
 
         // Connect all the plugs
         for (int i = 0; i < m_connectedPlugVar.Value.Length; i++)
@@ -48,6 +48,13 @@ public class WireConnectPuzzle : Puzzle
 
         // Check if any lights should turn on...
         CheckLights();
+    }
+
+    protected void OnEnable()
+    {
+        // The instance whenever enabled: Start runs only once
+        if (!m_instance)
+            m_instance = this;
     }
 
     protected override void OnDisable()
