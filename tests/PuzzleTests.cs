@@ -578,6 +578,7 @@ public class PuzzleTests
 			puzzle.LevelVar = level;
 			puzzle.PositionsVar = positions;
 			puzzle.SwapTime = 0.2f;
+			puzzle.TotalsDisappearDelay = 1f;
 			puzzle.ActionQueueBetweenLevels = new[] { Sets(between) };
 		});
 		Func<int, ColumnSumDigit> digitOf = value => GameObject.FindObjectsOfType(typeof(ColumnSumDigit)).Cast<ColumnSumDigit>().First(d => d.Value == value && d.transform.position.y < 150);
@@ -589,12 +590,22 @@ public class PuzzleTests
 		Assert.Equal("00011110", positions.Value);
 		Assert.Equal(1, level.Value);
 		Assert.True(between.Value);
+		// A swap within a column while the met totals still show counts no second level.
+		Game.Tap(digitOf(1).gameObject);
+		Tap(digitOf(4));
+		Assert.Equal(1, level.Value);
+		Game.Tap(digitOf(4).gameObject);
+		Tap(digitOf(1));
 		EngineHost.Run(0.5f);
 		Game.Tap(digitOf(4).gameObject);
 		Tap(digitOf(2));
 		Assert.Equal("00101101", positions.Value);
 		Assert.Equal(2, level.Value);
 		AssertCompleted(puzzle, done);
+		// Nor does one after the last level.
+		Game.Tap(digitOf(1).gameObject);
+		Tap(digitOf(2));
+		Assert.Equal(2, level.Value);
 	}
 
 	[Fact]

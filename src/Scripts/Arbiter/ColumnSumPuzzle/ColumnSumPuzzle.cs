@@ -107,6 +107,11 @@ public class ColumnSumPuzzle : Puzzle
 	private ColumnSumDigit[] m_CTotals;
 
 	/// <summary>
+	/// Whether the shown totals have been met and counted; cleared when the next level's totals show.
+	/// </summary>
+	private bool m_bLevelSolved;
+
+	/// <summary>
 	/// Singleton instance establishment.  Construct puzzle numbers.
 	/// </summary>
 	private void Awake()
@@ -249,7 +254,8 @@ public class ColumnSumPuzzle : Puzzle
 				complete = false;
 			}
 		}
-		if (complete) {
+		if (complete && !m_bLevelSolved) {
+			m_bLevelSolved = true;
 			LevelVar.Value++;
 			if (LevelVar.Value >= Levels.Length) {
 				// completed!
@@ -283,6 +289,7 @@ public class ColumnSumPuzzle : Puzzle
 		for (int index = 0; index < m_CTotals.Length; index++) {
 			m_CTotals[index].Value = Levels[LevelVar.Value].Totals[index];
 		}
+		m_bLevelSolved = false;
 		CheckComplete();
 	}
 }
