@@ -453,6 +453,7 @@ public class PuzzleTests
 		Assert.True(pieces[0].Placed);
 		Assert.Equal(1, used.Value);
 		Assert.Equal(0, corner.Quantity);
+		Assert.Equal("p p", state.Value);
 		Drag(pieces[0], new Vector3(110, 90, 0));
 		Assert.Equal("0 p", state.Value);
 		Near(new Vector3(100, 100, pieces[0].transform.position.z), pieces[0]);
@@ -460,6 +461,12 @@ public class PuzzleTests
 		Drag(pieces[1], new Vector3(-95, 105, 0));
 		Assert.Equal("0 1", state.Value);
 		AssertCompleted(puzzle, done);
+		// Saved with the corner joined to the edge's cluster: reloaded, it hangs on the edge, their goals' distance apart.
+		state.Value = "1 p";
+		Application.LoadLevel(TitleScene.kStartScene);
+		EngineHost.Run(1f);
+		Assert.Same(pieces[1], pieces[0].ClusterRoot);
+		Near(new Vector3(-50, -200, pieces[0].transform.position.z), pieces[0]);
 	}
 
 	[Fact]

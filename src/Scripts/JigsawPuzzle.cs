@@ -54,6 +54,7 @@ public class JigsawPuzzle : Puzzle, ICaughtItemUser {
 					HybridInput.LastInputPosition.y, m_pieces[i].transform.position.z);
 				m_pieces[i].m_itemConsumedCountVar.Value++;
 				m_pieces[i].CheckProximity();
+				SaveState();
 				return true;			
 			}
 		}
@@ -120,6 +121,7 @@ public class JigsawPuzzle : Puzzle, ICaughtItemUser {
 				} else {
 					m_pieces[i].Placed = true;
 					int myIndex = int.Parse(serializedInfo[i]);
+					m_pieces[myIndex].ParentPuzzle = this;
 					m_pieces[i].LockTo(m_pieces[myIndex]);
 				}
 			}
@@ -147,9 +149,9 @@ public class JigsawPuzzle : Puzzle, ICaughtItemUser {
 		JigsawPiece[] order = new JigsawPiece[m_pieces.Length];
 		System.Array.Copy(m_pieces, order, m_pieces.Length);
 		System.Array.Sort(order, (x, y) => {
-			if (x.ClusterRoot != x) {
+			if (x.ClusterRoot != x && y.ClusterRoot == y) {
 				return 1;
-			} else if (y.ClusterRoot != y) {
+			} else if (y.ClusterRoot != y && x.ClusterRoot == x) {
 				return -1;
 			}
 			if (x.Timestamp > y.Timestamp) {
@@ -220,6 +222,7 @@ public class JigsawPuzzle : Puzzle, ICaughtItemUser {
       m_pieces[i].MoveToGoalPoint();
       m_pieces[i].LockTo(m_pieces[i]);
     }
+    SaveState();
     base.Skip();
   }
 
