@@ -665,6 +665,7 @@ public class PuzzleTests2
 		placed.Value = true;
 		Blacksmith forge = null;
 		GameObject[] levers = new GameObject[4];
+		Zoomup zoomup = null;
 		Play(delegate
 		{
 			SpriteSequence seq = ScriptableObject.CreateInstance<SpriteSequence>();
@@ -679,7 +680,7 @@ public class PuzzleTests2
 			forge = Make<Blacksmith>("Forge", "m_staffPlaced", placed, "m_staffFinished", done, "m_actionQueueOnCompleted", Sets(done),
 				"m_arm", anim("Arm"), "m_armGlow", anim("Glow"), "m_hammer", anim("Hammer"), "m_bellows", anim("Bellows"),
 				"m_steam", Make<Animation>("Steam"), "m_sparks", Make<ParticleEmitter>("Sparks"), "m_flames", Make<ParticleEmitter>("Flames"),
-				"m_leverUpSfx", new AudioClip[4], "m_leverDownSfx", new AudioClip[4]);
+				"m_leverUpSfx", new AudioClip[4], "m_leverDownSfx", new AudioClip[4], "m_waterZ", 5f);
 			Meta(forge.gameObject, done);
 			foreach (string field in new[] { "m_intoFireSeq", "m_intoFireGlowSeq", "m_ontoAnvilSeq", "m_ontoAnvilGlowSeq", "m_intoWaterSeq", "m_intoWaterGlowSeq", "m_completeSeq", "m_hammerReadySeq", "m_hammerStrikeSeq", "m_hammerReturnSeq" })
 			{
@@ -691,8 +692,14 @@ public class PuzzleTests2
 				Set(levers[i].GetComponent<BlacksmithButton>(), "m_blacksmith", forge, "m_buttonType", i);
 			}
 			Set(forge, "m_levers", levers.Select(l => anim("Lever")).ToArray());
+			zoomup = ZoomupOf(forge.gameObject);
 		});
+		zoomup.Open();
+		EngineHost.Run(1f);
+		// In the close-up a second press while the water lever plays is ignored: the arm comes back out of the water.
+		Tap(levers[1]);
 		Tap(levers[1], 5f);
+		Assert.Equal(0f, GameObject.Find("Arm").transform.position.z);
 		Assert.False(done.Value);
 		Tap(levers[0], 3f);
 		Tap(levers[2], 5f);
