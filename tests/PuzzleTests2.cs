@@ -582,22 +582,24 @@ public class PuzzleTests2
 			}
 			rings[0].m_meddlesWith = new[] { rings[1] };
 			rings[1].m_meddlesWith = new ConcentricMeddle[0];
-			rings[1].m_startState = 3;
+			rings[1].m_startState = 2;
+			rings[1].m_goalState = 3;
 			lockPuzzle.m_meddles = rings;
 		});
 		Tap(rings[1].gameObject);
-		Assert.Equal(3, rings[1].State);
+		Assert.Equal(2, rings[1].State);
 		lockPuzzle.m_itemCatcher.OnAutoUse(other);
 		Assert.False(placed.Value);
 		lockPuzzle.m_itemCatcher.OnAutoUse(key);
 		EngineHost.Run(0.5f);
 		Assert.True(placed.Value);
 		Tap(rings[0].gameObject);
-		Assert.Equal(new[] { 1, 0 }, rings.Select(r => r.State));
+		Assert.Equal(new[] { 1, 3 }, rings.Select(r => r.State));
 		Assert.Equal(90f, rings[0].transform.localEulerAngles.z, 1);
 		Assert.False(done.Value);
+		// The second ring wraps past zero: one step past its goal, as the first ring is past its own.
 		Tap(rings[1].gameObject, 3f);
-		Assert.Equal(new[] { 0, 0 }, rings.Select(r => r.State));
+		Assert.Equal(new[] { 0, 3 }, rings.Select(r => r.State));
 		Assert.Equal(0f, rings[0].transform.localEulerAngles.z, 1);
 		Assert.True(done.Value);
 		Assert.False(lockPuzzle.Active);

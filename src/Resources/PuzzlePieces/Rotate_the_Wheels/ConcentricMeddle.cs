@@ -14,7 +14,7 @@ public class ConcentricMeddle : MonoBehaviour
 	public ConcentricMeddlePuzzle Owner { get; set; }
 	public int State { get; set; }
 	public int GoalState { get { return m_goalState; } }
-	public int GoalOffset { get { return State - GoalState; } }
+	public int GoalOffset { get { return Mathfx.Repeat(State - GoalState, m_numStates); } }
 	
 	public Coroutine SmoothStepToGoal()
 		{
