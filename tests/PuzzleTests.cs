@@ -165,11 +165,13 @@ public class PuzzleTests
 			puzzle.StateVar = state;
 			pieces = new[] { Piece<MoonPhasePiece>("Crescent", 0, 0, null), Piece<MoonPhasePiece>("Full", 0, 0, null) };
 			pieces[1].ID = 1;
+			pieces[1].transform.position = new Vector3(0, 0, -5);
 			puzzle.Pieces = pieces;
 		});
 		EngineHost.Run(0.5f);
 		Assert.True(puzzle.Active);
 		Near(new Vector3(0, -200, 0), pieces[0]);
+		Assert.Equal(-5f, pieces[1].transform.position.z);
 		Tap(pieces[0]);
 		Assert.Equal("3110", state.Value);
 		Tap(puzzle);

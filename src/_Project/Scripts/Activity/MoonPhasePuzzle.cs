@@ -51,7 +51,8 @@ public class MoonPhasePuzzle : Puzzle
 				{
 					CPiece.Slot = int.Parse(StateVar.Value.Substring(CPiece.ID * 2, 1));
 					CPiece.InCentre = StateVar.Value.Substring(CPiece.ID * 2 + 1, 1) != "0";
-					CPiece.transform.position = GetLocation(CPiece);
+					Vector2 vLocation = GetLocation(CPiece);
+					CPiece.transform.position = new Vector3(vLocation.x, vLocation.y, CPiece.transform.position.z);
 				}
 			}
 			else
@@ -229,6 +230,7 @@ public class MoonPhasePuzzle : Puzzle
 			a_CPiece.transform.position = new Vector3(Mathf.SmoothStep(a_vFrom.x, a_vTo.x, t / a_fTime), Mathf.SmoothStep(a_vFrom.y, a_vTo.y, t / a_fTime), a_CPiece.transform.position.z);
 			yield return 1;
 		}
+		a_CPiece.transform.position = new Vector3(a_vTo.x, a_vTo.y, a_CPiece.transform.position.z);
 		if (!l_bSkipping)
 		{
 			m_bEnabled = true;
