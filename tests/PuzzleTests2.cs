@@ -506,6 +506,12 @@ public class PuzzleTests2
 		float stopped = wheel.eulerAngles.y;
 		EngineHost.Run(1f);
 		Assert.Equal(stopped, wheel.eulerAngles.y);
+		// With a deceleration a spin dies down by itself.
+		Set(spinner.GetComponent<ClickRotate>(), "m_deceleration", 180f);
+		click(150);
+		stopped = wheel.eulerAngles.y;
+		EngineHost.Run(1f);
+		Assert.Equal(stopped, wheel.eulerAngles.y);
 	}
 
 	static void Drag(GameObject go, Vector3 to)

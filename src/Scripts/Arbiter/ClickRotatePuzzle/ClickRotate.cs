@@ -46,6 +46,7 @@ public class ClickRotate : MonoBehaviour {
         for(int i = 0; i < m_bodyToRotate.Length; i++) {
             m_bodyToRotate[i].Rotate(Vector3.up * m_rotationVelocity * Time.deltaTime);
         }
+        m_rotationVelocity = Mathf.MoveTowards(m_rotationVelocity, 0, m_deceleration * Time.deltaTime);
         if(HybridInput.LastHovered == this.gameObject && 
            InventoryDisplay.CurrentlySelectedItem == null) {
             Vector3 inputPosition = this.transform.InverseTransformPoint(HybridInput.LastInputPosition);
