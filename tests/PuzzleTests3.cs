@@ -51,7 +51,11 @@ public class PuzzleTests3
 				flags[i].m_spriteUV = lit;
 				chars[i] = Make<SpriteText>("Char" + i);
 			}
-			till = Make<CashRegister>("Till", "m_code", "21", "m_onFailure", Sets(failed), "m_chars", chars, "m_flags", flags, "m_actionQueueOnCompleted", Sets(done));
+			ActionQueue failure = Sets(failed);
+			AudioClip buzz = new AudioClip();
+			buzz.length = 0.5f;
+			failure.m_actions = new ActionQueueElement[] { failure.m_actions[0], Make<PlaySoundAction>("Buzz", "m_soundClip", buzz, "m_wait", true) };
+			till = Make<CashRegister>("Till", "m_code", "21", "m_onFailure", failure, "m_chars", chars, "m_flags", flags, "m_actionQueueOnCompleted", Sets(done));
 			for (int i = 0; i < 2; i++)
 			{
 				keys[i] = Part("Key" + (i + 1), -50 + 100 * i, 0, null, typeof(Sprite), typeof(CashRegisterButton));
@@ -67,6 +71,12 @@ public class PuzzleTests3
 		Assert.True(failed.Value);
 		Assert.Equal("", till.CurrentCode);
 		Assert.All(chars, c => Assert.Equal("", c.Text));
+		// A key pressed while the failure plays starts no second failure.
+		Tap(keys[1], 0f);
+		Tap(keys[1], 0.2f);
+		Tap(keys[0], 1f);
+		Assert.Equal(2, EngineHost.LogLines.Count(l => l.Contains("On failed Processor")));
+		Assert.Equal("", till.CurrentCode);
 		Tap(keys[1]);
 		Tap(keys[0], 1f);
 		Assert.Equal(new[] { "2", "1" }, chars.Select(c => c.Text));

@@ -63,7 +63,7 @@ public class CashRegister : Puzzle {
 			}
 			if (m_currentCode == m_code) {
 				StartCoroutine(OnCompleted());
-			} else if (m_currentCode.Length >= m_code.Length) {
+			} else if (m_currentCode.Length == m_code.Length) {
 				StartCoroutine(OnFailed());
 			}
 		}
