@@ -146,7 +146,7 @@ public class LensMover : MonoBehaviour
       	int	nCeil						 = ((int)Mathf.Ceil(fFloat)) % Lighting.Length;
 						
       	if (FrontPlate.m_spriteUV != Lighting[nFloor]) {FrontPlate.SetSpriteUV(Lighting[nFloor]);}
-      	if (FrontPlate.m_spriteUV != Lighting[nCeil ]) {BackPlate .SetSpriteUV(Lighting[nCeil ]);}
+      	if (BackPlate.m_spriteUV != Lighting[nCeil ]) {BackPlate .SetSpriteUV(Lighting[nCeil ]);}
 			SetAlpha(FrontPlate,(1.0f - Mathf.Abs(fFloat - nFloor)) * 0.5f);
       }
       

@@ -66,6 +66,7 @@ public class WaterLevelTube : MonoBehaviour
 			Water.position = new Vector3 (Water.position.x, Mathf.Lerp(l_fBeforeOffset, l_fAfterOffset, l_fTime / l_fTotalTime), Water.position.z);
 			yield return 0;
 		}
+		Water.position = new Vector3 (Water.position.x, l_fAfterOffset, Water.position.z);
 
         GoalLight.SetSpriteUV(CurrentLevel == GoalLevel ? m_CGoalSpriteUV : null);
 		GoalParticles.enableEmission = CurrentLevel == GoalLevel;

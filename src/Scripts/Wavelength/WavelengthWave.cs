@@ -103,5 +103,7 @@ public class WavelengthWave : MonoBehaviour
 			transform.position = Vector3.Lerp(l_vBeforePosition, l_vAfterPosition, l_fTime / TransitionTime);
 			yield return 0;
 		}
+		transform.localScale = l_vAfterScale;
+		transform.position = l_vAfterPosition;
 	}
 }

@@ -97,6 +97,7 @@ public class ButtonSwapButton : MonoBehaviour
     {
         Owner.Icons[m_firstPosition].transform.localScale = Vector3.one;
         Owner.Icons[m_secondPosition].transform.localScale = Vector3.one;
+        Owner.Icons[m_firstPosition].transform.eulerAngles = Vector3.zero;
         Owner.Icons[m_secondPosition].transform.eulerAngles = Vector3.zero;
     }
 

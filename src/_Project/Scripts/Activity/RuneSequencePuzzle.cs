@@ -90,7 +90,7 @@ public class RuneSequencePuzzle : Puzzle
 			
 			for (int i = 0; i < s_CInstance.m_nProgress; ++i)
 			{
-				s_CInstance.Sequence[i].Indicator = null;
+				if (s_CInstance.Sequence[i] != a_CRune) s_CInstance.Sequence[i].Indicator = null;
 			}
 			
 			s_CInstance.m_nProgress = 0;

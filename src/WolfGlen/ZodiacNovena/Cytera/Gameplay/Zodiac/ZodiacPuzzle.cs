@@ -74,7 +74,8 @@ public class ZodiacPuzzle : Puzzle
         for (int i = 0; i < m_lights.Length; i++)
             m_lights[i].renderer.enabled = (i < numCorrect);
 
-        CheckComplete();
+        if (Active)
+            CheckComplete();
     }
 
     public void CheckComplete()
