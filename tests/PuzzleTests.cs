@@ -165,11 +165,13 @@ public class PuzzleTests
 			puzzle.StateVar = state;
 			pieces = new[] { Piece<MoonPhasePiece>("Crescent", 0, 0, null), Piece<MoonPhasePiece>("Full", 0, 0, null) };
 			pieces[1].ID = 1;
+			pieces[1].transform.position = new Vector3(0, 0, -5);
 			puzzle.Pieces = pieces;
 		});
 		EngineHost.Run(0.5f);
 		Assert.True(puzzle.Active);
 		Near(new Vector3(0, -200, 0), pieces[0]);
+		Assert.Equal(-5f, pieces[1].transform.position.z);
 		Tap(pieces[0]);
 		Assert.Equal("3110", state.Value);
 		Tap(puzzle);
@@ -453,6 +455,7 @@ public class PuzzleTests
 		Assert.True(pieces[0].Placed);
 		Assert.Equal(1, used.Value);
 		Assert.Equal(0, corner.Quantity);
+		Assert.Equal("p p", state.Value);
 		Drag(pieces[0], new Vector3(110, 90, 0));
 		Assert.Equal("0 p", state.Value);
 		Near(new Vector3(100, 100, pieces[0].transform.position.z), pieces[0]);
@@ -460,6 +463,12 @@ public class PuzzleTests
 		Drag(pieces[1], new Vector3(-95, 105, 0));
 		Assert.Equal("0 1", state.Value);
 		AssertCompleted(puzzle, done);
+		// Saved with the corner joined to the edge's cluster: reloaded, it hangs on the edge, their goals' distance apart.
+		state.Value = "1 p";
+		Application.LoadLevel(TitleScene.kStartScene);
+		EngineHost.Run(1f);
+		Assert.Same(pieces[1], pieces[0].ClusterRoot);
+		Near(new Vector3(-50, -200, pieces[0].transform.position.z), pieces[0]);
 	}
 
 	[Fact]

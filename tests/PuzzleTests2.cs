@@ -518,6 +518,12 @@ public class PuzzleTests2
 		float stopped = wheel.eulerAngles.y;
 		EngineHost.Run(1f);
 		Assert.Equal(stopped, wheel.eulerAngles.y);
+		// With a deceleration a spin dies down by itself.
+		Set(spinner.GetComponent<ClickRotate>(), "m_deceleration", 180f);
+		click(150);
+		stopped = wheel.eulerAngles.y;
+		EngineHost.Run(1f);
+		Assert.Equal(stopped, wheel.eulerAngles.y);
 	}
 
 	static void Drag(GameObject go, Vector3 to)
@@ -594,22 +600,24 @@ public class PuzzleTests2
 			}
 			rings[0].m_meddlesWith = new[] { rings[1] };
 			rings[1].m_meddlesWith = new ConcentricMeddle[0];
-			rings[1].m_startState = 3;
+			rings[1].m_startState = 2;
+			rings[1].m_goalState = 3;
 			lockPuzzle.m_meddles = rings;
 		});
 		Tap(rings[1].gameObject);
-		Assert.Equal(3, rings[1].State);
+		Assert.Equal(2, rings[1].State);
 		lockPuzzle.m_itemCatcher.OnAutoUse(other);
 		Assert.False(placed.Value);
 		lockPuzzle.m_itemCatcher.OnAutoUse(key);
 		EngineHost.Run(0.5f);
 		Assert.True(placed.Value);
 		Tap(rings[0].gameObject);
-		Assert.Equal(new[] { 1, 0 }, rings.Select(r => r.State));
+		Assert.Equal(new[] { 1, 3 }, rings.Select(r => r.State));
 		Assert.Equal(90f, rings[0].transform.localEulerAngles.z, 1);
 		Assert.False(done.Value);
+		// The second ring wraps past zero: one step past its goal, as the first ring is past its own.
 		Tap(rings[1].gameObject, 3f);
-		Assert.Equal(new[] { 0, 0 }, rings.Select(r => r.State));
+		Assert.Equal(new[] { 0, 3 }, rings.Select(r => r.State));
 		Assert.Equal(0f, rings[0].transform.localEulerAngles.z, 1);
 		Assert.True(done.Value);
 		Assert.False(lockPuzzle.Active);
@@ -691,6 +699,7 @@ public class PuzzleTests2
 		placed.Value = true;
 		Blacksmith forge = null;
 		GameObject[] levers = new GameObject[4];
+		Zoomup zoomup = null;
 		Play(delegate
 		{
 			SpriteSequence seq = ScriptableObject.CreateInstance<SpriteSequence>();
@@ -705,7 +714,7 @@ public class PuzzleTests2
 			forge = Make<Blacksmith>("Forge", "m_staffPlaced", placed, "m_staffFinished", done, "m_actionQueueOnCompleted", Sets(done),
 				"m_arm", anim("Arm"), "m_armGlow", anim("Glow"), "m_hammer", anim("Hammer"), "m_bellows", anim("Bellows"),
 				"m_steam", Make<Animation>("Steam"), "m_sparks", Make<ParticleEmitter>("Sparks"), "m_flames", Make<ParticleEmitter>("Flames"),
-				"m_leverUpSfx", new AudioClip[4], "m_leverDownSfx", new AudioClip[4]);
+				"m_leverUpSfx", new AudioClip[4], "m_leverDownSfx", new AudioClip[4], "m_waterZ", 5f);
 			Meta(forge.gameObject, done);
 			foreach (string field in new[] { "m_intoFireSeq", "m_intoFireGlowSeq", "m_ontoAnvilSeq", "m_ontoAnvilGlowSeq", "m_intoWaterSeq", "m_intoWaterGlowSeq", "m_completeSeq", "m_hammerReadySeq", "m_hammerStrikeSeq", "m_hammerReturnSeq" })
 			{
@@ -717,8 +726,14 @@ public class PuzzleTests2
 				Set(levers[i].GetComponent<BlacksmithButton>(), "m_blacksmith", forge, "m_buttonType", i);
 			}
 			Set(forge, "m_levers", levers.Select(l => anim("Lever")).ToArray());
+			zoomup = ZoomupOf(forge.gameObject);
 		});
+		zoomup.Open();
+		EngineHost.Run(1f);
+		// In the close-up a second press while the water lever plays is ignored: the arm comes back out of the water.
+		Tap(levers[1]);
 		Tap(levers[1], 5f);
+		Assert.Equal(0f, GameObject.Find("Arm").transform.position.z);
 		Assert.False(done.Value);
 		Tap(levers[0], 3f);
 		Tap(levers[2], 5f);
