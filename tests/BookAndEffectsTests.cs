@@ -364,6 +364,21 @@ public class BookAndEffectsTests
 		EngineHost.Run(1f);
 		Assert.False(map.gameObject.activeSelf || clock.gameObject.activeSelf);
 		Assert.Equal(1, closedEvents);
+
+		// A skipped queue still toggles the sliding cluster open.
+		SlidingCluster cluster = Act<SlidingCluster>("FoundVars", new StateBool[0], "BaseExpansion", 100f, "ExpandTime", 0.5f,
+			"UpButton", new GameObject("Up", typeof(Animation), typeof(SlidingClusterToggle)).GetComponent<SlidingClusterToggle>(),
+			"DownButton", new GameObject("Down", typeof(Animation), typeof(SlidingClusterToggle)).GetComponent<SlidingClusterToggle>());
+		GameObject.Find("MenuElements").GetComponent<MenuElementManager>().Cluster = cluster;
+		AnimationClip curtain = Clip("curtain", 1f);
+		ActionQueue queue = Queue(Act<PlayAnimationAction>("m_animation", Animated("Curtain", curtain), "m_clip", curtain), Act<ToggleSlidingClusterAction>());
+		queue.m_skippable = true;
+		queue.StartActionQueue();
+		EngineHost.Frame();
+		SkipManager.TriggerSkip();
+		EngineHost.Run(1f);
+		Assert.True(cluster.Expanded);
+		Assert.Equal(100f, cluster.transform.position.y);
 	}
 
 	static void Menu(params MenuElement[] elements)

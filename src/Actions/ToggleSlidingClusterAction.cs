@@ -16,6 +16,8 @@ public class ToggleSlidingClusterAction : Action {
     }
 
     public override Coroutine Skip(ActionProcessor processor) {
+        MenuElementManager.ToggleCluster();
+
         // No more coroutines are needed to finish this, we want it to be instant
         return null;
     }
