@@ -96,8 +96,14 @@ public class HudTests
 	public void C5_Hud_ItemsFollowVisibilityAndInteractivity()
 	{
 		GameObject item = null;
+		Renderer glow = null;
 		Game.StartAs("Alice");
-		Game.Play(() => item = Button("Item", Vector3.zero, typeof(GameGUIItem)));
+		Game.Play(delegate
+		{
+			item = Button("Item", Vector3.zero, typeof(GameGUIItem));
+			glow = new GameObject("Glow", typeof(MeshRenderer)).renderer;
+			PuzzleScene.Set(item.AddComponent<HoverGlow>(), "m_renderer", new[] { glow }, "m_fadeColour", new[] { true });
+		});
 		GameGUIManager.Visible = false;
 		EngineHost.Frame();
 		Assert.False(GameGUIManager.Interactive);
@@ -108,6 +114,12 @@ public class HudTests
 		Assert.True(GameGUIManager.Visible);
 		Assert.True(item.renderer.enabled);
 		Assert.Equal(Layer.Default, item.layer);
+
+		// Hovered, a colour-faded glow rises to half its colour and stays there.
+		EngineHost.SetMouse(Camera.main.WorldToScreenPoint(item.transform.position), false);
+		EngineHost.Run(1f);
+		Assert.True(glow.enabled);
+		Assert.Equal(Color.white * 0.5f, glow.material.color);
 	}
 
 	static TaggedText Text(string text)

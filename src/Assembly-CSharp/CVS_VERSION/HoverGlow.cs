@@ -26,6 +26,8 @@ public class HoverGlow : MonoBehaviour
 	[SerializeField]
 	protected bool[] m_fadeColour = new bool[1];
 
+	protected Color[] m_baseColour;
+
 	public bool CanGlow
 	{
 		get
@@ -40,8 +42,10 @@ public class HoverGlow : MonoBehaviour
 
 	protected void Start()
 	{
+		m_baseColour = new Color[m_renderer.Length];
 		for( int i = 0; i < m_renderer.Length; i++ )
 		{
+			m_baseColour[i] = m_renderer[i].material.color;
 			m_renderer[i].enabled = false;
 		}
 	}
@@ -50,6 +54,7 @@ public class HoverGlow : MonoBehaviour
 	{
 		if( m_canGlow && HybridInput.LastHovered == this.gameObject )
 		{
+			m_fadeParam = Mathf.Min( 0.5f, m_fadeParam + m_heatSpeed * Time.deltaTime );
 			for( int i = 0; i < m_renderer.Length; i++ )
 			{
 				m_renderer[i].enabled = true;
@@ -58,8 +63,7 @@ public class HoverGlow : MonoBehaviour
 
 				if( m_fadeColour[i] )
 				{
-					m_fadeParam = Mathf.Min( 0.5f, m_fadeParam + m_heatSpeed * Time.deltaTime );
-					color *= m_fadeParam;
+					color = m_baseColour[i] * m_fadeParam;
 				}
 				else
 				{
@@ -71,23 +75,23 @@ public class HoverGlow : MonoBehaviour
 		}
 		else
 		{
+			m_fadeParam = Mathf.Max( 0.0f, m_fadeParam - m_coolSpeed * Time.deltaTime );
 			for( int i = 0; i < m_renderer.Length; i++ )
 			{
 				Color color = m_renderer[i].material.color;
 
 				if( m_fadeColour[i] )
 				{
-					m_fadeParam = Mathf.Max( 0.0f, m_fadeParam - m_coolSpeed * Time.deltaTime );
-					color *= m_fadeParam;
+					color = m_baseColour[i] * m_fadeParam;
 				}
 				else
 				{
 					color.a = Mathf.Max( 0.0f, color.a - m_coolSpeed * Time.deltaTime );
+				}
 
-					if( color.a == 0.0f )
-					{
-						m_renderer[i].enabled = false;
-					}
+				if( color.a == 0.0f )
+				{
+					m_renderer[i].enabled = false;
 				}
 
 				m_renderer[i].material.color = color;
