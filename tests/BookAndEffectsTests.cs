@@ -235,10 +235,19 @@ public class BookAndEffectsTests
 	public void K5_SpinZ_TurnsAtItsRate()
 	{
 		SpinZ outlet = null;
-		Scene(delegate { outlet = Act<SpinZ>("m_spinRate", 90f); });
+		WaterMesh water = null;
+		Scene(delegate
+		{
+			outlet = Act<SpinZ>("m_spinRate", 90f);
+			water = Act<WaterMesh>("m_waveScales", new[] { new Vector2(1, 0) });
+		});
 		float before = outlet.transform.localEulerAngles.z;
 		EngineHost.Run(1f);
 		Assert.Equal(90f, Mathf.DeltaAngle(before, outlet.transform.localEulerAngles.z), 0);
+
+		// The water's normals stand square to its slope.
+		Mesh mesh = water.GetComponent<MeshFilter>().mesh;
+		Assert.Equal(0f, Vector3.Dot(mesh.normals[0], new Vector3(1, Mathf.Cos(mesh.vertices[0].x + Time.time), 0)), 4);
 	}
 
 	[Fact]

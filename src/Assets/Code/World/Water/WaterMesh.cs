@@ -184,7 +184,7 @@ public class WaterMesh : MonoBehaviour
 				m_vertices[nYIter + nXIter * m_yVertices] =
                     new Vector3(x, h, y);
 				m_normals[nYIter + nXIter * m_yVertices] =
-                    new Vector3(dx, 1, dy);
+                    new Vector3(-dx, 1, -dy);
 				
 				m_normals[nYIter + nXIter * m_yVertices].Normalize();
 			}
