@@ -110,6 +110,18 @@ public class BookAndEffectsTests
 		Assert.Equal(0f, door["open"].time);
 		Assert.False(door.isPlaying);
 		Assert.Equal(0.5f, lid["lift"].time);
+
+		// Skipped while fading in, the sprite animation still plays the next time its queue runs.
+		flame.m_fadingFactor = 0.5f;
+		ActionQueue fadeIn = Queue(Act<PlaySpriteAnimationAction>("m_spriteAnimation", flame, "m_fadeInFromCurrent", true));
+		fadeIn.m_skippable = true;
+		fadeIn.StartActionQueue();
+		EngineHost.Frame();
+		SkipManager.TriggerSkip();
+		EngineHost.Run(0.5f);
+		fadeIn.StartActionQueue();
+		EngineHost.Run(0.45f);
+		Assert.Equal("f1", Shown(sprite));
 	}
 
 	[Fact]

@@ -14,6 +14,7 @@ public class PlaySpriteAnimationAction : Action {
 	public override string ActionName { get { return "Play Sprite Animation"; } }
 
 	protected override IEnumerator _StartAction(ActionProcessor processor) {
+		m_skipping = false;
 		Sprite sprite = m_spriteAnimation.GetComponent<Sprite>();
 		if (m_fadeInFromCurrent) {
 			yield return sprite.FadeToSpriteUV(m_spriteAnimation.m_sequence.sprites[0],
