@@ -169,6 +169,14 @@ public class HudTests
 		Assert.Equal(LocalText.Get("First"), PopupObject.GetComponent<PopupMessageDisplay>().text.Text);
 		Game.Tap(PopupObject);
 		Assert.Equal(11, cleared);
+
+		// Cleared as soon as it shows, a popup still closes.
+		PopupMessageDisplay.ShowMessage(Popup("Third"), null, () => cleared += 100);
+		EngineHost.Frame();
+		PopupMessageDisplay.Clear();
+		EngineHost.Run(1f);
+		Assert.False(PopupMessageDisplay.IsOpen);
+		Assert.Equal(111, cleared);
 	}
 
 	static Zoomup ZoomupIn(GameObject root)

@@ -37,7 +37,7 @@ public class PopupMessageDisplay : MonoBehaviour
 	
 	public static void ShowMessage(PopupMessage pm, PopupMessageStyle style, OnMessageCleared callback)
 	{
-		s_instance.SetStyle(style);
+		if (!s_instance.m_showing) s_instance.SetStyle(style);
 		s_instance._ShowMessage(pm, callback);
 	}
 	
@@ -104,6 +104,8 @@ public class PopupMessageDisplay : MonoBehaviour
 		int coroutineID = GetNewCoroutineID();
 		
 		m_showing = true;
+		m_dismissable = false;
+		m_dismissed = false;
 		
 		Layer.SetLayerRecursive(gameObject, (int)Layer.Default);
 		
@@ -123,7 +125,6 @@ public class PopupMessageDisplay : MonoBehaviour
 		m_continueText.renderer.enabled = true;
 		
 		m_dismissable = true;
-		m_dismissed = false;
 		
 		while (!m_dismissed)
 		{
