@@ -21,6 +21,7 @@ public class SlidingCluster : SlidingButton
 	private bool m_bExpanded;				// Is the cluster currently expanded?
 	private float m_fRetractedPosition;		// The positino from when the cluster is retracted
 	private float m_fExpandedPosition;		// The position from when the cluster is expanded
+	private int m_nSlideId;					// The id of the latest slide; older slides stop
 
 	// What we should do when we start
 	protected override void Start()
@@ -86,6 +87,7 @@ public class SlidingCluster : SlidingButton
 	{
 		// Don't let buttons be hovered
 		AnimatedButton.SuppressHoverEffects = true;
+		int l_nSlideId = ++m_nSlideId;
 			
 		// Store the start position
 		float l_fStartPosition = transform.position.y;
@@ -101,6 +103,12 @@ public class SlidingCluster : SlidingButton
 			
 			// Wait till next frame
 			yield return 1;
+
+			// Stop if a newer slide has taken over
+			if(l_nSlideId != m_nSlideId)
+			{
+				yield break;
+			}
 		}
 		
 		// Set the position to the end, just in case

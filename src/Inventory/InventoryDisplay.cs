@@ -631,7 +631,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
         if (item.m_icon == null) {
             Debug.Log("The item you picked up has no icon.");
         }
-        float scale = Mathf.Min(item.m_icon.size.x / spriteUV.size.x, item.m_icon.size.y / spriteUV.size.y);
+        float scale = item.m_icon == null ? 1f : Mathf.Min(item.m_icon.size.x / spriteUV.size.x, item.m_icon.size.y / spriteUV.size.y);
 
         Vector3 endScale = new Vector3(scale, scale, 1);
 

@@ -91,5 +91,6 @@ public class FakeSpriteAnimation : MonoBehaviour
 			yield return 0;
 			t += Time.deltaTime;
 		}
+		renderer.material.SetFloat( "_Fade", 1f );
 	}
 }

@@ -63,6 +63,7 @@ public static class SkipManager
             {
                 // This is a bit dirty. Write to console for debug purposes.
                 Debug.LogWarning(skippable + " was destroyed without removing itself from SkipManager");
+                RemoveSkippable(skippable);
             }
         }
     }

@@ -64,6 +64,8 @@ public class HOTriggerAction : Action
 		if(m_skipping)
 		{
 			Source.position = Destination.position;
+			Source.localScale = new Vector3(Destination.localScale.x, Destination.localScale.y, Source.localScale.z);
+			Source.eulerAngles = new Vector3(Source.eulerAngles.x, Source.eulerAngles.y, Destination.eulerAngles.z);
 		}
 		else
 		{

@@ -88,6 +88,9 @@ public class ClickLauncher : ItemDispenser, IManagedInput, IMetaStateControlled 
 	}
 
 	protected void SetItemAvailability() {
+		if (Controller == null) {
+			return;
+		}
 		if (m_queues.Length != m_queueItems.Length) {
 			SyncItems();
 		}

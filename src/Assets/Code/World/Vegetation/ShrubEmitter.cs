@@ -87,7 +87,7 @@ public class ShrubEmitter : MonoBehaviour
                 emitObj, //object
                 //position
                 emitObj.transform.position + 
-					m_emitPosVariance * Random.Range(-1f, 1f),
+					Vector3.Scale(m_emitPosVariance, new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f))),
 			    //rotation
 			    m_randomRotation ? 
                		Quaternion.Euler(0, Random.Range(0, 360), 0) : 
