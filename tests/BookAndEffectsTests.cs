@@ -110,6 +110,18 @@ public class BookAndEffectsTests
 		Assert.Equal(0f, door["open"].time);
 		Assert.False(door.isPlaying);
 		Assert.Equal(0.5f, lid["lift"].time);
+
+		// Skipped while fading in, the sprite animation still plays the next time its queue runs.
+		flame.m_fadingFactor = 0.5f;
+		ActionQueue fadeIn = Queue(Act<PlaySpriteAnimationAction>("m_spriteAnimation", flame, "m_fadeInFromCurrent", true));
+		fadeIn.m_skippable = true;
+		fadeIn.StartActionQueue();
+		EngineHost.Frame();
+		SkipManager.TriggerSkip();
+		EngineHost.Run(0.5f);
+		fadeIn.StartActionQueue();
+		EngineHost.Run(0.45f);
+		Assert.Equal("f1", Shown(sprite));
 	}
 
 	[Fact]
@@ -235,10 +247,19 @@ public class BookAndEffectsTests
 	public void K5_SpinZ_TurnsAtItsRate()
 	{
 		SpinZ outlet = null;
-		Scene(delegate { outlet = Act<SpinZ>("m_spinRate", 90f); });
+		WaterMesh water = null;
+		Scene(delegate
+		{
+			outlet = Act<SpinZ>("m_spinRate", 90f);
+			water = Act<WaterMesh>("m_waveScales", new[] { new Vector2(1, 0) });
+		});
 		float before = outlet.transform.localEulerAngles.z;
 		EngineHost.Run(1f);
 		Assert.Equal(90f, Mathf.DeltaAngle(before, outlet.transform.localEulerAngles.z), 0);
+
+		// The water's normals stand square to its slope.
+		Mesh mesh = water.GetComponent<MeshFilter>().mesh;
+		Assert.Equal(0f, Vector3.Dot(mesh.normals[0], new Vector3(1, Mathf.Cos(mesh.vertices[0].x + Time.time), 0)), 4);
 	}
 
 	[Fact]
@@ -364,6 +385,21 @@ public class BookAndEffectsTests
 		EngineHost.Run(1f);
 		Assert.False(map.gameObject.activeSelf || clock.gameObject.activeSelf);
 		Assert.Equal(1, closedEvents);
+
+		// A skipped queue still toggles the sliding cluster open.
+		SlidingCluster cluster = Act<SlidingCluster>("FoundVars", new StateBool[0], "BaseExpansion", 100f, "ExpandTime", 0.5f,
+			"UpButton", new GameObject("Up", typeof(Animation), typeof(SlidingClusterToggle)).GetComponent<SlidingClusterToggle>(),
+			"DownButton", new GameObject("Down", typeof(Animation), typeof(SlidingClusterToggle)).GetComponent<SlidingClusterToggle>());
+		GameObject.Find("MenuElements").GetComponent<MenuElementManager>().Cluster = cluster;
+		AnimationClip curtain = Clip("curtain", 1f);
+		ActionQueue queue = Queue(Act<PlayAnimationAction>("m_animation", Animated("Curtain", curtain), "m_clip", curtain), Act<ToggleSlidingClusterAction>());
+		queue.m_skippable = true;
+		queue.StartActionQueue();
+		EngineHost.Frame();
+		SkipManager.TriggerSkip();
+		EngineHost.Run(1f);
+		Assert.True(cluster.Expanded);
+		Assert.Equal(100f, cluster.transform.position.y);
 	}
 
 	static void Menu(params MenuElement[] elements)
