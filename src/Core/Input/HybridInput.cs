@@ -7,7 +7,7 @@ public enum Zoom
 }
 
 // Unified mouse/touch input. Each frame the pointer is raycast (through the open zoom-up's camera when the pointer
-// is inside it, else through the main camera) and "OnInputDown"/"OnInputUp" go to the object under the pointer,
+// is inside it and no SkippableLockout is active, else through the main camera, where the lockout's blocker sits) and "OnInputDown"/"OnInputUp" go to the object under the pointer,
 // "OnInputDrag" to the object the press started on, with the pointer's world position as argument.
 // A registered interloper sees each event first and may consume it; listeners see every event not consumed.
 // The state is static so callers can register before the instance (in TitleInitPrefabs) wakes up; input is only
@@ -116,7 +116,7 @@ public class HybridInput : MonoBehaviour
 		Camera cam = Camera.main;
 		int mask = 1 << Layer.Default;
 		Zoomup zoomup = Zoomup.Current;
-		if (zoomup != null && zoomup.camera.pixelRect.Contains(screenPosition))
+		if (zoomup != null && zoomup.camera.pixelRect.Contains(screenPosition) && !SkippableLockout.Active)
 		{
 			cam = zoomup.camera;
 			mask = 1 << Layer.ZoomupOpen;

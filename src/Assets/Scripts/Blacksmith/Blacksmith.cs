@@ -118,7 +118,7 @@ public class Blacksmith : Puzzle
 	
 	public void OnFireButton()
 	{
-		if( m_staffPlaced.Value && m_staffFinished.Value == false && !SkippableLockout.Active)
+		if( m_staffPlaced.Value && m_staffFinished.Value == false)
 		{
 			StartCoroutine(Fire());
 		}
@@ -126,7 +126,7 @@ public class Blacksmith : Puzzle
 	
 	public void OnBellowsButton()
 	{
-		if (m_staffPlaced.Value && m_staffFinished.Value == false && !SkippableLockout.Active)
+		if (m_staffPlaced.Value && m_staffFinished.Value == false)
 		{
 			StartCoroutine(Bellows());
 		}
@@ -134,7 +134,7 @@ public class Blacksmith : Puzzle
 	
 	public void OnWaterButton()
 	{
-		if (m_staffPlaced.Value && m_staffFinished.Value == false && !SkippableLockout.Active)
+		if (m_staffPlaced.Value && m_staffFinished.Value == false)
 		{
 			StartCoroutine(Water());
 		}
@@ -142,7 +142,7 @@ public class Blacksmith : Puzzle
 	
 	public void OnAnvilButton()
 	{
-		if (m_staffPlaced.Value && m_staffFinished.Value == false && !SkippableLockout.Active)
+		if (m_staffPlaced.Value && m_staffFinished.Value == false)
 		{
 			StartCoroutine(Anvil());
 		}
