@@ -118,7 +118,7 @@ public class ItemParade : MonoBehaviour
 			spec.m_sprite = cloned;
 			spec.m_stateVariable = m_items[i].m_stateVariable;
 
-			cloned.gameObject.layer = 2;
+			cloned.gameObject.layer = Layer.IgnoreRaycast;
 
 			// prevent it from hopping to the top when clicked.
 			BoxCollider coll = cloned.GetComponent<BoxCollider>();
@@ -154,7 +154,7 @@ public class ItemParade : MonoBehaviour
 				Destroy( spriteScaler );
 			}
 
-			cloned.gameObject.layer = 0;
+			cloned.gameObject.layer = Layer.Default;
 		}
 
 		float introEndTime = Time.time;

@@ -63,10 +63,10 @@ public class PinchZoom :
 
 		if (m_redoInput && hitObject == gameObject)
 		{
-			gameObject.layer = 2;
+			gameObject.layer = Layer.IgnoreRaycast;
 			HybridInput.ProcessInput(Zoom.ZoomOut,
 				Camera.main.WorldToScreenPoint((Vector3)m_redoInputPosition));
-			gameObject.layer = 0;
+			gameObject.layer = Layer.Default;
 		}
 
 
@@ -87,7 +87,7 @@ public class PinchZoom :
 
 	protected void Start()
 	{
-		gameObject.layer = 2;
+		gameObject.layer = Layer.IgnoreRaycast;
 	}
 
 	protected bool CatchInput
