@@ -47,7 +47,7 @@ public class FontManager
 	{
 		GUIStyle substituteStyle = new GUIStyle(defaultStyle);
 
-		Font defaultFont = (bool)defaultStyle.font ? defaultStyle.font : GUI.skin.font;
+		Font defaultFont = defaultStyle.font ? defaultStyle.font : GUI.skin.font;
 
 		substituteStyle.font = GetSubstituteFont(defaultFont);
 
