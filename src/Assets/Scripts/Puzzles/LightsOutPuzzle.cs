@@ -8,7 +8,7 @@ public class LightsOutPuzzle : Puzzle {
 	protected static LightsOutPuzzle s_CInstance;	
 
 	public bool RandomStart;
-	private int m_nStringsStarted;
+	private int m_nButtonsStarted;
 
 	private void Awake() {
 		#region singleton enforcement
@@ -17,7 +17,7 @@ public class LightsOutPuzzle : Puzzle {
 		}
 		else {           
 			s_CInstance = this;
-			m_nStringsStarted = 0;
+			m_nButtonsStarted = 0;
 		}
 		#endregion
 	}
@@ -45,7 +45,7 @@ public class LightsOutPuzzle : Puzzle {
 
 	public static bool IsRandomStart { 
 		get {
-			return s_CInstance.RandomStart ? ++s_CInstance.m_nStringsStarted > 1 : false;
+			return s_CInstance.RandomStart ? ++s_CInstance.m_nButtonsStarted > 1 : false;
 		}
 	}
 	
