@@ -164,10 +164,10 @@ public class Node : MonoBehaviour
 			}
 		}
 
-		StateBool visitedGameRoomVar = StateManager.FindVariable("visited " + NodeName) as StateBool;
-		if (visitedGameRoomVar != null)
+		StateBool visitedNodeVar = StateManager.FindVariable("visited " + NodeName) as StateBool;
+		if (visitedNodeVar != null)
 		{
-			visitedGameRoomVar.Value = true;
+			visitedNodeVar.Value = true;
 		}
 	}
 
