@@ -36,9 +36,9 @@ public class BellSequencePuzzle : Puzzle
         // This object is only allowed to become active when all required variables are set
         get
         {
-            foreach (StateBool REQUIRED_VAR in RequiredVars)
+            foreach (StateBool requiredVar in RequiredVars)
             {
-                if (REQUIRED_VAR != null && !REQUIRED_VAR.Value)
+                if (requiredVar != null && !requiredVar.Value)
                 {
                     return false;
                 }
