@@ -31,11 +31,11 @@ public class ActionQueue : MonoBehaviour {
 			return false;
 		}
 		visited.Add(this);
-		ProfileLockRequirement originalRequirement = incoming;
+		ProfileLockRequirement maxRequirement = incoming;
 		foreach (ActionQueueElement queueElement in m_actions) {
-			ProfileLockRequirement elementRequirement = queueElement.CheckProfileLockRequirement(originalRequirement, visited);
-			if (elementRequirement > originalRequirement) {
-				originalRequirement = elementRequirement;
+			ProfileLockRequirement elementRequirement = queueElement.CheckProfileLockRequirement(maxRequirement, visited);
+			if (elementRequirement > maxRequirement) {
+				maxRequirement = elementRequirement;
 			}
 			if (elementRequirement > ProfileLockRequirement.None) {
 				return true;
