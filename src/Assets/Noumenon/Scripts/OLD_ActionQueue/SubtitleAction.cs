@@ -8,7 +8,7 @@ public class SubtitleAction : Action {
 	public SubtitledAudio m_subtitle;
 
     public bool m_annoying;
-    protected float m_lastPlayed = -8.0f;
+    protected float m_lastPlayed = -m_annoyingTimeout;
     
 	#region ActionQueueElement
 	public override string ActionName { get { return "Play Subtitle"; } }
