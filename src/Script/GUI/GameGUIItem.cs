@@ -27,13 +27,13 @@ public class GameGUIItem : MonoBehaviour
 		}
 		
 		//Turning off meshcolliders... (to interact we need to be in interactive mode)
-		if (GameGUIManager.Interactive && gameObject.layer != (int)Layer.Default)
+		if (GameGUIManager.Interactive && gameObject.layer != Layer.Default)
 		{
-            gameObject.layer = (int)Layer.Default;
+            gameObject.layer = Layer.Default;
         }
-        else if (!GameGUIManager.Interactive && gameObject.layer != (int)Layer.IgnoreRaycast)
+        else if (!GameGUIManager.Interactive && gameObject.layer != Layer.IgnoreRaycast)
         {
-        	gameObject.layer = (int)Layer.IgnoreRaycast;
+        	gameObject.layer = Layer.IgnoreRaycast;
         }	  
     }
 }

@@ -56,7 +56,7 @@ public class PopupMessageDisplay : MonoBehaviour
 			// while the old one is still closing. Related issue: "real" layer is not
 			// reset until the opening coroutine is complete, even if the popup is
 			// dismissed.
-			return s_instance.gameObject.layer == (int)Layer.Default;
+			return s_instance.gameObject.layer == Layer.Default;
 		}
 	}
 	
@@ -107,7 +107,7 @@ public class PopupMessageDisplay : MonoBehaviour
 		m_dismissable = false;
 		m_dismissed = false;
 		
-		Layer.SetLayerRecursive(gameObject, (int)Layer.Default);
+		Layer.SetLayerRecursive(gameObject, Layer.Default);
 		
 		m_backdropSprite.FadeToSpriteUV(m_backdropSpriteUV, 0.25f);
 	
@@ -142,7 +142,7 @@ public class PopupMessageDisplay : MonoBehaviour
 				m_emitters[i].emit = false;
 			}
 			
-			Layer.SetLayerRecursive(gameObject, (int)Layer.IgnoreRaycast);
+			Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 
 			m_showing = false;
 			
@@ -170,7 +170,7 @@ public class PopupMessageDisplay : MonoBehaviour
 		else
 			Debug.Log("Multiple instances of PopupMessageDisplay.");
 		
-		Layer.SetLayerRecursive(gameObject, (int)Layer.IgnoreRaycast);
+		Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 		
 		for (int i = 0; i < m_emitters.Length; ++i)
 		{
