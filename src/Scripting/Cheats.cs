@@ -269,7 +269,7 @@ public class Cheats : MonoBehaviour {
                 StateVariable var = m_stateVarList[i];
 
                 GUILayout.BeginHorizontal();
-                GUILayout.Label(((UnityEngine.Object)var).name);
+                GUILayout.Label(var.name);
                 GUILayout.FlexibleSpace();
 
                 System.Type type = var.GetType();
@@ -446,11 +446,11 @@ public class Cheats : MonoBehaviour {
     protected void RefreshStateVarList() {
         m_stateVarList = new List<StateVariable>();
         foreach (StateVariable state in StateManager.AllVars()) {
-            if (((UnityEngine.Object)state).name.ToLower().Contains(m_varFilter.ToLower()))
+            if (state.name.ToLower().Contains(m_varFilter.ToLower()))
                 m_stateVarList.Add(state);
         }
 
-        m_stateVarList.Sort((x, y) => ((UnityEngine.Object)x).name.CompareTo(((UnityEngine.Object)y).name));
+        m_stateVarList.Sort((x, y) => x.name.CompareTo(y.name));
     }
 
     /// <summary>
