@@ -295,13 +295,13 @@ public class Cheats : MonoBehaviour {
                         intVar.Value = newIntVal;
                 }
                 else if (type == typeof(StateString)) {
-                    StateString boolVar = (StateString)var;
-                    string strVal = boolVar.Value;
+                    StateString strVar = (StateString)var;
+                    string strVal = strVar.Value;
 
                     string newStrVal = GUILayout.TextField(strVal, GUILayout.MinWidth(100f));
 
                     if (strVal != newStrVal)
-                        boolVar.Value = newStrVal;
+                        strVar.Value = newStrVal;
                 }
                 GUILayout.EndHorizontal();
             }
