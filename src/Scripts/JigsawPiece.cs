@@ -113,10 +113,10 @@ public class JigsawPiece : MonoBehaviour {
 				Vector2 actualWithin = transform.position - m_joinsWith[i].transform.position;
 
 				if ((targetWithin - actualWithin).magnitude < m_threshold) {
-					JigsawPiece myCluster = m_joinsWith[i].ClusterRoot;
-					JigsawPiece mateCluster = ClusterRoot;
-					if (myCluster != mateCluster) {
-						mateCluster.LockTo(myCluster);
+					JigsawPiece mateCluster = m_joinsWith[i].ClusterRoot;
+					JigsawPiece myCluster = ClusterRoot;
+					if (mateCluster != myCluster) {
+						myCluster.LockTo(mateCluster);
 						mergedClusters = true;
 					}
 				}
