@@ -72,16 +72,16 @@ public class HOHintRing : MonoBehaviour
         float distance = 0;
         
         for (float t = 0; ; t += Time.deltaTime) {
-            float process = Mathf.InverseLerp(0, m_slashTime, t);
+            float progress = Mathf.InverseLerp(0, m_slashTime, t);
             // move and emit
-            while (distance < process * startToEndMagnitude) {
+            while (distance < progress * startToEndMagnitude) {
                 m_emitter.transform.position = start + startToEndNormalized * distance;
                 m_emitter.Emit(1);
                 
                 distance += m_particleSpacing;
             }
             
-            if (process >= 1) {
+            if (progress >= 1) {
                 break;
             }
             
