@@ -269,7 +269,7 @@ public class Cheats : MonoBehaviour {
                 StateVariable var = m_stateVarList[i];
 
                 GUILayout.BeginHorizontal();
-                GUILayout.Label(((UnityEngine.Object)var).name);
+                GUILayout.Label(var.name);
                 GUILayout.FlexibleSpace();
 
                 System.Type type = var.GetType();
@@ -295,13 +295,13 @@ public class Cheats : MonoBehaviour {
                         intVar.Value = newIntVal;
                 }
                 else if (type == typeof(StateString)) {
-                    StateString boolVar = (StateString)var;
-                    string strVal = boolVar.Value;
+                    StateString strVar = (StateString)var;
+                    string strVal = strVar.Value;
 
                     string newStrVal = GUILayout.TextField(strVal, GUILayout.MinWidth(100f));
 
                     if (strVal != newStrVal)
-                        boolVar.Value = newStrVal;
+                        strVar.Value = newStrVal;
                 }
                 GUILayout.EndHorizontal();
             }
@@ -446,11 +446,11 @@ public class Cheats : MonoBehaviour {
     protected void RefreshStateVarList() {
         m_stateVarList = new List<StateVariable>();
         foreach (StateVariable state in StateManager.AllVars()) {
-            if (((UnityEngine.Object)state).name.ToLower().Contains(m_varFilter.ToLower()))
+            if (state.name.ToLower().Contains(m_varFilter.ToLower()))
                 m_stateVarList.Add(state);
         }
 
-        m_stateVarList.Sort((x, y) => ((UnityEngine.Object)x).name.CompareTo(((UnityEngine.Object)y).name));
+        m_stateVarList.Sort((x, y) => x.name.CompareTo(y.name));
     }
 
     /// <summary>
