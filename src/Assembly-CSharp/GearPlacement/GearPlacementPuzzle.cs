@@ -236,7 +236,7 @@ public class GearPlacementPuzzle : Puzzle, ICaughtItemUser
 	{
 		get
 		{
-			return base.CanBeActive && GetComponent<MetaState>().State == 1;
+			return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn;
 		}
 	}
 	

@@ -76,7 +76,7 @@ public class FourQuadPuzzle : Puzzle
 	{
 		get
 		{
-			return base.CanBeActive && GetComponent<MetaState>().State == 1;
+			return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn;
 		}
 	}
 	

@@ -35,7 +35,7 @@ public class TelescopePuzzle : Puzzle
     {
         get
         {
-            return base.CanBeActive && GetComponent<MetaState>().State == 1;
+            return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn;
         }
     }
 

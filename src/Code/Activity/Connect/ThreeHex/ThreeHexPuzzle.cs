@@ -20,7 +20,7 @@ public class ThreeHexPuzzle : Puzzle
     {
         get
         {
-            return base.CanBeActive && GetComponent<MetaState>().State == 1;
+            return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn;
         }
     }
 

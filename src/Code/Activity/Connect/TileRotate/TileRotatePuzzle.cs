@@ -13,7 +13,7 @@ public class TileRotatePuzzle : Puzzle
     {
         get
         {
-            return Layer.IsActiveLayer(gameObject) && GetComponent<MetaState>().State == 1;
+            return Layer.IsActiveLayer(gameObject) && GetComponent<MetaState>().State == Level.States.ZoomedIn;
         }
     }
 
