@@ -88,7 +88,7 @@ public class HintButton : FadingButton3D
 			m_fadeParam = Mathf.Max( 0.0f, m_fadeParam - Time.deltaTime / m_fadeTime );
 		}
 
-		this.gameObject.layer = GameGUIManager.Interactive ? 0 : 2;
+		this.gameObject.layer = GameGUIManager.Interactive ? Layer.Default : Layer.IgnoreRaycast;
 	
 
 

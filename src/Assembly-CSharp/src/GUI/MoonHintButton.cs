@@ -81,7 +81,7 @@ public class MoonHintButton : GameGUIItem
 			m_fadeParam = Mathf.Max(0, m_fadeParam - Time.deltaTime / m_fadeTime);
 		}
 		
-		gameObject.layer = GameGUIManager.Interactive ? 0 : 2;
+		gameObject.layer = GameGUIManager.Interactive ? Layer.Default : Layer.IgnoreRaycast;
 		transform.position = Vector3.Lerp(m_initialPosition + Vector3.right * m_offscreenDistance, m_initialPosition, Mathf.SmoothStep(0, 1, m_fadeParam));
 	
 		if (m_displayedFullness > MoonFullness)

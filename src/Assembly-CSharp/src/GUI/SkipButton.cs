@@ -45,7 +45,7 @@ public class SkipButton : MonoBehaviour
 	
 	protected void InstanceShow()
 	{
-		Layer.SetLayerRecursive(this.gameObject, 0);
+		Layer.SetLayerRecursive(this.gameObject, Layer.Default);
 		
 		m_enabled = true;
 		
@@ -55,7 +55,7 @@ public class SkipButton : MonoBehaviour
 	
 	protected void InstanceHide()
 	{
-		Layer.SetLayerRecursive(this.gameObject, 2);
+		Layer.SetLayerRecursive(this.gameObject, Layer.IgnoreRaycast);
 		
 		m_enabled = false;
 		
