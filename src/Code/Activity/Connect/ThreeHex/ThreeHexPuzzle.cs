@@ -70,8 +70,8 @@ public class ThreeHexPuzzle : Puzzle
             {
                 //using 120 instead of 90 to rotate the points around the pivot
                 newShards[indices[j]].transform.position = pivot + 
-                    Vector3.RotateTowards(newShards[indices[j]].transform.position - pivot, newPositions[j] - pivot, (float)(120f / m_rotateTime * Mathf.Deg2Rad * Time.deltaTime), 1f);
-                newShards[indices[j]].transform.rotation = Quaternion.RotateTowards(newShards[indices[j]].transform.rotation, newRotations[j], (float)(120f / m_rotateTime * Time.deltaTime));
+                    Vector3.RotateTowards(newShards[indices[j]].transform.position - pivot, newPositions[j] - pivot, 120f / m_rotateTime * Mathf.Deg2Rad * Time.deltaTime, 1f);
+                newShards[indices[j]].transform.rotation = Quaternion.RotateTowards(newShards[indices[j]].transform.rotation, newRotations[j], 120f / m_rotateTime * Time.deltaTime);
             }
             yield return 0;
         }
