@@ -171,7 +171,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
     }
 
     public static void PleaseRebuildDisplay() {
-        if ((bool)s_instance) {
+        if (s_instance) {
             s_instance.RebuildDisplay();
         }
     }
@@ -203,7 +203,7 @@ public class InventoryDisplay : MonoBehaviour, IProfileDependent, IStateListener
     }
 
     public static void AdjustScrollTarget(int adjustment) {
-        if ((bool)s_instance) {
+        if (s_instance) {
             s_instance.m_scrollOffset = Mathf.Max(0, Mathf.Min(s_instance.m_scrollOffset + adjustment, s_instance.m_displayList.Count - 1));
             s_instance.RebuildDisplay();
         }
