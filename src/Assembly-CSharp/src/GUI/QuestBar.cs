@@ -103,9 +103,7 @@ public class QuestBar : GameGUIItem, IMetaStateControlled, IProfileDependent
 			return;
 		}
 		
-		TaggedText text = m_text[Controller.State].text;
-		
-		StartCoroutine(UpdateTask(text));
+		StartCoroutine(UpdateTask(m_text[Controller.State].text));
 	}
 	
 	public IEnumerator UpdateTask(TaggedText tt)
