@@ -64,8 +64,7 @@ public class TileRotateTile : MonoBehaviour
 		for (float i = 0f; i < m_rotateTime; i +=  Time.deltaTime)
 		{
 			float rot = Mathf.Lerp(0f, 90f, Mathf.SmoothStep(0f, 1f, i / m_rotateTime));
-			Vector3 newAngles = new Vector3(0f, 0f, initialRot + rot);
-			transform.eulerAngles = newAngles;
+			transform.eulerAngles = new Vector3(0f, 0f, initialRot + rot);
 			yield return 1;
 		}
 		transform.eulerAngles = new Vector3(0, 0, m_direction * 90);
