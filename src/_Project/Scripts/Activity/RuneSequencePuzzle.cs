@@ -62,9 +62,7 @@ public class RuneSequencePuzzle : Puzzle
 			{
 				AudioManager.PlaySFX(s_CInstance.CorrectSound);
 			}
-			GameObject CObject = (GameObject)Instantiate(s_CInstance.CorrectPrefab, a_CRune.transform.position + Vector3.forward * 5f, Quaternion.identity);
-
-			a_CRune.Indicator = CObject;
+			a_CRune.Indicator = (GameObject)Instantiate(s_CInstance.CorrectPrefab, a_CRune.transform.position + Vector3.forward * 5f, Quaternion.identity);
 			s_CInstance.m_nProgress++;
 			if (s_CInstance.m_nProgress >= s_CInstance.Sequence.Length)
 			{
@@ -85,8 +83,7 @@ public class RuneSequencePuzzle : Puzzle
 			{
 				AudioManager.PlaySFX(s_CInstance.IncorrectSound);
 			}
-			GameObject CObject = (GameObject)Instantiate(s_CInstance.IncorrectPrefab, a_CRune.transform.position + Vector3.forward * 5f, Quaternion.identity);
-			a_CRune.Indicator = CObject;
+			a_CRune.Indicator = (GameObject)Instantiate(s_CInstance.IncorrectPrefab, a_CRune.transform.position + Vector3.forward * 5f, Quaternion.identity);
 			
 			for (int i = 0; i < s_CInstance.m_nProgress; ++i)
 			{
