@@ -216,14 +216,14 @@ public class GearPlacementPuzzle : Puzzle, ICaughtItemUser
 	
 	private GearPlacementSlot GetSlot(GearPlacementGear a_CGear)
 	{
-		Vector3 v = a_CGear.transform.position;
+		Vector3 l_vGearPosition = a_CGear.transform.position;
 		
 		foreach(GearPlacementSlot l_CSlot in OpenSlots)
 		{
-			Vector3 v2 = l_CSlot.transform.position;
-			v2.z = v.z;
+			Vector3 l_vSlotPosition = l_CSlot.transform.position;
+			l_vSlotPosition.z = l_vGearPosition.z;
 		
-			if(l_CSlot.Gear == null && Vector3.Distance(v, v2) < PlacementDistance)
+			if(l_CSlot.Gear == null && Vector3.Distance(l_vGearPosition, l_vSlotPosition) < PlacementDistance)
 			{
 				return l_CSlot;
 			}
