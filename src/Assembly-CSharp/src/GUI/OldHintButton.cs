@@ -94,11 +94,11 @@ public class OldHintButton : MonoBehaviour
 		}
 	}
 	
-	void SetButtonFullness(float f)
+	void SetButtonFullness(float fullness)
 	{
-		m_fullness = f;
+		m_fullness = fullness;
 		
-		float pos = f * m_orbHeight + m_orbAltitude;
+		float pos = fullness * m_orbHeight + m_orbAltitude;
 		
 		m_fullButtonSprite.m_topBorder = 1 - pos;
 		m_backgroundButtonSprite.m_bottomBorder = pos;
