@@ -46,7 +46,7 @@ public class SettingsDifficultyMenu : SettingsMenu
 
     public override void DrawGUI()
     {
-        BusinessLabelLocalized = (FontManager.MakeSubstituteStyle("BusinessLabel"));
+        BusinessLabelLocalized = FontManager.MakeSubstituteStyle("BusinessLabel");
 
         SystemGUI.StartFlexibleCenteredBox(m_width);
 
