@@ -50,7 +50,7 @@ public class SteampipeGauge : MonoBehaviour
 		t %= m_noise.Length;
 		int from = Mathf.FloorToInt(t);
 		int to = Mathf.CeilToInt(t);
-		float param = (float)(t - from);
+		float param = t - from;
 		return (to == m_noise.Length ? Mathf.SmoothStep(m_noise[from], m_noise[0], param) : Mathf.SmoothStep(m_noise[from], m_noise[to], param));
 	}
 }
