@@ -37,8 +37,8 @@ public class FairyJar : MenuElement
         int collectedFairyCount = CollectedFairyCount;
         for (int i = 0; i < collectedFairyCount; i++)
         {
-            GameObject go = Instantiate(m_fairyPrefabs[Random.Range(0, m_fairyPrefabs.Length)] as GameObject) as GameObject;
-            GameObject personalRoot = new GameObject("Fairy Root " + i) as GameObject;
+            GameObject go = Instantiate(m_fairyPrefabs[Random.Range(0, m_fairyPrefabs.Length)]) as GameObject;
+            GameObject personalRoot = new GameObject("Fairy Root " + i);
             go.transform.parent = personalRoot.transform;
             personalRoot.transform.parent = m_fairyAttachmentRoot;
             personalRoot.transform.localPosition = Vector3.zero;
