@@ -18,7 +18,7 @@ public class WireConnectWire : MonoBehaviour
     {
         Vector3 dir = m_target.position - transform.position;
         dir.z = 0;
-        transform.localEulerAngles = new Vector3(0, 0, -57.29578f * Mathf.Atan2(dir.x, dir.y));
+        transform.localEulerAngles = new Vector3(0, 0, -Mathf.Rad2Deg * Mathf.Atan2(dir.x, dir.y));
         Vector3 scale = transform.localScale;
         if (m_target && m_target.GetComponent<WireConnectPlug>() && m_target.GetComponent<WireConnectPlug>().m_currentSocket == null)
         {
