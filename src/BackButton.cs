@@ -16,7 +16,7 @@ public class BackButton : GameGUIItem
 
     protected bool BackAvailable 
     {
-        get { return Node.CurrentNode.BackHotspot != null && Node.CurrentNode.BackHotspot.gameObject.layer != 2 && !MenuElementManager.IsElementOpen(null); }
+        get { return Node.CurrentNode.BackHotspot != null && Node.CurrentNode.BackHotspot.gameObject.layer != Layer.IgnoreRaycast && !MenuElementManager.IsElementOpen(null); }
     }
 
     void OnInputUp()
@@ -55,7 +55,7 @@ public class BackButton : GameGUIItem
         {
             m_fadeParam = Mathf.Max(0f, m_fadeParam - Time.deltaTime / m_fadeTime);
         }
-        gameObject.layer = GameGUIManager.Interactive ? 0 : 2;
+        gameObject.layer = GameGUIManager.Interactive ? Layer.Default : Layer.IgnoreRaycast;
 
         renderer.material.color = Color.Lerp(Color.clear, m_startColor, m_fadeParam); 
         if (m_label)

@@ -34,6 +34,6 @@ public class FadingGUIItem : GameGUIItem
         {
             label.Visible = GameGUIManager.Visible && !FullscreenFader.Visible;            
         }
-        gameObject.layer = GameGUIManager.Interactive ? 0 : 2;
+        gameObject.layer = GameGUIManager.Interactive ? Layer.Default : Layer.IgnoreRaycast;
     }
 }

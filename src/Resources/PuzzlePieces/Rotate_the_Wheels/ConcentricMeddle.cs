@@ -32,7 +32,7 @@ public class ConcentricMeddle : MonoBehaviour
 		transform.localRotation = Quaternion.RotateTowards(transform.localRotation, Quaternion.Euler(0,0,(State * 360f / m_numStates)), Time.deltaTime * m_rotationSpeed);
 		
 		if (GetComponent<MetaState>().State == 2) {
-			Layer.SetLayerRecursive(gameObject, 2);
+			Layer.SetLayerRecursive(gameObject, Layer.IgnoreRaycast);
 		}
 	}
 		

@@ -118,7 +118,7 @@ public class HanoiPuzzle : Puzzle, IStateListener
 	{
 		foreach(var x in m_pieces)
 		{
-			x.gameObject.layer = CanBeActive ? 0 : 2;
+			x.gameObject.layer = CanBeActive ? Layer.Default : Layer.IgnoreRaycast;
 		}
 		base.Update();
 	}
