@@ -34,8 +34,7 @@ public class HoldMover : LensMover
          Offset  += m_fPointX * Time.deltaTime * SpeedFactor;
          if (m_CSound!=null)
         	{
-        		float Value=Mathf.Abs(m_fPointX/512);
-	         SetVolume(Value);
+	         SetVolume(Mathf.Abs(m_fPointX/512));
      		}
          }  
       else
