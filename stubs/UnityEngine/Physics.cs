@@ -196,8 +196,7 @@ namespace UnityEngine
 			t = tMin;
 			Vector3 n = Vector3.zero;
 			n[axis] = sign;
-			Matrix4x4 it = toLocal.transpose;
-			normal = it.MultiplyVector(n).normalized;
+			normal = toLocal.transpose.MultiplyVector(n).normalized;
 			return true;
 		}
 	}
