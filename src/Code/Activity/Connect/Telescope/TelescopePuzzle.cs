@@ -76,8 +76,8 @@ public class TelescopePuzzle : Puzzle
     public void UpdatePosition()
     {
         m_target = new Vector3(Mathf.Lerp(m_minRange.position.x, m_maxRange.position.x, Mathf.InverseLerp(0f, m_maxCoord.x, m_currentCoord.x)),
-                                    Mathf.Lerp(m_minRange.position.y, m_maxRange.position.y, Mathf.InverseLerp(0f, m_maxCoord.y, m_currentCoord.y)),
-                                    m_field.position.z);
+                              Mathf.Lerp(m_minRange.position.y, m_maxRange.position.y, Mathf.InverseLerp(0f, m_maxCoord.y, m_currentCoord.y)),
+                              m_field.position.z);
         m_xCoordText.text = string.Empty + m_currentCoord.x;
         m_yCoordText.text = string.Empty + m_currentCoord.y;
     }
