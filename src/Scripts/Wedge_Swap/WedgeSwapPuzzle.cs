@@ -62,7 +62,7 @@ public class WedgeSwapPuzzle : Puzzle
 
     public override bool CanBeActive
     {
-        get { return base.CanBeActive && GetComponent<MetaState>().State == 1; }
+        get { return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn; }
     }
 
     public void SelectWedge(WedgeSwapWedge wedge)

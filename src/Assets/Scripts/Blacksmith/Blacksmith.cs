@@ -87,7 +87,7 @@ public class Blacksmith : Puzzle
 	{
 		get
 		{
-		return base.CanBeActive && GetComponent<MetaState>().State == 1;
+		return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn;
 		}
 	}
 

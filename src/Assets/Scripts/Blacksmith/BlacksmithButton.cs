@@ -11,7 +11,7 @@ public class BlacksmithButton : MonoBehaviour
 	{
 		MetaState controller = MetaState.FindController(this.transform);
 		
-		if (controller != null && controller.State != 1)
+		if (controller != null && controller.State != Level.States.ZoomedIn)
 		{
 			return;
 		}

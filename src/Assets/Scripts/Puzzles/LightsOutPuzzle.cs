@@ -51,7 +51,7 @@ public class LightsOutPuzzle : Puzzle {
 	
 	public override bool CanBeActive {
 		get { 
-			return base.CanBeActive && GetComponent<MetaState>().State == 1;
+			return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn;
 		}
 	}
 

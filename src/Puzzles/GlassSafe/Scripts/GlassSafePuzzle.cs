@@ -12,7 +12,7 @@ public class GlassSafePuzzle : Puzzle, IMetaStateControlled
 		get
 		{
 			return base.CanBeActive && Array.TrueForAll(m_wheels, w => w.GetComponent<MetaState>().State == 1) &&
-				GetComponent<MetaState>().State == 1;
+				GetComponent<MetaState>().State == Level.States.ZoomedIn;
 		}
 	}
 	

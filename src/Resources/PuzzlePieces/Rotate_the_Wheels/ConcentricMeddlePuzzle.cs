@@ -12,7 +12,7 @@ public class ConcentricMeddlePuzzle : Puzzle, ICaughtItemUser
 	
 	public override bool CanBeActive
 	{
-		get { return base.CanBeActive && (GetComponent<MetaState>().State == 1); }
+		get { return base.CanBeActive && (GetComponent<MetaState>().State == Level.States.ZoomedIn); }
 	}
 	
 	public void CheckCompleted()
@@ -69,7 +69,7 @@ public class ConcentricMeddlePuzzle : Puzzle, ICaughtItemUser
 	
 	protected override void Update()
 	{
-		if (GetComponent<MetaState>().State == 1)
+		if (GetComponent<MetaState>().State == Level.States.ZoomedIn)
 		{
 			Active = true;
 		}

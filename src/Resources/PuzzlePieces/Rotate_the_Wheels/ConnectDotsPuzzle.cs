@@ -22,7 +22,7 @@ public class ConnectDotsPuzzle : Puzzle, IMetaStateControlled
 
 	public override bool CanBeActive
 	{
-		get	{ return Layer.IsInputLayer( gameObject ) && (Controller.State == 1); }
+		get	{ return Layer.IsInputLayer( gameObject ) && (Controller.State == Level.States.ZoomedIn); }
 	}
 	
 	public MetaState Controller

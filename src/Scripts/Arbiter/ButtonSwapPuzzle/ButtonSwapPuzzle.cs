@@ -61,7 +61,7 @@ public class ButtonSwapPuzzle : Puzzle
     {
         get
         {
-            return base.CanBeActive && GetComponent<MetaState>().State == 1;
+            return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn;
         }
     }
 

@@ -247,7 +247,7 @@ public class ClockPuzzle : Puzzle {
     {
         get
         {
-            return base.CanBeActive && (CompleteVar == null || !CompleteVar.Value) && GetComponent<MetaState>().State == 1;
+            return base.CanBeActive && (CompleteVar == null || !CompleteVar.Value) && GetComponent<MetaState>().State == Level.States.ZoomedIn;
         }
     }
 }

@@ -165,7 +165,7 @@ public class ColourMazePuzzle : Puzzle
     {
         get
         {
-            return base.CanBeActive && GetComponent<MetaState>().State == 1;
+            return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn;
         }
     }
     protected override void Update()

@@ -25,7 +25,7 @@ public class WolfMGPuzzle : Puzzle
                 if (!part.Active)
                     return false;
             }
-            return base.CanBeActive && (m_metaState == null || m_metaState.State == 1);
+            return base.CanBeActive && (m_metaState == null || m_metaState.State == Level.States.ZoomedIn);
         }
     }
 

@@ -15,7 +15,7 @@ public class ZodiacPuzzle : Puzzle
     {
         get
         {
-            return base.CanBeActive && GetComponent<MetaState>().State == 1;
+            return base.CanBeActive && GetComponent<MetaState>().State == Level.States.ZoomedIn;
         }
     }
 
